@@ -1,0 +1,555 @@
+using System;
+using BRITEZA.RENRILIN.Entity;
+using System.Drawing;
+using BRITEZA.RENRILIN.Controls;
+using System.Windows.Forms;
+using System.Drawing.Drawing2D;
+using System.Collections.Generic;
+using System.Net;
+
+namespace BRITEZA.RENRILIN.AddIns
+{
+    /// <summary>
+    /// Chart overlay that marks minutes with news and shows their headlines. The three lists hold
+    /// after-close news (First), in-session news (Middle) and pre-open news (Last); latestMessages
+    /// holds all three together for the news window.
+    /// </summary>
+    internal class DefineNewsMineDiagram : IDiagram
+    {
+        private RTMinView chart;
+        private RTMinDiagram diagram;
+        private StockData sd;
+        private LatestMessages latestMessages;
+        private LatestMessages latestMessagesFirst;
+        private LatestMessages latestMessagesMiddle;
+        private LatestMessages latestMessagesLast;
+        private byte[] flagItems = null;
+        private GraphicsPath path = new GraphicsPath();
+        private MinuteDataItem[] md = null;
+        private XYStatus xyStatus = null;
+
+        /// <summary>
+        /// IDs of the headlines drawn under the mouse on the last hover, in drawing order; a
+        /// double-click opens the news at the first ID.
+        /// </summary>
+        private List<string> currentIDs = new List<string>();
+
+        public DefineNewsMineDiagram(JChart chart, RTMinDiagram diagram)
+        {
+            this.chart = chart as RTMinView;
+            this.diagram = diagram;
+            chart.MouseDoubleClick += delegate(object sender, MouseEventArgs e)
+            {
+                if (e.Button == MouseButtons.Left)
+                {
+                    if (md != null && flagItems != null)
+                    {
+                        // path holds the yellow markers drawn in the last DrawElement pass, so a
+                        // double-click counts only on a marker.
+                        if (path.IsVisible(xyStatus.X, xyStatus.Y))
+                        {
+                            if (currentIDs.Count != 0)
+                            {
+                                PopUp(xyStatus.X, xyStatus.Y, currentIDs);
+                            }
+                        }
+                    }
+                }
+            };
+            //定义资讯 更新时间 5分钟
+            Timer timer = new Timer();
+            // Interval is in milliseconds: 300 * 1000 gives five minutes. The timer is never
+            // started here, so the Tick handler runs only if Start or Enabled is set on it.
+            timer.Interval = 300 * 1000;
+            timer.Tick += new EventHandler(timer_Tick);
+            // SwitchClicked is a static event, so every instance subscribes to it and none
+            // unsubscribes.
+            DefineNewsMineManage.SwitchClicked += new EventHandler(DefineNewsMineManage_SwitchClicked);
+        }
+
+        void DefineNewsMineManage_SwitchClicked(object sender, EventArgs e)
+        {
+            if (DefineNewsMineManage.Open)
+            {
+                RequestLatestMessages(sd);
+            }
+            else
+            {
+                // Only the combined list is cleared; the First, Middle and Last lists keep their
+                // old content.
+                latestMessages = null;
+                chart.Draw();
+            }
+        }
+        private void timer_Tick(object sender, EventArgs e)
+        {
+            RequestLatestMessages(sd);
+        }
+
+        public void Reset(StockData stockData)
+        {
+            // Refetches only when the stock changes; passing the same StockData again does
+            // nothing.
+            if (!object.Equals(stockData, sd))
+            {
+                sd = stockData;
+                // The old minute data belongs to the previous stock, so it is dropped before
+                // SetItems rebuilds the flags.
+                md = null;
+                SetItems();
+                RequestLatestMessages(stockData);
+            }
+        }
+
+        public void Init(MinuteDataItem[] md, StockData sd, XYStatus xyStatus)
+        {
+            // Fetches on the first Init only; later stock changes go through Reset.
+            if (this.sd == null)
+            {
+                RequestLatestMessages(sd);
+            }
+            this.md = md;
+            this.sd = sd;
+            this.xyStatus = xyStatus;
+            SetItems();
+        }
+
+        public void DrawElement(int i, float x, float w, Style style, Graphics g)
+        {
+            // A non-zero TradeDate means a past day is shown, and news markers are drawn only for
+            // the current day or when the switch is on.
+            if (diagram.TradeDate.Date > 0 || (!DefineNewsMineManage.Open))
+            {
+                flagItems = null;
+            }
+            else if (flagItems != null && xyStatus != null && flagItems.Length == xyStatus.Count && flagItems.Length > i && flagItems[i] > 0)
+            {
+                // Diamond 8 px wide and 8 px tall, centred at (x, 20).
+                PointF[] ps = new PointF[] {
+            new PointF(x, 16),
+            new PointF(x - 4, 20),
+            new PointF(x, 24),
+            new PointF(x + 4, 20)};
+                style.FillPolygon(ps, Color.Yellow, g);
+                // The path only grows while drawing; SetItems resets it. Without that reset,
+                // markers from an earlier layout would still catch the mouse.
+                path.AddPolygon(ps);
+            }
+        }
+
+        public void DrawActiveObject(Action<Rectangle> getBounds, Style style, Graphics g)
+        {
+            if (xyStatus != null)
+            {
+                currentIDs = new List<string>();
+                int x = xyStatus.X;
+                int y = xyStatus.Y;
+                // The bounds test is a quick reject before the exact hit test on the polygons.
+                if (path.GetBounds().Contains(x, y))
+                {
+                    if (path.IsVisible(x, y))
+                    {
+                        // GetIndex returns -1 when x falls outside the minute range; that index
+                        // would not be valid in md.
+                        if (diagram == null || XYUtility.GetIndex(x, xyStatus.N, xyStatus.Offset, diagram.Bounds) == -1)
+                            return;
+                        int time = md[XYUtility.GetIndex(x, xyStatus.N, xyStatus.Offset, diagram.Bounds)].TimeStamp;
+
+                        //盘中
+                        int messageCount = 0;
+                        foreach (LatestMessage latestMessage in latestMessagesMiddle.Topics)
+                        {
+                            if (latestMessage.PTime == time)
+                            {
+                                messageCount++;
+                                string title = latestMessage.TitleName;
+                                SizeF size = g.MeasureString(title, new Font("宋体", 10));
+                                // A title wider than 240 px is cut to 14 characters plus an
+                                // ellipsis to fit the 250 px box. A title of fewer than 14
+                                // characters that is still this wide would make Substring throw.
+                                if (size.Width > 240)
+                                {
+                                    title = "★ " + title.Substring(0, 14) + "…";
+                                }
+                                else
+                                {
+                                    title = "★ " + title;
+                                }
+                                Rectangle bounds;
+                                // The boxes open toward the wider side of the chart, 10 px from
+                                // the cursor, in 15 px rows.
+                                if (x < chart.Width / 2)
+                                    bounds = new Rectangle(x + 10, y + 20 + (messageCount - 1) * 15, 250, 15);
+                                else
+                                    bounds = new Rectangle(x - 10 - 250, y + 20 + (messageCount - 1) * 15, 250, 15);
+                                currentIDs.Add(latestMessage.ID);
+                                getBounds(bounds);
+                                style.FillRectangle(bounds, Color.White, g);
+                                style.DrawString(title, Color.Black, bounds, StringAlignment.Near, new Font("宋体", 10), g);
+                                // The eleventh match is drawn at row 10 (offset 150), and the dots
+                                // then cover that same row. So at most ten headlines stay visible
+                                // and the last ID in currentIDs belongs to a hidden row.
+                                if (messageCount > 10)
+                                {
+                                    Rectangle bound;
+                                    if (x < chart.Width / 2)
+                                        bound = new Rectangle(x + 10, y + 20 + 150, 250, 15);
+                                    else
+                                        bound = new Rectangle(x - 10 - 250, y + 20 + 150, 250, 15);
+                                    getBounds(bound);
+                                    style.FillRectangle(bound, Color.White, g);
+                                    style.DrawString("..........", Color.Black, bound, StringAlignment.Near, new Font("宋体", 10), g);
+                                    break;
+                                }
+                            }
+                        }
+
+                        //午间
+                        if (time == 1300)
+                        {
+                            int messageCountNoon = 0;
+                            foreach (LatestMessage latestMessage in latestMessagesMiddle.Topics)
+                            {
+                                if (latestMessage.PTime >= 1130 && latestMessage.PTime < 1301)
+                                {
+                                    messageCountNoon++;
+                                    string title = latestMessage.TitleName;
+                                    SizeF size = g.MeasureString(title, new Font("宋体", 10));
+                                    if (size.Width > 240)
+                                    {
+                                        title = "★ " + title.Substring(0, 14) + "…";
+                                    }
+                                    else
+                                    {
+                                        title = "★ " + title;
+                                    }
+                                    Rectangle bounds;
+                                    if (x < chart.Width / 2)
+                                        bounds = new Rectangle(x + 10, y + 20 + (messageCountNoon - 1) * 15, 250, 15);
+                                    else
+                                        bounds = new Rectangle(x - 10 - 250, y + 20 + (messageCountNoon - 1) * 15, 250, 15);
+                                    currentIDs.Add(latestMessage.ID);
+                                    getBounds(bounds);
+                                    style.FillRectangle(bounds, Color.White, g);
+                                    style.DrawString(title, Color.Black, bounds, StringAlignment.Near, new Font("宋体", 10), g);
+                                    if (messageCountNoon > 10)
+                                    {
+                                        Rectangle bound;
+                                        if (x < chart.Width / 2)
+                                            bound = new Rectangle(x + 10, y + 20 + 150, 250, 15);
+                                        else
+                                            bound = new Rectangle(x - 10 - 250, y + 20 + 150, 250, 15);
+                                        getBounds(bound);
+                                        style.FillRectangle(bound, Color.White, g);
+                                        style.DrawString("..........", Color.Black, bound, StringAlignment.Near, new Font("宋体", 10), g);
+                                        break;
+                                    }
+                                }
+                            }
+                        }
+
+                        //闭盘后
+                        if (time == 1500)
+                        {
+                            // At most ten rows are shown. Beyond that, a "......" row takes offset
+                            // 150, which is row 10.
+                            if (latestMessagesFirst.Topics.Count <= 10)
+                            {
+                                for (int i = 0; i < latestMessagesFirst.Topics.Count; i++)
+                                {
+                                    string title = latestMessagesFirst.Topics[i].TitleName;
+                                    SizeF size = g.MeasureString(title, new Font("宋体", 10));
+                                    if (size.Width > 240)
+                                    {
+                                        title = "★ " + title.Substring(0, 14) + "…";
+                                    }
+                                    else
+                                    {
+                                        title = "★ " + title;
+                                    }
+                                    Rectangle bounds = new Rectangle(x - 10 - 250, y + 20 + i * 15, 250, 15);
+                                    currentIDs.Add(latestMessagesFirst.Topics[i].ID);
+                                    getBounds(bounds);
+                                    style.FillRectangle(bounds, Color.White, g);
+                                    style.DrawString(title, Color.Black, bounds, StringAlignment.Near, new Font("宋体", 10), g);
+                                }
+                            }
+                            else
+                            {
+                                for (int j = 0; j < 10; j++)
+                                {
+                                    string title = latestMessagesFirst.Topics[j].TitleName;
+                                    SizeF size = g.MeasureString(title, new Font("宋体", 10));
+                                    if (size.Width > 240)
+                                    {
+                                        title = "★ " + title.Substring(0, 14) + "…";
+                                    }
+                                    else
+                                    {
+                                        title = "★ " + title;
+                                    }
+                                    Rectangle bounds = new Rectangle(x - 10 - 250, y + 20 + j * 15, 250, 15);
+                                    currentIDs.Add(latestMessagesFirst.Topics[j].ID);
+                                    getBounds(bounds);
+                                    style.FillRectangle(bounds, Color.White, g);
+                                    style.DrawString(title, Color.Black, bounds, StringAlignment.Near, new Font("宋体", 10), g);
+                                }
+                                Rectangle bound = new Rectangle(x - 10 - 250, y + 20 + 150, 250, 15);
+                                getBounds(bound);
+                                style.FillRectangle(bound, Color.White, g);
+                                style.DrawString("..........", Color.Black, bound, StringAlignment.Near, new Font("宋体", 10), g);
+                            }
+                        }
+
+                        //开盘前
+                        if (time == 930)
+                        {
+                            if (latestMessagesLast.Topics.Count <= 10)
+                            {
+                                for (int i = 0; i < latestMessagesLast.Topics.Count; i++)
+                                {
+                                    string title = latestMessagesLast.Topics[i].TitleName;
+                                    SizeF size = g.MeasureString(title, new Font("宋体", 10));
+                                    if (size.Width > 240)
+                                    {
+                                        title = "★ " + title.Substring(0, 14) + "…";
+                                    }
+                                    else
+                                    {
+                                        title = "★ " + title;
+                                    }
+                                    Rectangle bounds = new Rectangle(x + 10, y + 20 + i * 15, 250, 15);
+                                    currentIDs.Add(latestMessagesLast.Topics[i].ID);
+                                    getBounds(bounds);
+                                    style.FillRectangle(bounds, Color.White, g);
+                                    style.DrawString(title, Color.Black, bounds, StringAlignment.Near, new Font("宋体", 10), g);
+                                }
+                            }
+                            else
+                            {
+                                for (int j = 0; j < 10; j++)
+                                {
+                                    string title = latestMessagesLast.Topics[j].TitleName;
+                                    SizeF size = g.MeasureString(title, new Font("宋体", 10));
+                                    if (size.Width > 240)
+                                    {
+                                        title = "★ " + title.Substring(0, 14) + "…";
+                                    }
+                                    else
+                                    {
+                                        title = "★ " + title;
+                                    }
+                                    Rectangle bounds = new Rectangle(x + 10, y + 20 + j * 15, 250, 15);
+                                    currentIDs.Add(latestMessagesLast.Topics[j].ID);
+                                    getBounds(bounds);
+                                    style.FillRectangle(bounds, Color.White, g);
+                                    style.DrawString(title, Color.Black, bounds, StringAlignment.Near, new Font("宋体", 10), g);
+                                }
+                                Rectangle bound = new Rectangle(x + 10, y + 20 + 150, 250, 15);
+                                getBounds(bound);
+                                style.FillRectangle(bound, Color.White, g);
+                                style.DrawString("..........", Color.Black, bound, StringAlignment.Near, new Font("宋体", 10), g);
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+        private void PopUp(int x, int y, List<string> IDs)
+        {
+            // The window opens at the first hovered ID, whatever IDs were passed in.
+            DefineNewsMineView chartpopup = new DefineNewsMineView(latestMessages, currentIDs[0],sd.Get<StockInfo>().StockId, sd, chart.Remoting);
+            chartpopup.Show(chart.FindForm());
+        }
+
+        public void RequestLatestMessages(StockData stockData)
+        {
+            string urlfirst;
+            string url;
+            string urllast;
+            #region 数据源
+            // News is fetched only when the current day is shown and the switch is on. Otherwise
+            // the old lists stay, but the flags are cleared.
+            if (diagram.TradeDate.Date > 0 || !DefineNewsMineManage.Open)
+            {
+                flagItems = null;
+            }
+            else
+            {
+                // A new combined list is filled by the three downloads below.
+                latestMessages = new LatestMessages();
+                if (stockData.Get<StockInfo>().IsIndex)
+                {
+                    url = "http://newsfeed.example/InfoMine/pages/topiclistInf_dpzw.xml";
+                    urllast = "http://newsfeed.example/InfoMine/pages/topiclistInf_last_dpzw.xml";
+                    urlfirst = "http://newsfeed.example/InfoMine/pages/topiclistInf_first_dpzw.xml";
+                }
+                else
+                {
+                    urlfirst = "http://newsfeed.example/InfoMine/pages/topiclistInf_first_" + stockData.Get<StockInfo>().StockId + ".xml";
+                    url = "http://newsfeed.example/InfoMine/pages/topiclistInf_" + stockData.Get<StockInfo>().StockId + ".xml";
+                    urllast = "http://newsfeed.example/InfoMine/pages/topiclistInf_last_" + stockData.Get<StockInfo>().StockId + ".xml";
+                }
+                #endregion
+                WebClient clientFirst = new WebClient();
+                clientFirst.Headers[HttpRequestHeader.UserAgent] = "jrjfunder";
+                WebClient client = new WebClient();
+                client.Headers[HttpRequestHeader.UserAgent] = "jrjfunder";
+                WebClient clientlast = new WebClient();
+                clientlast.Headers[HttpRequestHeader.UserAgent] = "jrjfunder";
+                // new Guid() is the all-zero Guid, so every request shares the same token. The
+                // UserState check therefore tells nothing about which request finished.
+                Guid guid = new Guid();
+                // The downloads are chained: after-close from urllast, then in-session from url,
+                // then pre-open from urlfirst. Each request starts only in the completion handler
+                // of the one before it.
+                this.latestMessagesFirst = new LatestMessages();//先请求闭市，重新建立latestMessagesFirst，将闭市消息全部存放其中
+                try
+                {
+                    // The Completed handler is attached after the async call starts; a request
+                    // that finished first would never raise it. eeFirst.Result throws when the
+                    // download failed or was cancelled.
+                    clientFirst.DownloadStringAsync(new Uri(urllast), guid);
+                    clientFirst.DownloadStringCompleted += delegate(object senderFirst, DownloadStringCompletedEventArgs eeFirst)
+                    {
+                        if (eeFirst.UserState.Equals(guid))
+                        {
+                            string result = eeFirst.Result;
+                            this.latestMessagesFirst = DefineNewsMineManage.LoadLatestMessagesFromXml(result);
+                            this.latestMessages.Topics.AddRange(this.latestMessagesFirst.Topics);
+                            this.latestMessagesMiddle = new LatestMessages();//再请求盘中，重新建立latestMessagesMiddle，将盘中消息全部存放其中
+                            client.DownloadStringAsync(new Uri(url), guid);
+                            client.DownloadStringCompleted += delegate(object sender, DownloadStringCompletedEventArgs ee)
+                            {
+                                if (ee.UserState.Equals(guid))
+                                {
+                                    string result1 = ee.Result;
+                                    this.latestMessagesMiddle = DefineNewsMineManage.LoadLatestMessagesFromXml(result1);
+                                    this.latestMessages.Topics.AddRange(this.latestMessagesMiddle.Topics);
+                                    this.latestMessagesLast = new LatestMessages();//再请求开盘，重新建立latestMessagesLast，将开盘消息全部存放其中
+                                    clientlast.DownloadStringAsync(new Uri(urlfirst), guid);
+                                    clientlast.DownloadStringCompleted += delegate(object sendlast, DownloadStringCompletedEventArgs eelast)
+                                    {
+                                        if (eelast.UserState.Equals(guid))
+                                        {
+                                            string result2 = eelast.Result;
+                                            this.latestMessagesLast = DefineNewsMineManage.LoadLatestMessagesFromXml(result2);
+                                            this.latestMessages.Topics.AddRange(this.latestMessagesLast.Topics);
+                                        }
+                                    };
+                                }
+                            };
+                        }
+                    };
+                }
+                catch (Exception e)
+                {
+                    throw e;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Rebuilds the per-minute flag array from the current news lists. The fixed indices 0, 10,
+        /// 130, 240 and 250 assume a minute layout of at least 251 slots.
+        /// </summary>
+        private void SetItems()
+        {
+            path.Reset();
+            if (md != null && md.Length > 0)
+            {
+                // A fresh array, so minutes with no news read as 0.
+                flagItems = new byte[md.Length];
+                if (latestMessages != null && latestMessages.Topics.Count != 0)
+                {
+                    //标志位
+                    foreach (LatestMessage msg in latestMessagesMiddle.Topics)
+                    {
+                        // With Days == 1, a match in the in-session list flags the minute itself.
+                        // In the other layout the flag is shifted 10 slots forward, and a match
+                        // within 10 slots of the end is skipped.
+                        if (diagram.Days == 1)
+                        {
+                            for (int i = 0; i < md.Length; i++)
+                            {
+                                if (md[i].TimeStamp == msg.PTime)
+                                {
+                                    flagItems[i] = 1;
+                                    break;
+                                }
+                            }
+                            // News from the midday break is folded onto slot 130.
+                            if (msg.PTime > 1130 && msg.PTime < 1300)
+                            {
+                                flagItems[130] = 1; 
+                            }
+                        }
+                        else
+                        {
+                            for (int i = 0; i < md.Length; i++)
+                            {
+                                if (i + 10 < md.Length && md[i].TimeStamp == msg.PTime)
+                                {
+                                    flagItems[i + 10] = 1;
+                                    break;
+                                }
+                            }
+                            if (msg.PTime > 1130 && msg.PTime < 1300)
+                            {
+                                flagItems[130] = 1;
+                            }
+                        }
+                    }
+
+                    foreach (LatestMessage msg in latestMessagesLast.Topics)
+                    {
+                        if (diagram.Days == 1)
+                        {
+                            // && binds tighter than ||. So pre-open news is news before 9:30 on
+                            // the exchange date, or any news from an earlier date.
+                            if (msg.PTime < 930 && msg.PDate == BRITEZA.RENRILIN.Client.Common.StockDA.Get(ExchangeType.SH).OrigDate || msg.PDate < BRITEZA.RENRILIN.Client.Common.StockDA.Get(ExchangeType.SH).OrigDate)
+                            {
+                                flagItems[10] = 1;
+                            }
+                        }
+                        else
+                        {
+                            if (msg.PTime < 930 && msg.PDate == BRITEZA.RENRILIN.Client.Common.StockDA.Get(ExchangeType.SH).OrigDate || msg.PDate < BRITEZA.RENRILIN.Client.Common.StockDA.Get(ExchangeType.SH).OrigDate)
+                            {
+                                flagItems[0] = 1;
+                            }
+                        }
+                    }
+
+                    foreach (LatestMessage msg in latestMessagesFirst.Topics)
+                    {
+                        if (diagram.Days == 1)
+                        {
+                            // After-close news is news after 15:00 on the exchange date, or any
+                            // news from a later date.
+                            if (msg.PTime > 1500 && msg.PDate == BRITEZA.RENRILIN.Client.Common.StockDA.Get(ExchangeType.SH).OrigDate || msg.PDate > BRITEZA.RENRILIN.Client.Common.StockDA.Get(ExchangeType.SH).OrigDate)
+                            {
+                                flagItems[250] = 1;
+                            }
+                        }
+                        else
+                        {
+                            if (msg.PTime > 1500 && msg.PDate == BRITEZA.RENRILIN.Client.Common.StockDA.Get(ExchangeType.SH).OrigDate || msg.PDate > BRITEZA.RENRILIN.Client.Common.StockDA.Get(ExchangeType.SH).OrigDate)
+                            {
+                                flagItems[240] = 1;
+                            }
+                        }
+                    }
+
+                }
+                else
+                {
+                    flagItems = null;
+                }
+            }
+        }
+
+        private delegate void Draw();
+    }
+}

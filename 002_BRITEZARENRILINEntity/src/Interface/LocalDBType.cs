@@ -1,0 +1,21 @@
+namespace BRITEZA.RENRILIN.Entity.Interface
+{
+    /// <summary>
+    /// 本地数据库类型
+    /// </summary>
+    public enum LocalDBType
+    {
+        /// <summary>
+        /// 普通类型
+        /// </summary>
+        Normal = 0,
+        /// <summary>
+        /// Zip压缩类型
+        /// </summary>
+        Zip = 1,
+        /// <summary>
+        /// Dll压缩类型
+        /// </summary>
+        Compression = 2,
+    }
+}

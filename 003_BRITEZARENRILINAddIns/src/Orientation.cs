@@ -1,0 +1,11 @@
+namespace BRITEZA.RENRILIN.AddIns
+{
+    /// <summary>
+    /// The default value is Top, as it is listed first with no explicit number.
+    /// </summary>
+    public enum Orientation
+    {
+        Top,
+        Bottom
+    }
+}
