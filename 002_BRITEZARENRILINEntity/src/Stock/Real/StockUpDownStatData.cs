@@ -1,5 +1,5 @@
 using System.Runtime.InteropServices;
-namespace BRITEZA.RENRILIN.Entity.Stock.Real
+namespace BRITEZA.RENRILIN.Entity
 {
 	/// <summary>
 	/// 服务器返回的分析数据.
