@@ -121,7 +121,7 @@ namespace BRITEZA.RENRILIN.Entity
 
         static void AppendFont(StringBuilder sb, string name, Font f)
         {
-            sb.AppendFormat("<{0} Name='{1}' Size='{2}' Style='{3}' />", name, f.Name, f.Size, f.Style);
+            sb.AppendFormat("<{0} Name='{1}' Size='{2}' Style='{3}' />", name, f.OriginalFontName ?? f.Name, f.Size, f.Style);
         }
     }
 }
