@@ -17,5 +17,18 @@ namespace BRITEZA.RENRILIN.Entity.Interface
         /// Dll压缩类型
         /// </summary>
         Compression = 2,
+        /// <summary>
+        /// 系统板块库
+        /// </summary>
+        System = 3,
+        Sys = System,
+        /// <summary>
+        /// 基本板块库(热点板块)
+        /// </summary>
+        Basic = 4,
+        /// <summary>
+        /// 概念板块库
+        /// </summary>
+        Conceptual = 5,
     }
 }
