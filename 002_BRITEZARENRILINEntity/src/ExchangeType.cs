@@ -29,8 +29,8 @@ namespace BRITEZA.RENRILIN.Entity
         IndexFuture = 3,
         CFFEX = IndexFuture,
         /// <summary>
-        /// 香港联合交易所(无集合竞价段, 271个分钟)
+        /// 分时图按此名处理股指期货: 271个分钟(9:15-11:30, 13:01-15:15), 无集合竞价段, 有持仓量
         /// </summary>
-        HK = 4,
+        HK = IndexFuture,
     }
 }

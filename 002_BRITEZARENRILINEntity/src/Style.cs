@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Drawing.Drawing2D;
 using System.Text;
 
 namespace BRITEZA.RENRILIN.Entity
@@ -9,6 +10,15 @@ namespace BRITEZA.RENRILIN.Entity
     /// </summary>
     public class Style
     {
+        /// <summary>
+        /// 图形的绘制方式: 描边或填充
+        /// </summary>
+        public enum DrawMode
+        {
+            FrameText,
+            SolidText,
+        }
+
         public Color[] DefineColors { get; set; }
         public Color BackColor { get; set; }
         public Color ForeColor { get; set; }
@@ -112,6 +122,135 @@ namespace BRITEZA.RENRILIN.Entity
             AppendFont(sb, "DefaultNumberFont", DefaultNumberFont);
             sb.AppendFormat("</JFont><JOther><RowHeight Value='{0}' /></JOther></Style>", RowHeight);
             return sb.ToString();
+        }
+
+        /// <summary>
+        /// 涨为 UpColor, 跌为 DownColor, 平为 EqualColor
+        /// </summary>
+        public Color GetUpDownColor(float upDown)
+        {
+            return upDown > 0 ? UpColor : upDown < 0 ? DownColor : EqualColor;
+        }
+
+        public void DrawString(string s, Color color, RectangleF rect, Graphics g)
+        {
+            DrawString(s, color, rect, StringAlignment.Near, DefaultFont, g);
+        }
+
+        public void DrawString(string s, Color color, RectangleF rect, StringAlignment alignment, Graphics g)
+        {
+            DrawString(s, color, rect, alignment, DefaultFont, g);
+        }
+
+        /// <summary>
+        /// 在 rect 中按 alignment 水平对齐、垂直居中画一行文字.
+        /// rect 宽为0时以 rect.X 为锚点(Near 从 X 起, Far 止于 X, Center 以 X 居中); 高为0时文字顶端在 rect.Y
+        /// </summary>
+        public void DrawString(string s, Color color, RectangleF rect, StringAlignment alignment, Font font, Graphics g)
+        {
+            if (string.IsNullOrEmpty(s))
+                return;
+            using (StringFormat format = new StringFormat(StringFormatFlags.NoWrap))
+            using (SolidBrush brush = new SolidBrush(color))
+            {
+                format.Alignment = alignment;
+                format.LineAlignment = StringAlignment.Center;
+                if (rect.Width == 0 || rect.Height == 0)
+                {
+                    SizeF size = g.MeasureString(s, font, PointF.Empty, format);
+                    if (rect.Width == 0)
+                    {
+                        rect.X -= alignment == StringAlignment.Far ? size.Width : alignment == StringAlignment.Center ? size.Width / 2 : 0;
+                        rect.Width = size.Width;
+                    }
+                    if (rect.Height == 0)
+                        rect.Height = size.Height;
+                }
+                g.DrawString(s, font, brush, rect, format);
+            }
+        }
+
+        public void DrawRectangle(RectangleF rect, Color color, Graphics g)
+        {
+            DrawRectangle(rect, color, DashStyle.Solid, g);
+        }
+
+        public void DrawRectangle(RectangleF rect, Color color, DashStyle dashStyle, Graphics g)
+        {
+            using (Pen pen = new Pen(color) { DashStyle = dashStyle })
+                g.DrawRectangle(pen, rect.X, rect.Y, rect.Width, rect.Height);
+        }
+
+        public void FillRectangle(RectangleF rect, Color color, Graphics g)
+        {
+            using (SolidBrush brush = new SolidBrush(color))
+                g.FillRectangle(brush, rect);
+        }
+
+        /// <summary>
+        /// 在 y 处画一条横贯 rect 的水平线
+        /// </summary>
+        public void DrawHLine(float y, RectangleF rect, Color color, Graphics g)
+        {
+            DrawHLine(y, rect, color, DashStyle.Solid, g);
+        }
+
+        public void DrawHLine(float y, RectangleF rect, Color color, DashStyle dashStyle, Graphics g)
+        {
+            using (Pen pen = new Pen(color) { DashStyle = dashStyle })
+                g.DrawLine(pen, rect.Left, y, rect.Right, y);
+        }
+
+        /// <summary>
+        /// 在 x 处画一条纵贯 rect 的垂直线
+        /// </summary>
+        public void DrawVLine(float x, RectangleF rect, Color color, Graphics g)
+        {
+            DrawVLine(x, rect, color, DashStyle.Solid, g);
+        }
+
+        public void DrawVLine(float x, RectangleF rect, Color color, DashStyle dashStyle, Graphics g)
+        {
+            using (Pen pen = new Pen(color) { DashStyle = dashStyle })
+                g.DrawLine(pen, x, rect.Top, x, rect.Bottom);
+        }
+
+        public void DrawLine(PointF p1, PointF p2, Color color, float width, Graphics g)
+        {
+            using (Pen pen = new Pen(color, width))
+                g.DrawLine(pen, p1, p2);
+        }
+
+        public void DrawPath(Graphics g, GraphicsPath path, Color color)
+        {
+            using (Pen pen = new Pen(color))
+                g.DrawPath(pen, path);
+        }
+
+        public void FillPolygon(PointF[] points, Color color, Graphics g)
+        {
+            using (SolidBrush brush = new SolidBrush(color))
+                g.FillPolygon(brush, points);
+        }
+
+        /// <summary>
+        /// 评级: value 中每个'★'画一个 star 图标, 其它字符画一个 stara 图标, 从 rect 左端起排列,
+        /// 图标边长为 rect 的高度; 图标为 null 时画该字符
+        /// </summary>
+        public void DrawStar(string value, Icon star, Icon stara, RectangleF rect, Graphics g)
+        {
+            if (string.IsNullOrEmpty(value))
+                return;
+            float size = rect.Height;
+            for (int i = 0; i < value.Length && rect.X + (i + 1) * size <= rect.Right; i++)
+            {
+                Icon icon = value[i] == '★' ? star : stara;
+                RectangleF r = new RectangleF(rect.X + i * size, rect.Y, size, size);
+                if (icon != null)
+                    g.DrawIcon(icon, Rectangle.Round(r));
+                else
+                    DrawString(value[i].ToString(), ForeColor, r, StringAlignment.Center, DefaultFont, g);
+            }
         }
 
         static void AppendColor(StringBuilder sb, string name, Color c)
