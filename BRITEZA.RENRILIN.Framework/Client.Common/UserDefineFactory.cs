@@ -165,7 +165,7 @@ namespace BRITEZA.RENRILIN.Client.Common
                     lstStock.Items.Clear();
                     Plate plate = selected();
                     if (plate != null)
-                        plate.Stocks.ForEach(s => lstStock.Items.Add(s.StockId));
+                        plate.Stocks.ForEach(s => lstStock.Items.Add(Describe(s)));
                 };
                 newPlate.Click += (sender, e) =>
                 {
@@ -196,7 +196,7 @@ namespace BRITEZA.RENRILIN.Client.Common
                     if (Insert(plate, code))
                     {
                         Save();
-                        lstStock.Items.Add(code.StockId);
+                        lstStock.Items.Add(Describe(code));
                     }
                 };
                 del.Click += (sender, e) =>
@@ -225,6 +225,12 @@ namespace BRITEZA.RENRILIN.Client.Common
                 return false;
             plate.Stocks.Add(stockCode);
             return true;
+        }
+
+        private static string Describe(StockCode stockCode)
+        {
+            StockData data = StockDA.Get(stockCode);
+            return stockCode.StockId + " " + (data == null ? null : data.Get<StockInfo>().Symbol);
         }
 
         private void CreatePlate(string name)
