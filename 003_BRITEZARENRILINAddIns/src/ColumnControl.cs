@@ -254,27 +254,74 @@ namespace BRITEZA.RENRILIN.AddIns
        //已选列
         private void btnRight_Click(object sender, EventArgs e)
         {
-
+            // 可选列中选中的一列加到已选列末尾(已在其中的不重复加)
+            JDataGridColumn c = this.listBoxUn.SelectedItem as JDataGridColumn;
+            List<JDataGridColumn> selected = this.SelectColumns;
+            if (null != c && null != selected && !selected.Contains(c))
+            {
+                selected.Add(c);
+                Rebind(selected, selected.Count - 1);
+            }
         }
         private void btnAllRight_Click(object sender, EventArgs e)
         {
-
+            List<JDataGridColumn> selected = this.SelectColumns;
+            if (null != selected)
+            {
+                foreach (JDataGridColumn c in this.listBoxUn.Items)
+                {
+                    if (!selected.Contains(c)) selected.Add(c);
+                }
+                Rebind(selected, selected.Count - 1);
+            }
         }
         private void btnLeft_Click(object sender, EventArgs e)
         {
-
+            List<JDataGridColumn> selected = this.SelectColumns;
+            int index = this.listBox.SelectedIndex;
+            if (null != selected && index >= 0 && index < selected.Count)
+            {
+                selected.RemoveAt(index);
+                Rebind(selected, Math.Min(index, selected.Count - 1));
+            }
         }
         private void btnAllLeft_Click(object sender, EventArgs e)
         {
-
+            List<JDataGridColumn> selected = this.SelectColumns;
+            if (null != selected)
+            {
+                selected.Clear();
+                Rebind(selected, -1);
+            }
         }
         private void btnUp_Click(object sender, EventArgs e)
         {
-
+            MoveSelected(-1);
         }
         private void btnDown_Click(object sender, EventArgs e)
         {
-
+            MoveSelected(1);
+        }
+        /// <summary>
+        /// 已选列中选中的一列上移(-1)或下移(1)一位
+        /// </summary>
+        private void MoveSelected(int step)
+        {
+            List<JDataGridColumn> selected = this.SelectColumns;
+            int index = this.listBox.SelectedIndex;
+            if (null != selected && index >= 0 && index + step >= 0 && index + step < selected.Count)
+            {
+                JDataGridColumn c = selected[index];
+                selected.RemoveAt(index);
+                selected.Insert(index + step, c);
+                Rebind(selected, index + step);
+            }
+        }
+        private void Rebind(List<JDataGridColumn> selected, int index)
+        {
+            this.listBox.DataSource = null;
+            this.listBox.DataSource = selected;
+            this.listBox.SelectedIndex = index;
         }
         List<JDataGridColumn> allColumns = null;
         private void listBox_DrawItem(object sender, DrawItemEventArgs e)

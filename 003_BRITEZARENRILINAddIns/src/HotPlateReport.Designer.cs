@@ -1,4 +1,4 @@
-using BRITEZA.RENRILIN.Control;
+using BRITEZA.RENRILIN.Controls;
 
 namespace BRITEZA.RENRILIN.AddIns
 {

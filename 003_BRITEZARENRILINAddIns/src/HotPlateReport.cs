@@ -7,7 +7,7 @@ using BRITEZA.RENRILIN.MVC;
 using BRITEZA.RENRILIN.Entity;
 using BRITEZA.RENRILIN.Entity.Interface;
 using BRITEZA.RENRILIN.Client.Common;
-using BRITEZA.RENRILIN.Control;
+using BRITEZA.RENRILIN.Controls;
 using BRITEZA.RENRILIN.AddIn;
 using DevExpress.Data;
 using System.Data;

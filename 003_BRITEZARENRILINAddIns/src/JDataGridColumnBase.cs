@@ -140,7 +140,7 @@ namespace BRITEZA.RENRILIN.AddIns {
         bool allowSort = true;
         string beCompareColumn = string.Empty;
         string toCompareColumn = string.Empty;
-        PriceGroup pg = Entity.PriceGroup.Market;
+        PriceGroup pg = PriceGroup.Market;
         /// <summary>
         /// Index, GetX and drawing all read Container, so a column built without a grid needs
         /// InitContainer before any of them.
