@@ -72,12 +72,6 @@ namespace BRITEZA.RENRILIN.Client
             }
         }
 
-        /// <summary>部件名 → 类型。</summary>
-        public IDictionary<string, Type> PartTypes
-        {
-            get { return partTypes; }
-        }
-
         /// <summary>当前文档的部件。</summary>
         public IList<Control> CurrentParts
         {
