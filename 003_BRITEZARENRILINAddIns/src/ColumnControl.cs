@@ -319,9 +319,9 @@ namespace BRITEZA.RENRILIN.AddIns
         }
         private void Rebind(List<JDataGridColumn> selected, int index)
         {
-            this.listBox.DataSource = null;
-            this.listBox.DataSource = selected;
-            this.listBox.SelectedIndex = index;
+            // 列表不发变更通知, 由绑定管理器重读
+            ((CurrencyManager)this.listBox.BindingContext[selected]).Refresh();
+            if (index >= 0) this.listBox.SelectedIndex = index;
         }
         List<JDataGridColumn> allColumns = null;
         private void listBox_DrawItem(object sender, DrawItemEventArgs e)
