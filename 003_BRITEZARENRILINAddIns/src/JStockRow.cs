@@ -9,17 +9,17 @@ namespace BRITEZA.RENRILIN.AddIns
     public class JStockRow : JGenericRow
     {
         //市场
-        [JTableColumn("涨跌幅", "涨幅%￬", JDataGridColumnDataType.Decimal, JDataGridColumnTextColorType.Dynamic, PriceGroup.Market, AllowSort = true, Frozen = false, Order = 3, ColumnWidth = 100)]
+        [JTableColumn("评级", "评级", JDataGridColumnDataType.String, JDataGridColumnTextColorType.Other, PriceGroup.Market, AllowSort = true, Frozen = false, Order = 3, ColumnWidth = 90)]
+        public string Star { get { return (string)this["评级"]; } set { this["评级"] = value; } }
+
+        [JTableColumn("涨跌幅", "涨幅%￬", JDataGridColumnDataType.Decimal, JDataGridColumnTextColorType.Dynamic, PriceGroup.Market, AllowSort = true, Frozen = false, Order = 4, ColumnWidth = 100)]
         public float UpRange { get { return Convert.ToSingle(this["涨跌幅"]); } set { this["涨跌幅"] = value; } }
 
-        [JTableColumn("最新", "现价", JDataGridColumnDataType.Decimal, JDataGridColumnTextColorType.Dynamic, PriceGroup.Market, AllowSort = true, Frozen = false, Order = 4, ToCompareColumn = "昨收")]
+        [JTableColumn("最新", "现价", JDataGridColumnDataType.Decimal, JDataGridColumnTextColorType.Dynamic, PriceGroup.Market, AllowSort = true, Frozen = false, Order = 5, ToCompareColumn = "昨收")]
         public float NowPrice { get { return Convert.ToSingle(this["最新"]); } set { this["最新"] = value; } }
 
-        [JTableColumn("涨跌", "涨跌", JDataGridColumnDataType.Decimal, JDataGridColumnTextColorType.Dynamic, PriceGroup.Market, AllowSort = true, Frozen = false, Order = 5)]
+        [JTableColumn("涨跌", "涨跌", JDataGridColumnDataType.Decimal, JDataGridColumnTextColorType.Dynamic, PriceGroup.Market, AllowSort = true, Frozen = false, Order = 6)]
         public float DownRange { get { return Convert.ToSingle(this["涨跌"]); } set { this["涨跌"] = value; } }
-
-        [JTableColumn("评级", "评级", JDataGridColumnDataType.String, JDataGridColumnTextColorType.Other, PriceGroup.Market, AllowSort = true, Frozen = false, Order = 6, ColumnWidth = 90)]
-        public string Star { get { return (string)this["评级"]; } set { this["评级"] = value; } }
 
         [JTableColumn("总手", "总手(万)", JDataGridColumnDataType.Decimal, JDataGridColumnTextColorType.Other, PriceGroup.Market, AllowSort = true, Frozen = false, Order = 7, ColumnWidth = 100)]
         public float TotalHandNum { get { return Convert.ToSingle(this["总手"]); } set { this["总手"] = value; } }
