@@ -45,6 +45,7 @@ namespace BRITEZA.RENRILIN.Client
             Assembly servers = Assembly.Load("Stubs.Servers");
             Register<IStockQuote>(container, servers);
             Register<IRemoting>(container, servers);
+            Stubs.Servers.FeedServer.Start();
 
             IStockQuote quote = container.Resolve<IStockQuote>();
             if (quote != null)

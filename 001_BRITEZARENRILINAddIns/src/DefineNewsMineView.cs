@@ -90,11 +90,11 @@ namespace BRITEZA.RENRILIN.AddIns
                 // security ID as the forum id.
                 if (this.sd.Get<StockInfo>().IsIndex)
                 {
-                    str3 = "http://203.0.113.10:8080/briteza.freeversion/mine.shtml?topic.userid=" + this.remoting.Identity.UserID + "&topic.forumid=dpzw&topic.id=" + this.dataGridView1.SelectedRows[0].Cells[2].Value.ToString();
+                    str3 = (Client.ClientSettings.Get("ForumBase") ?? "http://203.0.113.10:8080") + "/briteza.freeversion/mine.shtml?topic.userid=" + this.remoting.Identity.UserID + "&topic.forumid=dpzw&topic.id=" + this.dataGridView1.SelectedRows[0].Cells[2].Value.ToString();
                 }
                 else
                 {
-                    str3 = "http://203.0.113.10:8080/briteza.freeversion/mine.shtml?topic.userid=" + this.remoting.Identity.UserID + "&topic.forumid=" + this.securityID + "&topic.id=" + this.dataGridView1.SelectedRows[0].Cells[2].Value.ToString();
+                    str3 = (Client.ClientSettings.Get("ForumBase") ?? "http://203.0.113.10:8080") + "/briteza.freeversion/mine.shtml?topic.userid=" + this.remoting.Identity.UserID + "&topic.forumid=" + this.securityID + "&topic.id=" + this.dataGridView1.SelectedRows[0].Cells[2].Value.ToString();
                 }
                 this.webBrowser1.Navigate(str3);
             }

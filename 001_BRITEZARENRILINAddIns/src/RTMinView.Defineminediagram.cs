@@ -379,17 +379,18 @@ namespace BRITEZA.RENRILIN.AddIns
             {
                 // A new combined list is filled by the three downloads below.
                 latestMessages = new LatestMessages();
+                string feed = Client.ClientSettings.Get("NewsFeedBase") ?? "http://newsfeed.example";
                 if (stockData.Get<StockInfo>().IsIndex)
                 {
-                    url = "http://newsfeed.example/InfoMine/pages/topiclistInf_dpzw.xml";
-                    urllast = "http://newsfeed.example/InfoMine/pages/topiclistInf_last_dpzw.xml";
-                    urlfirst = "http://newsfeed.example/InfoMine/pages/topiclistInf_first_dpzw.xml";
+                    url = feed + "/InfoMine/pages/topiclistInf_dpzw.xml";
+                    urllast = feed + "/InfoMine/pages/topiclistInf_last_dpzw.xml";
+                    urlfirst = feed + "/InfoMine/pages/topiclistInf_first_dpzw.xml";
                 }
                 else
                 {
-                    urlfirst = "http://newsfeed.example/InfoMine/pages/topiclistInf_first_" + stockData.Get<StockInfo>().StockId + ".xml";
-                    url = "http://newsfeed.example/InfoMine/pages/topiclistInf_" + stockData.Get<StockInfo>().StockId + ".xml";
-                    urllast = "http://newsfeed.example/InfoMine/pages/topiclistInf_last_" + stockData.Get<StockInfo>().StockId + ".xml";
+                    urlfirst = feed + "/InfoMine/pages/topiclistInf_first_" + stockData.Get<StockInfo>().StockId + ".xml";
+                    url = feed + "/InfoMine/pages/topiclistInf_" + stockData.Get<StockInfo>().StockId + ".xml";
+                    urllast = feed + "/InfoMine/pages/topiclistInf_last_" + stockData.Get<StockInfo>().StockId + ".xml";
                 }
                 #endregion
                 WebClient clientFirst = new WebClient();

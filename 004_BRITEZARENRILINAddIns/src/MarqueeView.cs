@@ -124,7 +124,7 @@ namespace BRITEZA.RENRILIN.AddIns {
         }
 
         private void LoadData() {
-            var mRssUrl = @"http://203.0.113.10/pub/rss/pubtimerss.jsp?classid=96";
+            var mRssUrl = (Client.ClientSettings.Get("RssBase") ?? "http://203.0.113.10") + "/pub/rss/pubtimerss.jsp?classid=96";
             // The feed is written to Temp\Marquee.xml under the startup folder, overwriting the
             // previous copy on each refresh.
             string tempFolder = Path.Combine(Application.StartupPath, "Temp");

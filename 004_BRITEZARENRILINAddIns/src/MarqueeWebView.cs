@@ -77,7 +77,7 @@ namespace BRITEZA.RENRILIN.AddIns {
         }
 
         private void LoadData() {
-            this.Navigate(@"http://203.0.113.10/pub/rss/pubtimerss.jsp?classid=96", Resources.MarqueeXslt);
+            this.Navigate((Client.ClientSettings.Get("RssBase") ?? "http://203.0.113.10") + "/pub/rss/pubtimerss.jsp?classid=96", Resources.MarqueeXslt);
         }
 
         private void Navigate(string rssUrl, string xslt) {
