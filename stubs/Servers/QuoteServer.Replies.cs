@@ -190,11 +190,10 @@ namespace Stubs.Servers
                     q.Open = q.High = q.Low = m.LastPx;
                 q.High = Math.Max(q.High, m.LastPx);
                 q.Low = Math.Min(q.Low, m.LastPx);
-                // 价格不低于上一分钟的成交计为外盘, 其余为内盘
-                if (q.Prices.Count == 0 || m.LastPx >= q.Last)
-                    q.Buy += m.Volume;
-                else
-                    q.Sell += m.Volume;
+                // 价格高于上一分钟的成交计为外盘, 低于的计为内盘, 持平的各半
+                float buy = q.Prices.Count == 0 || m.LastPx == q.Last ? m.Volume / 2 : m.LastPx > q.Last ? m.Volume : 0;
+                q.Buy += buy;
+                q.Sell += m.Volume - buy;
                 q.Last = m.LastPx;
                 q.Volume += m.Volume;
                 q.Amount += m.Amount;
