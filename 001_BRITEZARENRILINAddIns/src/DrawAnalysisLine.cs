@@ -313,6 +313,7 @@ namespace BRITEZA.RENRILIN.AddIns
 
 		private void SetData()
 		{
+			drawInfoObj.SecurityData = minDiagram.StockCode;
 		}
 		
 		public void EndDrawLine()
@@ -368,6 +369,7 @@ namespace BRITEZA.RENRILIN.AddIns
 
 		public void Draw(Graphics g)
 		{
+			drawCenter.Draw(g);
 		}
 
 		private float GetCursorPrice(int x, int y)
@@ -383,6 +385,15 @@ namespace BRITEZA.RENRILIN.AddIns
 
 		public void AppendContextMenuStrip(ContextMenuStrip menu)
 		{
+			ToolStripMenuItem newLine = new ToolStripMenuItem("新的画线");
+			string[] names = { "线段", "射线", "水平线" };
+			AnalysisLineMode[] modes = { AnalysisLineMode.Line, AnalysisLineMode.Ray, AnalysisLineMode.HLine };
+			for (int i = 0; i < modes.Length; i++)
+			{
+				AnalysisLineMode mode = modes[i];
+				newLine.DropDownItems.Add(new ToolStripMenuItem(names[i], null, delegate { DrawLineMode = mode; }) { Checked = DrawLineMode == mode });
+			}
+			menu.Items.Add(newLine);
 		}
 
 	}

@@ -75,7 +75,12 @@ namespace BRITEZA.RENRILIN.AddIns {
             this.bounds.Y = y;
             this.bounds.Width = w;
             this.bounds.Height = h;
+            if(BoundsChanged != null) BoundsChanged(this.bounds);
         }
+        public event BRITEZA.RENRILIN.Controls.BoundsChanged BoundsChanged;
+        public bool Visible { get; set; }
+        public float Top { get { return bounds.Top; } }
+        public float Bottom { get { return bounds.Bottom; } }
         protected override void OnInitPath(GraphicsPath path) {
             path.AddRectangle(bounds);
         }

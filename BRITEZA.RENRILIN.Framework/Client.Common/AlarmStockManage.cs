@@ -75,6 +75,17 @@ namespace BRITEZA.RENRILIN.Client.Common
                 Reset(null, EventArgs.Empty);
         }
 
+        /// <summary>
+        /// stockCode 的上限价和下限价(0 为不设)
+        /// </summary>
+        public static void GetAlarm(StockCode stockCode, out float high, out float low)
+        {
+            XmlElement alarm = (XmlElement)LocalFile.Load(FileName, "AlarmStock").DocumentElement.SelectSingleNode(string.Format(
+                "Alarm[@Exchange='{0}' and @Id='{1}']", (byte)stockCode.Exchange, stockCode.StockId));
+            high = alarm == null ? 0 : float.Parse(alarm.GetAttribute("High"), CultureInfo.InvariantCulture);
+            low = alarm == null ? 0 : float.Parse(alarm.GetAttribute("Low"), CultureInfo.InvariantCulture);
+        }
+
         private static Label NewLabel(string text, int y)
         {
             Label label = new Label { Text = text, AutoSize = true };
