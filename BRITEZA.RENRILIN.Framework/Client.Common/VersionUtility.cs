@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Configuration;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
@@ -7,7 +6,7 @@ using System.Windows.Forms;
 namespace BRITEZA.RENRILIN.Client.Common
 {
     /// <summary>
-    /// 随版本发布的设置(程序配置文件的 appSettings)
+    /// 随版本发布的设置(ClientSettings,即程序配置文件的 appSettings)
     /// </summary>
     public static class VersionUtility
     {
@@ -24,7 +23,7 @@ namespace BRITEZA.RENRILIN.Client.Common
         /// </summary>
         public static T GetObject<T>(string key)
         {
-            string value = ConfigurationManager.AppSettings[key];
+            string value = ClientSettings.Get(key);
             if (typeof(T) == typeof(Icon))
             {
                 string path = value == null ? null : Path.Combine(Application.StartupPath, value);
