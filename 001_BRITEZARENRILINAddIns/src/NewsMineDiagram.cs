@@ -341,10 +341,11 @@ namespace BRITEZA.RENRILIN.AddIns
 								classicNewsMine.StockID = dr[0].ToString();
 								classicNewsMine.StockName = dr[1].ToString();
 								classicNewsMine.Title = dr[2].ToString();
-								// PDate takes the year, month and day as one yyyyMMdd integer, and
-								// PDateTime keeps the same ten characters with dashes.
+								// PDate takes the year, month and day as one yyyyMMdd integer,
+								// PDateTime keeps the same ten characters with dashes, PTime is HHmm.
 								classicNewsMine.PDate = Convert.ToInt32(Convert.ToDateTime(dr[3]).ToString("yyyy-MM-dd hh:mm:ss").Substring(0, 10).Replace("-", ""));
 								classicNewsMine.PDateTime = Convert.ToDateTime(dr[3]).ToString("yyyy-MM-dd hh:mm:ss").Substring(0, 10);
+								classicNewsMine.PTime = Convert.ToDateTime(dr[3]).Hour * 100 + Convert.ToDateTime(dr[3]).Minute;
 								classicNewsMine.Guid = dr[4].ToString();
 
 								classicNewsMine.Type = ClassicNewsMineType.Gonggao;
@@ -390,6 +391,7 @@ namespace BRITEZA.RENRILIN.AddIns
 										classicNewsMine.Title = dr[2].ToString();
 										classicNewsMine.PDate = Convert.ToInt32(Convert.ToDateTime(dr[3]).ToString("yyyy-MM-dd hh:mm:ss").Substring(0, 10).Replace("-", ""));
 										classicNewsMine.PDateTime = Convert.ToDateTime(dr[3]).ToString("yyyy-MM-dd hh:mm:ss").Substring(0, 10);
+										classicNewsMine.PTime = Convert.ToDateTime(dr[3]).Hour * 100 + Convert.ToDateTime(dr[3]).Minute;
 										classicNewsMine.Guid = dr[4].ToString();
 
 										classicNewsMine.Type = ClassicNewsMineType.Xinwen;
@@ -435,6 +437,7 @@ namespace BRITEZA.RENRILIN.AddIns
 											classicNewsMine.Title = dr[2].ToString();
 											classicNewsMine.PDate = Convert.ToInt32(Convert.ToDateTime((DateTime)dr[3]).ToString("yyyy-MM-dd hh:mm:ss").Substring(0, 10).Replace("-", ""));
 											classicNewsMine.PDateTime = Convert.ToDateTime((DateTime)dr[3]).ToString("yyyy-MM-dd hh:mm:ss").Substring(0, 10);
+											classicNewsMine.PTime = Convert.ToDateTime((DateTime)dr[3]).Hour * 100 + Convert.ToDateTime((DateTime)dr[3]).Minute;
 											classicNewsMine.Guid = dr[4].ToString();
 
 											classicNewsMine.Type = ClassicNewsMineType.dianping;

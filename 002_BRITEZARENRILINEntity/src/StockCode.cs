@@ -41,6 +41,18 @@ namespace BRITEZA.RENRILIN.Entity
         }
 
         /// <summary>
+        /// 文档参数(如 "0.StockCode=600000")：可带前缀 SH/SZ/HK；不带时 5、6、9 开头为上海，其余为深圳
+        /// </summary>
+        public static StockCode Parse(string text)
+        {
+            text = text.Trim();
+            string prefix = text.Length > 2 ? text.Substring(0, 2).ToUpperInvariant() : "";
+            if (prefix == "SH" || prefix == "SZ" || prefix == "HK")
+                return new StockCode(prefix == "SH" ? ExchangeType.SHSE : prefix == "SZ" ? ExchangeType.SZSE : ExchangeType.HK, text.Substring(2));
+            return new StockCode("569".IndexOf(text[0]) >= 0 ? ExchangeType.SHSE : ExchangeType.SZSE, text);
+        }
+
+        /// <summary>
         /// 与应答中的交易所和代码比较
         /// </summary>
         public bool Equals(ExchangeType exchange, string stockId)

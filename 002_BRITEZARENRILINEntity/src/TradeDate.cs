@@ -12,6 +12,15 @@ namespace BRITEZA.RENRILIN.Entity
         }
 
         /// <summary>
+        /// 文档参数 "yyyyMMdd" 或 "yyyyMMdd,昨收"
+        /// </summary>
+        public static TradeDate Parse(string text)
+        {
+            string[] parts = text.Split(',');
+            return new TradeDate(int.Parse(parts[0].Trim()), parts.Length > 1 ? float.Parse(parts[1].Trim(), System.Globalization.CultureInfo.InvariantCulture) : 0);
+        }
+
+        /// <summary>
         /// yyyyMMdd, 0 为当前交易日
         /// </summary>
         public int Date { get; set; }
