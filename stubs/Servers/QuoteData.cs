@@ -73,15 +73,15 @@ namespace Stubs.Servers
             doc.Load(path);
             XmlElement root = doc.DocumentElement;
             QuoteData data = new QuoteData();
-            data.Date = (int)Num(root, "date");
-            data.Time = (int)Num(root, "time");
+            data.Date = Int(root, "date");
+            data.Time = Int(root, "time");
             data.TradeDates = Array.ConvertAll(root["TradeDates"].InnerText.Split((char[])null, StringSplitOptions.RemoveEmptyEntries), int.Parse);
             foreach (XmlElement e in root.GetElementsByTagName("Stock"))
                 data.Securities.Add(ReadSecurity(e));
             Dictionary<StockCode, StockGroupMappingItem> mapping = new Dictionary<StockCode, StockGroupMappingItem>();
             foreach (XmlElement e in root.GetElementsByTagName("Group"))
             {
-                StockGroupItem item = new StockGroupItem { ID = (int)Num(e, "id"), ParentId = (int)Num(e, "parent"), Name = e.GetAttribute("name") };
+                StockGroupItem item = new StockGroupItem { ID = Int(e, "id"), ParentId = Int(e, "parent"), Name = e.GetAttribute("name") };
                 data.Groups.Items.Add(item);
                 foreach (string code in e.GetAttribute("members").Split((char[])null, StringSplitOptions.RemoveEmptyEntries))
                 {
@@ -124,7 +124,7 @@ namespace Stubs.Servers
             s.Code = ParseCode(e.GetAttribute("code"));
             InstrumentType type = (InstrumentType)Enum.Parse(typeof(InstrumentType), e.GetAttribute("type"));
             float prev = Num(e, "prev"), limit = e.HasAttribute("limit") ? Num(e, "limit") : type == InstrumentType.CNIndex ? 0 : 0.1f;
-            int decimals = (int)Num(e, "decimals");
+            int decimals = Int(e, "decimals");
             s.Info = new StockInfo
             {
                 StockId = s.Code.StockId, Symbol = e.GetAttribute("name"), InstrumentType = type, PrevClosePx = prev, Decimals = decimals,
@@ -132,10 +132,10 @@ namespace Stubs.Servers
                 TodayBottomPrice = limit == 0 ? 0 : (float)Math.Round(prev * (1 - limit), decimals),
                 Premium = Num(e, "hold"), IsTopIndex = e.GetAttribute("top") == "1",
             };
-            s.Quote = new QuoteInfo { Star = Num(e, "star"), ListDate = (int)Num(e, "list"), NetProfitEarningRate = Num(e, "roe"), MoneyPerShare = Num(e, "undist"), AccuFundPerShare = Num(e, "reserve") };
+            s.Quote = new QuoteInfo { Star = Num(e, "star"), ListDate = Int(e, "list"), NetProfitEarningRate = Num(e, "roe"), MoneyPerShare = Num(e, "undist"), AccuFundPerShare = Num(e, "reserve") };
             s.Financial = new FinancialInfo
             {
-                ReportDate = (int)Num(e, "report"), NetProfit = Num(e, "netProfit"), OutStandingShares = Num(e, "shares"), PublicFloatShareQty = Num(e, "float"),
+                ReportDate = Int(e, "report"), NetProfit = Num(e, "netProfit"), OutStandingShares = Num(e, "shares"), PublicFloatShareQty = Num(e, "float"),
                 TotalProperty = Num(e, "assets"), FlowProperty = Num(e, "flow"), MainIncoming = Num(e, "income"), TotalProfit = Num(e, "profit"),
                 EarningPerShare = Num(e, "eps"), AvgValuePerShare = Num(e, "bps"), TotalHolders = Num(e, "holders"), CurrentRatio = Num(e, "ratio"),
             };
@@ -145,10 +145,10 @@ namespace Stubs.Servers
             {
                 Day day = new Day
                 {
-                    Date = (int)Num(d, "date"), Open = Num(d, "open"), High = Num(d, "high"), Low = Num(d, "low"), Close = Num(d, "close"),
+                    Date = Int(d, "date"), Open = Num(d, "open"), High = Num(d, "high"), Low = Num(d, "low"), Close = Num(d, "close"),
                     Volume = Num(d, "volume"), Hold = Num(d, "hold"),
                 };
-                day.Seed = (int)Num(d, "seed");
+                day.Seed = Int(d, "seed");
                 if (!d.HasAttribute("seed"))
                     foreach (char c in s.Code.StockId)
                         day.Seed = day.Seed * 31 + c + day.Date;
@@ -156,6 +156,12 @@ namespace Stubs.Servers
                 s.Days.Add(day.Date, day);
             }
             return s;
+        }
+
+        private static int Int(XmlElement e, string name)
+        {
+            string v = e.GetAttribute(name);
+            return v.Length == 0 ? 0 : int.Parse(v, CultureInfo.InvariantCulture);
         }
 
         private static float Num(XmlElement e, string name)
