@@ -144,7 +144,7 @@ namespace BRITEZA.RENRILIN.AddIns
                     int index = Array.IndexOf(names, e.Name);
                     if (index != -1)
                     {
-                        this.sortField = (MarketDataField)(index + 1);
+                        this.sortField = (MarketDataField)Enum.Parse(typeof(MarketDataField), names[index]);
                     }
                     else
                     {
@@ -816,7 +816,7 @@ namespace BRITEZA.RENRILIN.AddIns
             int index = Array.IndexOf(names, this.sortField.ToString());
             if (index != -1)
             {
-                this.sortField = (MarketDataField)(index + 1);
+                this.sortField = (MarketDataField)Enum.Parse(typeof(MarketDataField), names[index]);
             }
             else
             {

@@ -245,6 +245,13 @@ namespace BRITEZA.RENRILIN.Tests
                 Reply90(head, R("000009", 99f), R("000004", 98f));
                 Assert.Equal(new[] { "000009", "000004", "000030" }, Codes(grid).Take(3));
                 Assert.Equal(99f, StockDA.Get(new StockCode(ExchangeType.SZSE, "000009")).Get<QuoteSnapShot>().LastPx);
+                // 按代码排: 字段 0, 带上本页的代码
+                p = At(grid, "代码");
+                Click(grid, p.X, p.Y);
+                Pump();
+                byte[] byCode = quote.Last(90);
+                Assert.Equal(0, byCode[0]);
+                Assert.Equal(grid.Grid.RecordCount, BitConverter.ToInt32(byCode, 15));
             }
         }
 
