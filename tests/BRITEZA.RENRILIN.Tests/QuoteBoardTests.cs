@@ -273,7 +273,7 @@ namespace BRITEZA.RENRILIN.Tests
         }
 
         [Fact]
-        public void IndexFuturesUseCommand20004()
+        public void IndexFuturesUseCommand20004AndPoll()
         {
             StockCode f = new StockCode(ExchangeType.CFFEX, "IF1013");
             StockDA.Set(f, new StockInfo { StockId = f.StockId, Symbol = "沪深300", InstrumentType = InstrumentType.IF, PrevClosePx = 3000 });
@@ -286,6 +286,11 @@ namespace BRITEZA.RENRILIN.Tests
                 Assert.Equal(1, BitConverter.ToInt32(body, 0));
                 Assert.Equal(3, body[4]);
                 Assert.Equal("IF1013", Encoding.Unicode.GetString(body, 5, 12));
+                // 股指期货每 2 秒轮询一次
+                int sent = quote.Requests.Count(r => r.Key == 20004);
+                Stopwatch sw = Stopwatch.StartNew();
+                while (sw.ElapsedMilliseconds < 2600) Application.DoEvents();
+                Assert.True(quote.Requests.Count(r => r.Key == 20004) > sent);
             }
         }
 
