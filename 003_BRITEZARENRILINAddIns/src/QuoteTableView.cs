@@ -627,6 +627,8 @@ namespace BRITEZA.RENRILIN.AddIns
             {
                 components.Dispose();
             }
+            // 视图销毁后不再轮询
+            timer.Dispose();
             base.Dispose(disposing);
         }
 

@@ -61,10 +61,22 @@ namespace BRITEZA.RENRILIN.Tests
         {
             for (int i = 0; i < 30; i++)
             {
-                StockCode sc = new StockCode(ExchangeType.SZSE, string.Format("{0:D6}", i + 1));
-                StockDA.Set(sc, new StockInfo { StockId = sc.StockId, Symbol = "股" + i, InstrumentType = InstrumentType.CNAEquity, PrevClosePx = 10 });
+                StockCode sc = new StockCode(ExchangeType.SZSE, Code(i + 1));
+                StockDA.Set(sc, new StockInfo { StockId = sc.StockId, Symbol = "股" + i, InstrumentType = InstrumentType.CNBEquity, PrevClosePx = 10 });
                 StockDA.Set(sc, new QuoteSnapShot { TradeTime = 150000, LastPx = 10 + i * 0.1f });
             }
+        }
+
+        /// <summary>本测试的证券代码 (不与行情替身的数据相重)</summary>
+        private static string Code(int i) { return (980000 + i).ToString(); }
+
+        /// <summary>只含本测试 30 只证券的报价文档 (选股类别)</summary>
+        private static readonly string Board = "报价 0.Category=Pick-" + string.Join(",", Enumerable.Range(1, 30).Select(i => "SZSE," + Code(i))) + "-0;0.ItemFunctionId=分时";
+
+        private static void ClearSelfSelect()
+        {
+            UserDefineFactory factory = UserDefineFactory.GetInstance();
+            foreach (StockCode sc in factory.GetStockListById(0).ToArray()) factory.DeleteStockFromUserDefineGroup(sc);
         }
 
         private Shell OpenShell(params System.Reflection.Assembly[] more)
@@ -168,11 +180,15 @@ namespace BRITEZA.RENRILIN.Tests
         {
             using (Shell shell = OpenShell())
             {
-                shell.LoadDocument("报价 0.Category=Instrument-CNAEquity-2;0.ItemFunctionId=分时");
+                ClearSelfSelect();
+                shell.LoadDocument("报价 0.Category=Instrument-CNBEquity-2;0.ItemFunctionId=分时");
                 Pump();
                 JdgReport grid = Find<JdgReport>(shell);
-                Assert.Equal(Enumerable.Range(1, grid.Grid.RowCount).Select(i => string.Format("{0:D6}", i)), Codes(grid));
-                Assert.Equal(10.2m, Math.Round(Convert.ToDecimal(grid.Grid.GetValue("最新", 2)), 2));
+                List<string> szB = StockDA.GetStockList(st => st.Data.Get<StockInfo>().InstrumentType == InstrumentType.CNBEquity && st.StockCode.Exchange == ExchangeType.SZSE)
+                    .Select(st => st.StockCode.StockId).ToList();
+                Assert.Equal(szB.Take(grid.Grid.RowCount), Codes(grid));
+                int row = Codes(grid).IndexOf(Code(3));
+                Assert.Equal(10.2m, Math.Round(Convert.ToDecimal(grid.Grid.GetValue("最新", row)), 2));
                 // 底部栏 "自选": 自选股为空, 表格清空
                 Toolbar bar = Find<Toolbar>(Find<BottomControl>(shell));
                 System.Drawing.RectangleF b = bar.Btns[6].Bounds;
@@ -185,7 +201,8 @@ namespace BRITEZA.RENRILIN.Tests
         [Fact]
         public void Command90BodyFollowsCategoryType()
         {
-            StockCode a = new StockCode(ExchangeType.SZSE, "000003"), b = new StockCode(ExchangeType.SZSE, "000005");
+            StockCode a = new StockCode(ExchangeType.SZSE, Code(3)), b = new StockCode(ExchangeType.SZSE, Code(5));
+            ClearSelfSelect();
             StockGroupMapping mapping = new StockGroupMapping();
             mapping.Items.Add(new StockGroupMappingItem { StockCode = a });
             mapping.Items[0].GroupIDs.Add(77);
@@ -196,18 +213,18 @@ namespace BRITEZA.RENRILIN.Tests
             StockDA.Set(LocalDBType.Conceptual, group);
             using (Shell shell = OpenShell())
             {
-                shell.LoadDocument("报价 0.Category=Instrument-CNAEquity-2");
+                shell.LoadDocument("报价 0.Category=Instrument-CNBEquity-2");
                 Pump();
-                // 字段 涨跌幅, 偏移 -1, 行数, 交易所 2, 类型 Instrument, 值 CNAEquity, 代码数 0
+                // 字段 涨跌幅, 偏移 -1, 行数, 交易所 2, 类型 Instrument, 值 CNBEquity, 代码数 0
                 byte[] body = quote.Last(90);
                 Assert.Equal(new byte[] { 4, 0xFF, 0xFF, 0xFF, 0xFF }, body.Take(5));
-                Assert.Equal(new byte[] { 2, 1, 2, 0, 0, 0, 0, 0, 0, 0 }, body.Skip(9));
+                Assert.Equal(new byte[] { 2, 1, 4, 0, 0, 0, 0, 0, 0, 0 }, body.Skip(9));
 
                 shell.LoadDocument("报价 0.Category=StockGroup-77-0");
                 Pump();
                 body = quote.Last(90);
                 Assert.Equal(new byte[] { 0, 2, 77, 0, 0, 0, 1, 0, 0, 0, 2 }, body.Skip(9).Take(11));
-                Assert.Equal("000003", Encoding.Unicode.GetString(body, 20, 12));
+                Assert.Equal(Code(3), Encoding.Unicode.GetString(body, 20, 12));
 
                 UserDefineFactory.GetInstance().InsertStockToUserDefineGroup(b);
                 shell.LoadDocument("报价 0.Category=Define-0-0");
@@ -215,7 +232,7 @@ namespace BRITEZA.RENRILIN.Tests
                 body = quote.Last(90);
                 Assert.Equal(0, body[0]);  // 自选按代码排
                 Assert.Equal(new byte[] { 0, 3, 0, 0, 0, 0, 1, 0, 0, 0, 2 }, body.Skip(9).Take(11));
-                Assert.Equal("000005", Encoding.Unicode.GetString(body, 20, 12));
+                Assert.Equal(Code(5), Encoding.Unicode.GetString(body, 20, 12));
                 UserDefineFactory.GetInstance().DeleteStockFromUserDefineGroup(b);
             }
         }
@@ -225,7 +242,7 @@ namespace BRITEZA.RENRILIN.Tests
         {
             using (Shell shell = OpenShell())
             {
-                shell.LoadDocument("报价 0.Category=Instrument-CNAEquity-2");
+                shell.LoadDocument(Board);
                 Pump();
                 JdgReport grid = Find<JdgReport>(shell);
                 System.Drawing.Point p = At(grid, "最新");
@@ -236,15 +253,15 @@ namespace BRITEZA.RENRILIN.Tests
                 Assert.Equal(-1, BitConverter.ToInt32(head, 1));
                 // 先按本地数据排 (现价降序); 头不符(偏移不同)的应答不用
                 List<string> local = Codes(grid);
-                Assert.Equal("000030", local[0]);
+                Assert.Equal(Code(30), local[0]);
                 byte[] stale = (byte[])head.Clone();
                 stale[1] = 0x7F;
-                Reply90(stale, R("000009", 99f));
+                Reply90(stale, R(Code(9), 99f));
                 Assert.Equal(local, Codes(grid));
                 // 头相符: 服务器给的顺序排到页首, 快照写入 StockDA
-                Reply90(head, R("000009", 99f), R("000004", 98f));
-                Assert.Equal(new[] { "000009", "000004", "000030" }, Codes(grid).Take(3));
-                Assert.Equal(99f, StockDA.Get(new StockCode(ExchangeType.SZSE, "000009")).Get<QuoteSnapShot>().LastPx);
+                Reply90(head, R(Code(9), 99f), R(Code(4), 98f));
+                Assert.Equal(new[] { Code(9), Code(4), Code(30) }, Codes(grid).Take(3));
+                Assert.Equal(99f, StockDA.Get(new StockCode(ExchangeType.SZSE, Code(9))).Get<QuoteSnapShot>().LastPx);
                 // 按代码排: 字段 0, 带上本页的代码
                 p = At(grid, "代码");
                 Click(grid, p.X, p.Y);
@@ -260,7 +277,7 @@ namespace BRITEZA.RENRILIN.Tests
         {
             using (Shell shell = OpenShell())
             {
-                shell.LoadDocument("报价 0.Category=Instrument-CNAEquity-2");
+                shell.LoadDocument(Board);
                 Pump();
                 JdgReport grid = Find<JdgReport>(shell);
                 int rows = grid.Grid.RowCount;
@@ -268,7 +285,7 @@ namespace BRITEZA.RENRILIN.Tests
                 Pump();
                 Assert.Equal(2, grid.GetPageIndex());
                 Assert.Equal(-(rows + 1), BitConverter.ToInt32(quote.Last(90), 1));
-                Assert.Equal(string.Format("{0:D6}", rows + 1), Codes(grid)[0]);
+                Assert.Equal(Code(rows + 1), Codes(grid)[0]);
             }
         }
 
@@ -299,7 +316,7 @@ namespace BRITEZA.RENRILIN.Tests
         {
             using (Shell shell = OpenShell())
             {
-                shell.LoadDocument("报价 0.Category=Instrument-CNAEquity-2");
+                shell.LoadDocument("报价 0.Category=Instrument-CNBEquity-2");
                 Pump();
                 JdgReport grid = Find<JdgReport>(shell);
                 Assert.True(grid.Grid.Columns["最新"].Visible);
@@ -335,7 +352,7 @@ namespace BRITEZA.RENRILIN.Tests
             ClientSettings.Set("Document.分时", "测试分时");
             using (Shell shell = OpenShell(typeof(ChartPart).Assembly))
             {
-                shell.LoadDocument("报价 0.Category=Instrument-CNAEquity-2;0.ItemFunctionId=分时");
+                shell.LoadDocument(Board);
                 Pump();
                 QuoteTableView view = (QuoteTableView)shell.CurrentParts[0];
                 StockCode changed = new StockCode();
@@ -343,7 +360,7 @@ namespace BRITEZA.RENRILIN.Tests
                 JdgReport grid = Find<JdgReport>(view);
                 System.Drawing.Point p = At(grid, "名称", 3);
                 Click(grid, p.X, p.Y, true);
-                StockCode expected = new StockCode(ExchangeType.SZSE, "000004");
+                StockCode expected = new StockCode(ExchangeType.SZSE, Code(4));
                 Assert.Equal(expected, changed);
                 Assert.Equal(expected, ((ChartPart)shell.CurrentParts[0]).StockCode);
             }
@@ -355,7 +372,7 @@ namespace BRITEZA.RENRILIN.Tests
             ClientSettings.Set("Document.分时", "测试分时");
             using (Shell shell = OpenShell(typeof(ChartPart).Assembly))
             {
-                shell.LoadDocument("报价[混合版] 0.Category=Instrument-CNAEquity-2;0.ItemFunctionId=分时");
+                shell.LoadDocument(Board.Replace("报价 ", "报价[混合版] "));
                 Pump();
                 QuoteTableView view = (QuoteTableView)shell.CurrentParts[0];
                 StockCode changed = new StockCode();
@@ -363,7 +380,7 @@ namespace BRITEZA.RENRILIN.Tests
                 JdgReport grid = Find<JdgReport>(view);
                 System.Drawing.Point p = At(grid, "名称", 1);
                 Click(grid, p.X, p.Y, true);
-                Assert.Equal(new StockCode(ExchangeType.SZSE, "000002"), changed);
+                Assert.Equal(new StockCode(ExchangeType.SZSE, Code(2)), changed);
                 Assert.Same(view, shell.CurrentParts[0]);
             }
         }
@@ -371,9 +388,9 @@ namespace BRITEZA.RENRILIN.Tests
         [Fact]
         public void DraggingRowInSelfSelectReordersUsersList()
         {
-            StockCode[] codes = { new StockCode(ExchangeType.SZSE, "000001"), new StockCode(ExchangeType.SZSE, "000002"), new StockCode(ExchangeType.SZSE, "000003") };
+            StockCode[] codes = { new StockCode(ExchangeType.SZSE, Code(1)), new StockCode(ExchangeType.SZSE, Code(2)), new StockCode(ExchangeType.SZSE, Code(3)) };
             UserDefineFactory factory = UserDefineFactory.GetInstance();
-            foreach (StockCode sc in factory.GetStockListById(0).ToArray()) factory.DeleteStockFromUserDefineGroup(sc);
+            ClearSelfSelect();
             foreach (StockCode sc in codes) factory.InsertStockToUserDefineGroup(sc);
             using (Shell shell = OpenShell())
             {
@@ -384,7 +401,7 @@ namespace BRITEZA.RENRILIN.Tests
                 Call(grid, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, from.X, from.Y, 0));
                 Call(grid, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, to.X, to.Y, 0));
                 Assert.Equal(new[] { codes[1], codes[2], codes[0] }, factory.GetStockListById(0));
-                Assert.Equal(new[] { "000002", "000003", "000001" }, Codes(grid));
+                Assert.Equal(new[] { Code(2), Code(3), Code(1) }, Codes(grid));
             }
             foreach (StockCode sc in codes) factory.DeleteStockFromUserDefineGroup(sc);
         }
