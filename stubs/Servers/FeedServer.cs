@@ -25,7 +25,16 @@ namespace Stubs.Servers
             string root = Path.GetFullPath(QuoteData.DataPath("FeedFolder", @"Data\Feed"));
             listener = new HttpListener();
             listener.Prefixes.Add(prefix);
-            listener.Start();
+            try
+            {
+                listener.Start();
+            }
+            catch (Exception ex)
+            {
+                // 端口被占用等: 程序照常运行, 只是没有本机的 RSS/论坛数据
+                System.Diagnostics.Trace.WriteLine(ex);
+                return;
+            }
             new Thread(() => Serve(root)) { IsBackground = true, Name = "FeedServer" }.Start();
         }
 

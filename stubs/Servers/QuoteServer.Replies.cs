@@ -301,7 +301,7 @@ namespace Stubs.Servers
         }
 
         /// <summary>
-        /// 板块的统计: 涨幅按流通市值加权, 均复权涨幅为成员涨幅的平均, 领涨股为涨幅最大的成员
+        /// 板块的统计: 涨幅(均涨幅)为成员涨幅的平均, 均复权涨幅(权涨幅)按流通市值加权, 领涨股为涨幅最大的成员
         /// </summary>
         private HotPlate Plate(int id)
         {
@@ -338,11 +338,11 @@ namespace Stubs.Servers
             if (p.StockNum > 0)
             {
                 p.AvgPrice = prices / p.StockNum;
-                p.AvgUpDownRatio = rates / p.StockNum;
+                p.UpRange = rates / p.StockNum;
                 p.ThreeMinuteUpRange = rates3 / p.StockNum;
                 p.UpsRatio = p.UpsRatio * 100 / p.StockNum;
             }
-            p.UpRange = prevCap > 0 && cap > 0 ? (cap / prevCap - 1) * 100 : 0;
+            p.AvgUpDownRatio = prevCap > 0 && cap > 0 ? (cap / prevCap - 1) * 100 : 0;
             p.DealRate = buy > 0 ? sell / buy : 0;
             p.TurnOverRate = floatQty > 0 ? p.TotalVolume / floatQty * 100 : 0;
             p.PE = profit > 0 ? value / profit : 0;
