@@ -6,7 +6,8 @@ namespace BRITEZA.RENRILIN.AddIns
 {
     /// <summary>
     /// 网页窗口：跑马灯点击标题或新窗口链接时，由插件经反射从 AddIns\WebChannel.dll 创建，非模态显示。
-    /// 标题栏文字即 title；Mono 下 WebBrowser 不显示网页，窗口为空白。
+    /// 标题栏文字为 title（空时为网址）。调用方取的 Show(Control) 即 Form.Show(IWin32Window)，Activate 即 Form.Activate。
+    /// Mono 下 WebBrowser 不显示网页，窗口为空白。
     /// </summary>
     public class WebBrowserView : Form
     {
@@ -14,7 +15,7 @@ namespace BRITEZA.RENRILIN.AddIns
 
         public WebBrowserView(string url, Size size, string title)
         {
-            Text = title;
+            Text = string.IsNullOrEmpty(title) ? url : title;
             ClientSize = size;
             StartPosition = FormStartPosition.CenterScreen;
             webBrowser.Dock = DockStyle.Fill;
@@ -26,12 +27,6 @@ namespace BRITEZA.RENRILIN.AddIns
         public WebBrowser WebBrowser
         {
             get { return webBrowser; }
-        }
-
-        /// <summary>以 owner 所在窗体为所有者显示（owner 为 null 时无所有者）。</summary>
-        public void Show(Control owner)
-        {
-            base.Show(owner);
         }
     }
 }

@@ -41,12 +41,12 @@ namespace BRITEZA.RENRILIN.AddIns {
                     foreach (var i in Owner.Items) {
                         it = (ToolStripItem)i;
                         if (it.Equals(this)) {
-                            this.Width = it.Width;
+                            base.Size = it.Bounds.Size;
                             break;
                         }
                     }
                 } else {
-                    this.Width = Owner.Width - w;
+                    base.Size = new System.Drawing.Size(Owner.Width - w, base.Size.Height);
                 }
 
                 return base.Size;
@@ -54,6 +54,13 @@ namespace BRITEZA.RENRILIN.AddIns {
             set {
                 base.Size = value;
             }
+        }
+
+        /// <summary>
+        /// Mono lays out every item by GetPreferredSize, so the width comes from Size there too.
+        /// </summary>
+        public override System.Drawing.Size GetPreferredSize(System.Drawing.Size constrainingSize) {
+            return Size;
         }
     }
 }

@@ -149,9 +149,9 @@ namespace BRITEZA.RENRILIN.AddIns {
                         xdoc.XmlResolver = null;
                         xdoc.Load(fileName);
                         RssText = xdoc.SelectNodes("rss/channel/item");
-                        // ResetScrollText increments before reading. After a reload the first
-                        // headline shown is item 1, or item 0 when the feed has a single item.
-                        textIndex = 0;
+                        // ResetScrollText increments before reading, so -1 makes item 0 the
+                        // first headline shown after a reload.
+                        textIndex = -1;
                     } catch {
                     } finally {
                         act.EndInvoke(result);
@@ -368,10 +368,13 @@ namespace BRITEZA.RENRILIN.AddIns {
 
             bool isFormOpen = false;
             foreach (Form f in Application.OpenForms) {
-                if (f.Text == title)
+                if (f.Text == title) {
                     isFormOpen = true;
+                    wbvInstance = f;
+                }
             }
-            // A new view is created only when no open form's Text equals title.
+            // A new view is created only when no open form's Text equals title; otherwise that
+            // form is activated.
             if (wbvInstance == null && !isFormOpen) {
                 wbvInstance = Activator.CreateInstance(wbvType, new object[] { url, size, title }); // ... the args
                 PropertyInfo propWebBrowser = wbvType.GetProperty("WebBrowser");

@@ -167,10 +167,13 @@ namespace BRITEZA.RENRILIN.AddIns {
 
             bool isFormOpen = false;
             foreach (Form f in Application.OpenForms) {
-                if (f.Text == title)
+                if (f.Text == title) {
                     isFormOpen = true;
+                    wbvInstance = f;
+                }
             }
-            // A new view is created only when no open form's Text equals title.
+            // A new view is created only when no open form's Text equals title; otherwise that
+            // form is activated.
             if (wbvInstance == null && !isFormOpen) {
                 wbvInstance = Activator.CreateInstance(wbvType, new object[] { url, size, title }); // ... the args
                 //获取行情应用的滚动条显示属性
