@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -28,9 +29,29 @@ namespace BRITEZA.RENRILIN.Tests
             }
         }
 
+        // 上证A股四只(与其它测试的深证、期货证券不相干; StockDA 是全局的)
+        private const string Data = @"<QuoteData date='20261214' time='133000'>
+  <TradeDates>20261209 20261210 20261211 20261214</TradeDates>
+  <Stock code='SH600000' name='浦发银行' type='CNAEquity' decimals='2' prev='10.24'>
+    <Day date='20261211' open='10.22' high='10.29' low='10.15' close='10.24' volume='44512000'/>
+    <Day date='20261214' open='10.26' high='10.28' low='10.19' close='10.22' volume='35108100'/>
+  </Stock>
+  <Stock code='SH601398' name='工商银行' type='CNAEquity' decimals='2' prev='6.92'>
+    <Day date='20261214' open='6.93' high='6.97' low='6.91' close='6.93' volume='203858500'/>
+  </Stock>
+  <Stock code='SH600519' name='贵州茅台' type='CNAEquity' decimals='2' prev='1504.09'>
+    <Day date='20261214' open='1500.61' high='1544.56' low='1495.81' close='1533.62' volume='3394300'/>
+  </Stock>
+  <Stock code='SH600036' name='招商银行' type='CNAEquity' decimals='2' prev='41.30'>
+    <Day date='20261214' open='41.20' high='41.95' low='40.88' close='41.02' volume='52340000'/>
+  </Stock>
+</QuoteData>";
+
         private static QuoteServer Start(EventBroker broker)
         {
-            QuoteServer server = new QuoteServer { Broker = broker };
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, Data);
+            QuoteServer server = new QuoteServer(file) { Broker = broker };
             server.Login("guest", "");
             server.LoadBaseData();
             return server;
@@ -55,29 +76,26 @@ namespace BRITEZA.RENRILIN.Tests
             QuoteTableView view = new QuoteTableView { Dock = DockStyle.Fill, StockQuote = server, Style = new Style() };
             broker.Register(view);
             JMarketReport quote = (JMarketReport)Field(view, "quote");
-            using (Form form = new Form { ClientSize = new Size(700, 190) })
+            using (Form form = new Form { ClientSize = new Size(700, 125) })
             {
                 form.Controls.Add(view);
                 form.Show();
                 Pump();
-                // A股 of both exchanges (with 中小、创业), sorted by 涨跌幅 descending, second page
-                view.Category = Category.Parse("Instrument-CNAEquity-0");
+                // 上证A股, 按涨跌幅降序, 第二页
+                view.Category = Category.Parse("Instrument-CNAEquity-1");
                 Pump();
                 int rows = quote.GetSecurityIDs().Count;
                 Assert.True(((JdgReport)Field(quote, "jdgReport")).SetPageIndex(2));
                 Pump();
 
-                // Expected: today's last minute price against the previous close, from the minute data
-                List<StockCode> sorted = StockDA.GetStockList(s => s.Data.Get<StockInfo>().InstrumentType == InstrumentType.CNAEquity
-                        || s.Data.Get<StockInfo>().InstrumentType == InstrumentType.SME || s.Data.Get<StockInfo>().InstrumentType == InstrumentType.GEM)
-                    .Select(s => s.StockCode).OrderByDescending(code =>
-                    {
-                        server.RequestMinuteData(code.Exchange, code.StockId, 0);
-                        MinuteDataItem last = StockDA.Get(code).Get<MinuteDataItem[]>().Last(m => m.LastPx > 0);
-                        return (last.LastPx - StockDA.Get(code).Get<StockInfo>().PrevClosePx) / StockDA.Get(code).Get<StockInfo>().PrevClosePx;
-                    }).ToList();
-                Assert.Equal(7, sorted.Count);
-                Assert.InRange(rows, 1, 6);
+                // 预期: 当日最后一分钟的价格对昨收的涨跌幅, 取自分时数据
+                List<StockCode> sorted = new[] { "600000", "601398", "600519", "600036" }.Select(id => new StockCode(ExchangeType.SH, id)).OrderByDescending(code =>
+                {
+                    server.RequestMinuteData(code.Exchange, code.StockId, 0);
+                    MinuteDataItem last = StockDA.Get(code).Get<MinuteDataItem[]>().Last(m => m.LastPx > 0);
+                    return (last.LastPx - StockDA.Get(code).Get<StockInfo>().PrevClosePx) / StockDA.Get(code).Get<StockInfo>().PrevClosePx;
+                }).ToList();
+                Assert.InRange(rows, 2, 3);
                 Assert.Equal(-rows - 1, quote.SortOffset);
                 Assert.Equal(sorted.Skip(rows).Take(rows), quote.GetSecurityIDs());
             }
@@ -97,7 +115,7 @@ namespace BRITEZA.RENRILIN.Tests
 
             Assert.Equal(new[] { code, code }, replies.Items.Select(i => i.StockCode));
             Assert.Equal(new[] { 20261211, 0 }, replies.Items.Select(i => i.Data));
-            // 历史日: 全天 241 个分钟(前 10 个集合竞价位置为空), 开盘与收盘为数据文件中的值
+            // 历史日: 全天 241 个分钟(前 10 个集合竞价位置为空), 开盘与收盘为数据中的值
             MinuteDataItem[] day = StockDA.Get(code).GetTempData<MinuteDataItem[]>("20261211");
             Assert.Equal(251, day.Length);
             Assert.Equal(new[] { 930, 1130, 1301, 1500 }, new[] { day[10].TimeStamp, day[130].TimeStamp, day[131].TimeStamp, day[250].TimeStamp });
