@@ -43,22 +43,35 @@ namespace Stubs.Servers
             while (true)
             {
                 HttpListenerContext context = listener.GetContext();
-                string path = Path.GetFullPath(Path.Combine(root, Uri.UnescapeDataString(context.Request.Url.AbsolutePath).TrimStart('/')));
-                if (!File.Exists(path))
-                    path = Path.Combine(Path.GetDirectoryName(path), "default" + Path.GetExtension(path));
-                using (HttpListenerResponse response = context.Response)
+                try
                 {
-                    if (!path.StartsWith(root) || !File.Exists(path))
-                    {
-                        response.StatusCode = 404;
-                        continue;
-                    }
-                    string ext = Path.GetExtension(path);
-                    response.ContentType = (ext == ".xml" || ext == ".jsp" ? "text/xml" : ext.EndsWith("html") ? "text/html" : "application/octet-stream") + "; charset=utf-8";
-                    byte[] body = File.ReadAllBytes(path);
-                    response.ContentLength64 = body.Length;
-                    response.OutputStream.Write(body, 0, body.Length);
+                    Answer(context, root);
                 }
+                catch (Exception ex)
+                {
+                    // 如客户端提前断开: 只丢弃这一个请求
+                    System.Diagnostics.Trace.WriteLine(ex);
+                }
+            }
+        }
+
+        private static void Answer(HttpListenerContext context, string root)
+        {
+            string path = Path.GetFullPath(Path.Combine(root, Uri.UnescapeDataString(context.Request.Url.AbsolutePath).TrimStart('/')));
+            if (!File.Exists(path))
+                path = Path.Combine(Path.GetDirectoryName(path), "default" + Path.GetExtension(path));
+            using (HttpListenerResponse response = context.Response)
+            {
+                if (!path.StartsWith(root) || !File.Exists(path))
+                {
+                    response.StatusCode = 404;
+                    return;
+                }
+                string ext = Path.GetExtension(path);
+                response.ContentType = (ext == ".xml" || ext == ".jsp" ? "text/xml" : ext.EndsWith("html") ? "text/html" : "application/octet-stream") + "; charset=utf-8";
+                byte[] body = File.ReadAllBytes(path);
+                response.ContentLength64 = body.Length;
+                response.OutputStream.Write(body, 0, body.Length);
             }
         }
     }
