@@ -12,6 +12,7 @@ namespace BRITEZA.RENRILIN.AddIn
     {
         private Bitmap tierLayer;
         private bool tier;
+        private bool drawingMain;
 
         public bool Tier
         {
@@ -36,6 +37,9 @@ namespace BRITEZA.RENRILIN.AddIn
                 Invoke(new Action(DrawTier));
                 return;
             }
+            // 主层重画中(如 OnDraw 内的区域变化通知)请求的分层随主层一起画
+            if (drawingMain)
+                return;
             if (!tier)
             {
                 Draw();
@@ -45,6 +49,26 @@ namespace BRITEZA.RENRILIN.AddIn
                 return;
             if (DrawLayer(ref tierLayer, DrawOverMain))
                 DrawActiveObjects();
+        }
+
+        public override void Draw()
+        {
+            if (InvokeRequired)
+            {
+                Invoke(new Action(Draw));
+                return;
+            }
+            if (drawingMain)
+                return;
+            drawingMain = true;
+            try
+            {
+                base.Draw();
+            }
+            finally
+            {
+                drawingMain = false;
+            }
         }
 
         /// <summary>

@@ -36,10 +36,10 @@ namespace BRITEZA.RENRILIN.Client.Common
                     else if (onError != null)
                         onError(error);
                 };
-                if (context != null)
-                    context.Post(back, null);
-                else if (owner != null && owner.IsHandleCreated)
+                if (owner != null && owner.IsHandleCreated)
                     owner.BeginInvoke(back, new object[] { null });
+                else if (context != null)
+                    context.Post(back, null);
                 else
                     back(null);
             });

@@ -1,0 +1,429 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+
+using BRITEZA.RENRILIN.AddIn;
+using BRITEZA.RENRILIN.AddIns;
+using BRITEZA.RENRILIN.Client;
+using BRITEZA.RENRILIN.Client.Common;
+using BRITEZA.RENRILIN.Entity;
+using BRITEZA.RENRILIN.Entity.Interface;
+using BRITEZA.RENRILIN.IoC;
+using BRITEZA.RENRILIN.MVC.EventBroker;
+using BRITEZA.RENRILIN.Remoting;
+using Xunit;
+
+namespace BRITEZA.RENRILIN.Tests
+{
+    /// <summary>
+    /// 分时走势(RTMinView)：由外壳按文档“分时”打开，行情请求记在 Quote 中，应答直接交给视图的订阅方法；
+    /// 画出的结果从图的屏幕位图上按颜色数像素。右键菜单测试中够不着，菜单项所设的图属性用反射设置。
+    /// </summary>
+    public class IntradayChartTests : IDisposable
+    {
+        static readonly StockCode Pf = new StockCode(ExchangeType.SHSE, "600000");
+        static readonly StockCode Next = new StockCode(ExchangeType.SHSE, "600004");
+        static readonly StockCode Index = new StockCode(ExchangeType.SHSE, "000001");
+        static readonly StockCode Hs300 = new StockCode(ExchangeType.SZSE, "399300");
+        const int Today = 20261211;
+
+        readonly Quote quote = new Quote();
+        readonly FakeRemoting remoting = new FakeRemoting();
+        readonly Style style = new Style();
+        readonly Shell shell;
+        readonly RTMinView view;
+
+        public IntradayChartTests()
+        {
+            DataConfig.SetValue("DefineNewsMine", "off");
+            SetStock(Pf, "浦发银行", 10f, InstrumentType.ShangHaiA, 0.2f);
+            SetStock(Next, "白云机场", 8f, InstrumentType.ShangHaiA, 0.1f);
+            SetStock(Index, "上证指数", 3000f, InstrumentType.CNIndex, 20f);
+            SetStock(Hs300, "沪深300", 3500f, InstrumentType.CNIndex, 20f);
+            foreach (ExchangeType ex in new[] { ExchangeType.SHSE, ExchangeType.SZSE })
+                StockDA.Set(ex, new MarketInfo { OrigDate = Today, OrigTime = 150000, Closed = true });
+            StockDA.SetData("TradeDates", new[] { 20261208, 20261209, 20261210, Today });
+            StockDA.ResetStockCodeList(new List<StockCode> { Pf, Next });
+            ClientSettings.Set("Document.分时", "分时走势");
+
+            DependencyContainer container = new DependencyContainer();
+            container.Register<IStockQuote>(quote);
+            container.Register<IRemoting>(remoting);
+            container.Register(style);
+            shell = new Shell(container, new EventBroker(null), typeof(RTMinView).Assembly);
+            shell.Show();
+            shell.LoadDocument("分时 0.StockCode=600000");
+            view = (RTMinView)shell.CurrentParts[0];
+            Application.DoEvents();
+        }
+
+        public void Dispose()
+        {
+            shell.Dispose();
+        }
+
+        static MinuteDataItem[] Minutes(float prev, float amp)
+        {
+            int[] times = DataUtility.RTMinTimes(ExchangeType.SHSE);
+            MinuteDataItem[] md = new MinuteDataItem[251];
+            for (int i = 0; i < md.Length; i++)
+            {
+                md[i].TimeStamp = times[i];
+                if (i < 10)
+                    continue;
+                md[i].LastPx = prev + amp * (float)Math.Sin(i / 20.0);
+                md[i].AveragePx = prev + amp / 2 * (float)Math.Sin(i / 40.0);
+                md[i].Volume = 1000 + 300 * (i % 5);
+            }
+            return md;
+        }
+
+        static void SetStock(StockCode code, string name, float prev, InstrumentType type, float amp)
+        {
+            StockDA.Set(code, new StockInfo { StockId = code.StockId, Symbol = name, PrevClosePx = prev, Decimals = 2, InstrumentType = type,
+                TodayTopPrice = prev * 1.1f, TodayBottomPrice = prev * 0.9f });
+            StockDA.Set(code, new QuoteInfo { ListDate = 20000101 });
+            StockDA.Set(code, Minutes(prev, amp));
+        }
+
+        object Diagram { get { return Field(view, "diagram"); } }
+
+        static object Field(object o, string name)
+        {
+            return o.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+        }
+
+        static object Prop(object o, string name, object value = null)
+        {
+            PropertyInfo p = o.GetType().GetProperty(name);
+            if (value != null)
+                p.SetValue(o, value, null);
+            return p.GetValue(o, null);
+        }
+
+        void Call(string method, EventArgs e)
+        {
+            typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { e.GetType() }, null)
+                .Invoke(view, new object[] { e });
+            Application.DoEvents();
+        }
+
+        void Key(Keys key, bool up = false)
+        {
+            Call(up ? "OnKeyUp" : "OnKeyDown", new KeyEventArgs(key));
+        }
+
+        void Mouse(string method, float x, float y, MouseButtons button = MouseButtons.Left, int clicks = 1)
+        {
+            Call(method, new MouseEventArgs(button, clicks, (int)x, (int)y, 0));
+        }
+
+        RectangleF Panel(int i)
+        {
+            return ((IList<PortionInfo>)Prop(Diagram, "Portions"))[i].Bounds;
+        }
+
+        /// <summary>屏幕位图上 rect 内颜色为 color 的像素数</summary>
+        int Count(Color color, RectangleF rect)
+        {
+            Bitmap screen = (Bitmap)typeof(BRITEZA.RENRILIN.Controls.JChart).GetField("screen", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view);
+            int n = 0;
+            Rectangle r = Rectangle.Intersect(Rectangle.Round(rect), new Rectangle(Point.Empty, screen.Size));
+            for (int x = r.Left; x < r.Right; x++)
+                for (int y = r.Top; y < r.Bottom; y++)
+                    if (screen.GetPixel(x, y).ToArgb() == color.ToArgb())
+                        n++;
+            return n;
+        }
+
+        static void Wait(Func<bool> done)
+        {
+            Stopwatch sw = Stopwatch.StartNew();
+            while (!done() && sw.ElapsedMilliseconds < 5000)
+                Application.DoEvents();
+        }
+
+        [Fact]
+        public void ChartOfTheDayDrawsPriceAverageAndVolume()
+        {
+            Assert.Contains("min 1 600000 0", quote.Log);
+            Assert.True(Count(style.TagColor, Panel(0)) > 200, "last-price line");
+            Assert.True(Count(style.VolumeColor, Panel(0)) > 200, "average line");
+            Assert.True(Count(style.VolumeUpColor, Panel(1)) + Count(style.VolumeDownColor, Panel(1)) > 500, "volume bars");
+            Assert.True(Count(style.UpColor, new RectangleF(0, Panel(0).Y, Panel(0).X, Panel(0).Height / 2)) > 20, "price labels");
+        }
+
+        [Fact]
+        public void PageDownSwitchesSecurityAndLinkageDoesNotEcho()
+        {
+            List<StockCode> raised = new List<StockCode>();
+            view.StockChanged += (s, e) => raised.Add(e.Data);
+            Key(Keys.Next, true);
+            Assert.Equal(Next, view.StockCode);
+            Assert.Equal(new[] { Next }, raised);
+            Assert.Contains("min 1 600004 0", quote.Log);
+            view.SetStock(this, new DataEventArgs<StockCode>(Pf));
+            Assert.Equal(Pf, view.StockCode);
+            Assert.Single(raised);
+        }
+
+        [Fact]
+        public void HistoricalDayIsRequestedAndDrawnThenLiveDayBack()
+        {
+            StockDA.Get(Pf).SetTempData("20261210", Minutes(9.9f, 0.2f));
+            view.TradeDate = new TradeDate(20261210, 9.9f);
+            Assert.Contains("min 1 600000 20261210", quote.Log);
+            Assert.True(Count(style.TagColor, Panel(0)) > 200);
+            view.TradeDate = default(TradeDate);
+            Assert.Equal("min 1 600000 0", quote.Log.Last(l => l.StartsWith("min 1 600000")));
+        }
+
+        [Fact]
+        public void MoreDaysRequestEarlierDaysNewestFirstAndDrawThem()
+        {
+            StockDA.Get(Pf).SetTempData("20261209", Minutes(9.8f, 0.2f));
+            StockDA.Get(Pf).SetTempData("20261210", Minutes(9.9f, 0.2f));
+            Key(Keys.Down);
+            Key(Keys.Down);
+            Assert.Equal(new[] { "min 1 600000 20261210", "min 1 600000 20261210", "min 1 600000 20261209" },
+                quote.Log.Where(l => l.StartsWith("min 1 600000 2")).ToArray());
+            RectangleF p = Panel(0);
+            Assert.True(Count(style.TagColor, new RectangleF(p.X + 1, p.Y + 1, p.Width / 3 - 2, p.Height - 2)) > 50, "first day drawn");
+        }
+
+        [Fact]
+        public void CursorFollowsMouseAndEndKeyWithReadout()
+        {
+            RectangleF p = Panel(0), v = Panel(1);
+            float x = p.X + p.Width / 4;
+            Mouse("OnMouseMove", x, p.Y + 40, MouseButtons.None, 0);
+            RTMinFloat readout = view.Controls.OfType<RTMinFloat>().Single();
+            Assert.True(readout.Visible);
+            Assert.True(readout.Left > p.X + p.Width / 2, "readout opposite the cursor");
+            XYStatus xy = (XYStatus)Prop(Diagram, "XYStatus");
+            int column = XYUtility.GetX(xy.Current, xy.N, xy.Offset, (RectangleF)Prop(Diagram, "Bounds"));
+            Assert.True(Count(style.TagColor, new RectangleF(column, v.Y + 1, 1, v.Height - 2)) > v.Height * 0.9f, "vertical line");
+            Key(Keys.End);
+            Assert.Equal(xy.End, xy.Current);
+        }
+
+        [Fact]
+        public void HalfDayBeforeOrderAndPriceLimitChangeSlotsAndAxis()
+        {
+            XYStatus xy = (XYStatus)Prop(Diagram, "XYStatus");
+            Assert.Equal(new[] { 241, 10 }, new[] { xy.N, xy.Offset });
+            Key(Keys.Tab);
+            Assert.Equal(new[] { 120, 131 }, new[] { xy.N, xy.Offset });
+            Key(Keys.Tab);
+            Prop(Diagram, "BeforeOrder", true);
+            view.Draw();
+            Assert.Equal(new[] { 251, 0 }, new[] { xy.N, xy.Offset });
+            Prop(Diagram, "PriceLimit", true);
+            view.Draw();
+            Assert.Equal(2f, ((IList<PortionInfo>)Prop(Diagram, "Portions"))[0].Range, 3);
+        }
+
+        [Fact]
+        public void OverlayIsRequestedDrawnAndCleared()
+        {
+            object addons = Prop(Diagram, "Addons");
+            addons.GetType().GetMethod("SetMainIndex").Invoke(addons, new object[] { Pf, true });
+            view.OnQuoteDataUpdate(this, EventArgs.Empty);
+            Assert.Contains("min 1 000001 0", quote.Log);
+            view.Draw();
+            Assert.True(Count(style.DefineColors[1], Panel(0)) > 100);
+            addons.GetType().GetMethod("Clear").Invoke(addons, null);
+            view.Draw();
+            Assert.Equal(0, Count(style.DefineColors[1], Panel(0)));
+        }
+
+        [Fact]
+        public void EachIndicatorTabDrawsLinesAndHs300RequestsUpDownCounts()
+        {
+            Prop(Diagram, "IsShowIndex", true);
+            IndexPortionDiagram ipd = (IndexPortionDiagram)Field(Diagram, "indexPortionDiagram");
+            foreach (string name in new[] { "MACD", "RSI", "KDJ", "BOLL", "CCI", "OBV", "WR", "ROC", "DMI" })
+            {
+                ipd.IdxName = name;
+                view.Draw();
+                RectangleF r = ipd.Portion.Bounds;
+                int drawn = 0;
+                foreach (var line in ((BRITEZA.IndexCenterCore.Common.IndexResultSet)Field(ipd, "result")).Lines)
+                    drawn += Count(line.LineColor, r);
+                Assert.True(drawn > 100, name);
+            }
+
+            view.StockCode = Hs300;
+            Assert.True(ipd.IsUdsEnabled);
+            ipd.IdxName = "涨跌家数";
+            view.OnQuoteDataUpdate(this, EventArgs.Empty);
+            Assert.Equal(20011, quote.Command);
+            Assert.Equal(21, quote.Body.Length);
+            Assert.Equal(930, BitConverter.ToInt32(quote.Body, 17));
+            view.OnResponsed(this, new ResponseEventArgs<ResponseData>(UpDownReply(Pf)));
+            Assert.Null(ipd.udsData);
+            view.OnResponsed(this, new ResponseEventArgs<ResponseData>(UpDownReply(Hs300)));
+            Assert.Equal(240, ipd.udsData.Length);
+            Assert.True(Count(style.UpColor, ipd.Portion.Bounds) > 100);
+        }
+
+        static ResponseData UpDownReply(StockCode code)
+        {
+            MemoryStream ms = new MemoryStream();
+            ms.Write(BinaryUtility.GetBytes(code), 0, 13);
+            ms.Write(BitConverter.GetBytes(Today), 0, 4);
+            ms.Write(BitConverter.GetBytes(240), 0, 4);
+            for (int i = 0; i < 240; i++)
+                foreach (int v in new[] { DataUtility.RTMinTimes(ExchangeType.SZSE)[i + 10], 150 + i, 140 })
+                    ms.Write(BitConverter.GetBytes(v), 0, 4);
+            return new ResponseData((int)MsgID.StockUpDownStatData, true, ms.ToArray());
+        }
+
+        [Fact]
+        public void OrderTicketLinesAreRequestedAndDrawnWithDepth()
+        {
+            remoting.Identity.Right.DataLevel = UserDataLevel.Depth;
+            Prop(Diagram, "OrderTicketsPrice", true);
+            view.OnQuoteDataUpdate(this, EventArgs.Empty);
+            Assert.Equal((int)MsgID.MinuteLatestTimeAndBananaLine, quote.Command);
+            Assert.Equal(BinaryUtility.GetBytes(Pf), quote.Body);
+            int before = Count(style.DownColor, Panel(0));
+            view.OnResponsed(this, new ResponseEventArgs<ResponseData>(TicketReply(Next)));
+            Assert.Equal(before, Count(style.DownColor, Panel(0)));
+            view.OnResponsed(this, new ResponseEventArgs<ResponseData>(TicketReply(Pf)));
+            Assert.True(Count(style.DownColor, Panel(0)) > before + 200, "average offer line");
+        }
+
+        static ResponseData TicketReply(StockCode code)
+        {
+            MemoryStream ms = new MemoryStream();
+            ms.Write(BinaryUtility.GetBytes(code), 0, 13);
+            ms.Write(BitConverter.GetBytes((short)251), 0, 2);
+            for (int i = 0; i < 251; i++)
+            {
+                ms.Write(BitConverter.GetBytes(DataUtility.RTMinTimes(ExchangeType.SHSE)[i]), 0, 4);
+                foreach (float f in new[] { 9.7f, 10.3f, 5000f, 6000f })
+                    ms.Write(BitConverter.GetBytes(f), 0, 4);
+            }
+            return new ResponseData((int)MsgID.MinuteLatestTimeAndBananaLine, true, ms.ToArray());
+        }
+
+        [Fact]
+        public void NewsMarkerIsDrawnAtItsMinuteAndDoubleClickOpensTheList()
+        {
+            remoting.News.Rows.Add("600000", "浦发银行", "浦发银行公告", new DateTime(2026, 12, 11, 10, 30, 0), "g1");
+            view.StockCode = Next;
+            view.StockCode = Pf;
+            object mines = ((System.Collections.IList)Field(Diagram, "diagramList"))[0];
+            Wait(() => ((ClassicNewsMineList)Field(mines, "classicNewsMineList")).ClassicNewsMines.Count > 0);
+            DataConfig.SetValue("DefineNewsMine", "on"); // 红色地雷画在论坛开关下(不经 Open 的设置，以免请求论坛)
+            view.Draw();
+            XYStatus xy = (XYStatus)Prop(Diagram, "XYStatus");
+            int slot = Array.IndexOf(DataUtility.RTMinTimes(ExchangeType.SHSE), 1030);
+            float x = XYUtility.GetX(slot, xy.N, xy.Offset, (RectangleF)Prop(Diagram, "Bounds"));
+            Assert.True(Count(Color.Red, new RectangleF(x - 4, 26, 9, 9)) > 10);
+            Mouse("OnMouseMove", x, 30, MouseButtons.None, 0);
+            Mouse("OnMouseDoubleClick", x, 30, MouseButtons.Left, 2);
+            NewsMineView form = Application.OpenForms.OfType<NewsMineView>().Single();
+            form.Close();
+        }
+
+        [Fact]
+        public void AnalystLineIsDrawnWithTheMouseAndDeleted()
+        {
+            object line = Field(view, "analysisLine");
+            ContextMenuStrip menu = new ContextMenuStrip();
+            line.GetType().GetMethod("AppendContextMenuStrip").Invoke(line, new object[] { menu });
+            ((ToolStripMenuItem)menu.Items.Cast<ToolStripMenuItem>().Single(i => i.Text == "新的画线").DropDownItems[0]).PerformClick();
+            Assert.Equal(ActionStatus.AnalyseAction, view.ActionStatus);
+            RectangleF p = Panel(0);
+            Mouse("OnMouseDown", p.X + 100, p.Y + 40);
+            Mouse("OnMouseMove", p.X + 300, p.Y + 120);
+            Mouse("OnMouseUp", p.X + 300, p.Y + 120);
+            Assert.Equal(ActionStatus.Arrow, view.ActionStatus);
+            Assert.Single(TDrawCenter.Instance.Objects.Where(o => o.Security.Equals(Pf)));
+            Assert.True(Count(Color.Yellow, p) > 150);
+            Key(Keys.Delete);
+            Assert.Empty(TDrawCenter.Instance.Objects.Where(o => o.Security.Equals(Pf)));
+            Assert.Equal(0, Count(Color.Yellow, p));
+        }
+
+        [Fact]
+        public void HideFlowTagClickRaisesItsState()
+        {
+            List<bool> raised = new List<bool>();
+            view.HideFlowChanged += (s, e) => raised.Add(e.Data);
+            RectangleF tag = (RectangleF)Prop(Diagram, "HideBound");
+            Mouse("OnMouseClick", tag.X + 5, tag.Y + 5);
+            Mouse("OnMouseClick", tag.X + 5, tag.Y + 5);
+            Assert.Equal(new[] { true, false }, raised);
+        }
+
+        [Fact]
+        public void ForumXmlIsParsedAndItsSwitchKeptInDataConfig()
+        {
+            LatestMessages m = DefineNewsMineManage.LoadLatestMessagesFromXml(
+                "<r><total>1</total><x/><list><t><id>7</id><f>600000</f><fn>浦发</fn><title>话题</title><time>09:35     20261211</time></t></list></r>");
+            LatestMessage t = m.Topics.Single();
+            Assert.Equal(new object[] { 1, "7", "话题", 935, Today, "2026-12-11 09:35" }, new object[] { m.Total, t.ID, t.TitleName, t.PTime, t.PDate, t.PDateTime });
+            DefineNewsMineManage.Open = false;
+            Assert.Equal("off", DataConfig.GetValue("DefineNewsMine"));
+            DataConfig.SetValue("DefineNewsMine", "x");
+            Assert.True(DefineNewsMineManage.Open);
+        }
+
+        class Quote : IStockQuote
+        {
+            public List<string> Log = new List<string>();
+            public int Command;
+            public byte[] Body;
+            public void RequestMinuteData(ExchangeType exchange, string stockId, int tradeDate) { Log.Add("min " + (byte)exchange + " " + stockId + " " + tradeDate); }
+            public void Request(int command, byte[] blob) { Command = command; Body = blob; }
+            public bool IsAuthenicated { get { return true; } }
+            public void Login(string userId, string password) { }
+            public void Connect() { }
+            public void Disconnect() { }
+            public string UserName { get; set; }
+            public string Password { get; set; }
+            public byte Proxy { get; set; }
+            public string Host { get; set; }
+            public int Port { get; set; }
+            public string ProxyHost { get; set; }
+            public int ProxyPort { get; set; }
+            public string ProxyUserName { get; set; }
+            public string ProxyPassword { get; set; }
+            public void FireError(Exception ex) { }
+            public void LoadBaseData() { }
+            public void UpdateQuoteData() { }
+            public void RequestMarketInfo(ExchangeType exchange) { }
+            public void RequestSnapShot(ExchangeType exchange, string stockId) { }
+            public void RequestKLineData(ExchangeType exchange, string stockId, byte klineType, byte mode, int beginDate, int n) { }
+            public void RequestDayK(ExchangeType exchange, string stockId) { }
+            public void RequestDayK(ExchangeType exchange, string stockId, int daycnt) { }
+        }
+
+        class FakeRemoting : IRemoting, IRENRILINFactory, INewsMine
+        {
+            public DataTable News = new DataTable();
+            public FakeRemoting()
+            {
+                foreach (string c in new[] { "id", "name", "title" })
+                    News.Columns.Add(c);
+                News.Columns.Add("time", typeof(DateTime));
+                News.Columns.Add("guid");
+            }
+            public UserIdentity Identity { get; } = new UserIdentity { UserID = "guest", Right = new UserRight() };
+            public IRENRILINFactory RENRILINFactory { get { return this; } }
+            public INewsMine GetNewsMine() { return this; }
+            public DataTable GetGongGao(string stockId, int date, bool minute) { return News; }
+            public DataTable GetNews(string stockId, int date, bool minute) { return new DataTable(); }
+            public DataTable GetDianPing(string stockId, int date, bool minute) { return new DataTable(); }
+        }
+    }
+}
