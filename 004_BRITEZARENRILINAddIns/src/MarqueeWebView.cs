@@ -77,7 +77,7 @@ namespace BRITEZA.RENRILIN.AddIns {
         }
 
         private void LoadData() {
-            this.Navigate(@"http://203.0.113.10/pub/rss/pubtimerss.jsp?classid=96", Resources.MarqueeXslt);
+            this.Navigate((Client.ClientSettings.Get("RssBase") ?? "http://203.0.113.10") + "/pub/rss/pubtimerss.jsp?classid=96", Resources.MarqueeXslt);
         }
 
         private void Navigate(string rssUrl, string xslt) {
@@ -167,10 +167,13 @@ namespace BRITEZA.RENRILIN.AddIns {
 
             bool isFormOpen = false;
             foreach (Form f in Application.OpenForms) {
-                if (f.Text == title)
+                if (f.Text == title) {
                     isFormOpen = true;
+                    wbvInstance = f;
+                }
             }
-            // A new view is created only when no open form's Text equals title.
+            // A new view is created only when no open form's Text equals title; otherwise that
+            // form is activated.
             if (wbvInstance == null && !isFormOpen) {
                 wbvInstance = Activator.CreateInstance(wbvType, new object[] { url, size, title }); // ... the args
                 //获取行情应用的滚动条显示属性
