@@ -57,10 +57,7 @@ namespace BRITEZA.RENRILIN.AddIns
             {
                 int row = grid.Rows.Add(types[(int)mine.Type], mine.PDateTime, mine.Title, mine.Guid);
                 if (mine.Guid == currentID)
-                {
-                    grid.Rows[row].Selected = true;
-                    grid.FirstDisplayedScrollingRowIndex = row;
-                }
+                    grid.CurrentCell = grid.Rows[row].Cells[1];
             }
         }
     }

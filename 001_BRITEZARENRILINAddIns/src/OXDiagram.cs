@@ -78,7 +78,6 @@ namespace BRITEZA.RENRILIN.AddIns
             float x = XYUtility.GetX(i, xyStatus.N, xyStatus.Offset, b);
             float h = style.RowHeight;
 
-            cacheRectangle(Rectangle.Round(new RectangleF(x - 30, b.Y, 61, b.Height + h + 1)));
             style.DrawVLine(x, b, style.TagColor, g);
             RectangleF t = new RectangleF(x - 30, b.Bottom, 60, h);
             style.FillRectangle(t, style.BackColor, g);
@@ -89,9 +88,8 @@ namespace BRITEZA.RENRILIN.AddIns
                 float y = XYUtility.GetY(item.LastPx, pi.Range, pi.Offset, pi.Bounds);
                 RectangleF left = new RectangleF(b.X - 60, y - h / 2, 60, h);
                 RectangleF right = new RectangleF(b.Right, y - h / 2, 60, h);
-                cacheRectangle(Rectangle.Round(new RectangleF(left.X, y - h / 2, b.Width + 120, h + 1)));
                 style.DrawHLine(y, b, style.TagColor, g);
-                float pre = info.PrevClosePx;
+                float pre = diagram.TradeDate.Date > 0 ? diagram.TradeDate.PrePrice : info.PrevClosePx;
                 foreach (RectangleF r in new[] { left, right })
                 {
                     style.FillRectangle(r, style.BackColor, g);
@@ -101,8 +99,9 @@ namespace BRITEZA.RENRILIN.AddIns
                 style.DrawString(string.Format("{0:F2}%", pre == 0 ? 0 : (item.LastPx - pre) / pre * 100), style.GetUpDownColor(item.LastPx - pre), right, StringAlignment.Center, g);
             }
 
+            // 画在主层缓存的复本上(JChart 每次整体复制)，故不必先恢复区域；没有成交的分钟不列数据
+            readout.Visible = item.LastPx > 0;
             readout.Location = Point.Round(new PointF(x < b.X + b.Width / 2 ? b.Right - readout.Width - 1 : b.X + 1, pi.Bounds.Y + 1));
-            readout.Visible = true;
             readout.Draw(style, sd, item, diagram.TradeDate.Date > 0 ? diagram.TradeDate.Date : diagram.GetCurrentDate());
         }
     }
