@@ -27,7 +27,7 @@ namespace BRITEZA.RENRILIN.AddIns
         {
             this.chart = chart;
             this.diagram = diagram;
-            readout = new RTMinFloat(chart) { Width = 112 };
+            readout = new RTMinFloat(chart) { Width = 124 };
             chart.MouseMove += (sender, e) => active = diagram.Bounds.Contains(e.Location);
             chart.MouseLeave += (sender, e) =>
             {

@@ -537,17 +537,18 @@ namespace BRITEZA.RENRILIN.AddIns
 					{
 						if (this.StockCode.Exchange == ExchangeType.HK)
 							return;
-						if (e.KeyValue >= (int)Keys.D0 && e.KeyValue <= (int)Keys.D9)
+						// KeyCode, not KeyValue: under Mono KeyValue keeps the Alt bit
+						if ((int)e.KeyCode >= (int)Keys.D0 && (int)e.KeyCode <= (int)Keys.D9)
 						{
 							// Alt+1..Alt+9 map to 1..9 days, and Alt+0 maps to 10. For example,
 							// Alt+3 shows three days.
-							diagram.Days = (e.KeyValue == (int)Keys.D0) ? 10 : e.KeyValue - (int)Keys.D0;
+							diagram.Days = ((int)e.KeyCode == (int)Keys.D0) ? 10 : (int)e.KeyCode - (int)Keys.D0;
 							Draw();
 							DrawActiveObjects();
 						}
-						else if (e.KeyValue >= (int)Keys.NumPad0 && e.KeyValue <= (int)Keys.NumPad9)
+						else if ((int)e.KeyCode >= (int)Keys.NumPad0 && (int)e.KeyCode <= (int)Keys.NumPad9)
 						{
-							diagram.Days = (e.KeyValue == (int)Keys.NumPad0) ? 10 : e.KeyValue - (int)Keys.NumPad0; ;
+							diagram.Days = ((int)e.KeyCode == (int)Keys.NumPad0) ? 10 : (int)e.KeyCode - (int)Keys.NumPad0; ;
 							Draw();
 							DrawActiveObjects();
 						}
