@@ -79,14 +79,23 @@ namespace BRITEZA.RENRILIN.Tests
             foreach (StockCode sc in factory.GetStockListById(0).ToArray()) factory.DeleteStockFromUserDefineGroup(sc);
         }
 
-        private Shell OpenShell(params System.Reflection.Assembly[] more)
+        /// <summary>
+        /// 外壳用后只隐藏不销毁: 外壳建起的 跑马灯 工具栏项在后台读完 RSS 后还要调用它的窗口.
+        /// </summary>
+        private sealed class ShellScope : IDisposable
+        {
+            public Shell Shell;
+            public void Dispose() { Shell.Hide(); }
+        }
+
+        private ShellScope OpenShell(params System.Reflection.Assembly[] more)
         {
             DependencyContainer container = new DependencyContainer();
             container.Register(new Style());
             container.Register<IStockQuote>(quote);
             Shell shell = new Shell(container, broker, new[] { typeof(QuoteTableView).Assembly }.Concat(more).ToArray());
             shell.Show();
-            return shell;
+            return new ShellScope { Shell = shell };
         }
 
         private static void Pump()
@@ -178,8 +187,9 @@ namespace BRITEZA.RENRILIN.Tests
         [Fact]
         public void QuoteBoardShowsCategoryAndBottomBarSwitchesIt()
         {
-            using (Shell shell = OpenShell())
+            using (ShellScope scope = OpenShell())
             {
+                Shell shell = scope.Shell;
                 ClearSelfSelect();
                 shell.LoadDocument("报价 0.Category=Instrument-CNBEquity-2;0.ItemFunctionId=分时");
                 Pump();
@@ -211,8 +221,9 @@ namespace BRITEZA.RENRILIN.Tests
             StockGroup group = new StockGroup();
             group.Items.Add(new StockGroupItem { ID = 77, ParentId = 5, Name = "测试板块" });
             StockDA.Set(LocalDBType.Conceptual, group);
-            using (Shell shell = OpenShell())
+            using (ShellScope scope = OpenShell())
             {
+                Shell shell = scope.Shell;
                 shell.LoadDocument("报价 0.Category=Instrument-CNBEquity-2");
                 Pump();
                 // 字段 涨跌幅, 偏移 -1, 行数, 交易所 2, 类型 Instrument, 值 CNBEquity, 代码数 0
@@ -240,8 +251,9 @@ namespace BRITEZA.RENRILIN.Tests
         [Fact]
         public void HeaderClickSortsThroughServerAndOnlyMatchingReplyApplies()
         {
-            using (Shell shell = OpenShell())
+            using (ShellScope scope = OpenShell())
             {
+                Shell shell = scope.Shell;
                 shell.LoadDocument(Board);
                 Pump();
                 JdgReport grid = Find<JdgReport>(shell);
@@ -275,8 +287,9 @@ namespace BRITEZA.RENRILIN.Tests
         [Fact]
         public void PageDownRequestsNextPage()
         {
-            using (Shell shell = OpenShell())
+            using (ShellScope scope = OpenShell())
             {
+                Shell shell = scope.Shell;
                 shell.LoadDocument(Board);
                 Pump();
                 JdgReport grid = Find<JdgReport>(shell);
@@ -295,15 +308,17 @@ namespace BRITEZA.RENRILIN.Tests
             StockCode f = new StockCode(ExchangeType.CFFEX, "IF1013");
             StockDA.Set(f, new StockInfo { StockId = f.StockId, Symbol = "沪深300", InstrumentType = InstrumentType.IF, PrevClosePx = 3000 });
             StockDA.Set(f, new FutureSnapShot());
-            using (Shell shell = OpenShell())
+            using (ShellScope scope = OpenShell())
             {
+                Shell shell = scope.Shell;
                 shell.LoadDocument("报价 0.Category=Instrument-IF-3");
                 Pump();
                 byte[] body = quote.Last(20004);
                 Assert.Equal(1, BitConverter.ToInt32(body, 0));
                 Assert.Equal(3, body[4]);
                 Assert.Equal("IF1013", Encoding.Unicode.GetString(body, 5, 12));
-                // 股指期货每 2 秒轮询一次
+                // 开市时股指期货每 2 秒轮询一次
+                StockDA.Set(ExchangeType.CNSESH, new MarketInfo { Closed = false });
                 int sent = quote.Requests.Count(r => r.Key == 20004);
                 Stopwatch sw = Stopwatch.StartNew();
                 while (sw.ElapsedMilliseconds < 2600) Application.DoEvents();
@@ -314,8 +329,9 @@ namespace BRITEZA.RENRILIN.Tests
         [Fact]
         public void TabSwitchesMarketAndFinanceColumns()
         {
-            using (Shell shell = OpenShell())
+            using (ShellScope scope = OpenShell())
             {
+                Shell shell = scope.Shell;
                 shell.LoadDocument("报价 0.Category=Instrument-CNBEquity-2");
                 Pump();
                 JdgReport grid = Find<JdgReport>(shell);
@@ -350,8 +366,9 @@ namespace BRITEZA.RENRILIN.Tests
         public void DoubleClickRaisesStockChangedAndOpensChartDocument()
         {
             ClientSettings.Set("Document.分时", "测试分时");
-            using (Shell shell = OpenShell(typeof(ChartPart).Assembly))
+            using (ShellScope scope = OpenShell(typeof(ChartPart).Assembly))
             {
+                Shell shell = scope.Shell;
                 shell.LoadDocument(Board);
                 Pump();
                 QuoteTableView view = (QuoteTableView)shell.CurrentParts[0];
@@ -370,8 +387,9 @@ namespace BRITEZA.RENRILIN.Tests
         public void MixedBoardDoubleClickOnlyRaisesStockChanged()
         {
             ClientSettings.Set("Document.分时", "测试分时");
-            using (Shell shell = OpenShell(typeof(ChartPart).Assembly))
+            using (ShellScope scope = OpenShell(typeof(ChartPart).Assembly))
             {
+                Shell shell = scope.Shell;
                 shell.LoadDocument(Board.Replace("报价 ", "报价[混合版] "));
                 Pump();
                 QuoteTableView view = (QuoteTableView)shell.CurrentParts[0];
@@ -392,8 +410,9 @@ namespace BRITEZA.RENRILIN.Tests
             UserDefineFactory factory = UserDefineFactory.GetInstance();
             ClearSelfSelect();
             foreach (StockCode sc in codes) factory.InsertStockToUserDefineGroup(sc);
-            using (Shell shell = OpenShell())
+            using (ShellScope scope = OpenShell())
             {
+                Shell shell = scope.Shell;
                 shell.LoadDocument("报价 0.Category=Define-0-0");
                 Pump();
                 JdgReport grid = Find<JdgReport>(shell);
@@ -415,8 +434,9 @@ namespace BRITEZA.RENRILIN.Tests
             groups.Items.Add(new StockGroupItem { ID = 52, ParentId = 5, Name = "芯片" });
             StockDA.Set(LocalDBType.Basic, groups);
             StockDA.Set(LocalDBType.Conceptual, groups);
-            using (Shell shell = OpenShell())
+            using (ShellScope scope = OpenShell())
             {
+                Shell shell = scope.Shell;
                 shell.LoadDocument("热点板块 0.CategoryId=5");
                 Pump();
                 JdgReport grid = Find<JdgReport>(shell);
