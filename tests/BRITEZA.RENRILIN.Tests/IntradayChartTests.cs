@@ -32,7 +32,6 @@ namespace BRITEZA.RENRILIN.Tests
         static readonly StockCode Index = new StockCode(ExchangeType.SHSE, "000001");
         static readonly StockCode Hs300 = new StockCode(ExchangeType.SZSE, "399300");
         const int Today = 20261211;
-
         readonly Quote quote = new Quote();
         readonly FakeRemoting remoting = new FakeRemoting();
         readonly Style style = new Style();
@@ -57,6 +56,9 @@ namespace BRITEZA.RENRILIN.Tests
             container.Register<IRemoting>(remoting);
             container.Register(style);
             shell = new Shell(container, new EventBroker(null), typeof(RTMinView).Assembly);
+            // 工具条上的跑马灯(004)与此无关：显示前拿掉，它就不去取 RSS
+            foreach (ToolStrip strip in shell.Controls.OfType<ToolStrip>().Where(t => t.GetType() == typeof(ToolStrip)))
+                strip.Items.Clear();
             shell.Show();
             shell.LoadDocument("分时 0.StockCode=600000");
             view = (RTMinView)shell.CurrentParts[0];
