@@ -32,7 +32,7 @@ namespace BRITEZA.RENRILIN.Tests
         static readonly StockCode Index = new StockCode(ExchangeType.SHSE, "000001");
         static readonly StockCode Hs300 = new StockCode(ExchangeType.SZSE, "399300");
         const int Today = 20261211;
-        readonly Quote quote = new Quote();
+        readonly QuoteBoardTests.RecordingQuote quote = new QuoteBoardTests.RecordingQuote();
         readonly FakeRemoting remoting = new FakeRemoting();
         readonly Style style = new Style();
         readonly Shell shell;
@@ -265,9 +265,9 @@ namespace BRITEZA.RENRILIN.Tests
             Assert.True(ipd.IsUdsEnabled);
             ipd.IdxName = "涨跌家数";
             view.OnQuoteDataUpdate(this, EventArgs.Empty);
-            Assert.Equal(20011, quote.Command);
-            Assert.Equal(21, quote.Body.Length);
-            Assert.Equal(930, BitConverter.ToInt32(quote.Body, 17));
+            Assert.Equal(20011, quote.Requests.Last().Key);
+            Assert.Equal(21, quote.Requests.Last().Value.Length);
+            Assert.Equal(930, BitConverter.ToInt32(quote.Requests.Last().Value, 17));
             view.OnResponsed(this, new ResponseEventArgs<ResponseData>(UpDownReply(Pf)));
             Assert.Null(ipd.udsData);
             view.OnResponsed(this, new ResponseEventArgs<ResponseData>(UpDownReply(Hs300)));
@@ -293,8 +293,8 @@ namespace BRITEZA.RENRILIN.Tests
             remoting.Identity.Right.DataLevel = UserDataLevel.Depth;
             Prop(Diagram, "OrderTicketsPrice", true);
             view.OnQuoteDataUpdate(this, EventArgs.Empty);
-            Assert.Equal((int)MsgID.MinuteLatestTimeAndBananaLine, quote.Command);
-            Assert.Equal(BinaryUtility.GetBytes(Pf), quote.Body);
+            Assert.Equal((int)MsgID.MinuteLatestTimeAndBananaLine, quote.Requests.Last().Key);
+            Assert.Equal(BinaryUtility.GetBytes(Pf), quote.Requests.Last().Value);
             int before = Count(style.DownColor, Panel(0));
             view.OnResponsed(this, new ResponseEventArgs<ResponseData>(TicketReply(Next)));
             Assert.Equal(before, Count(style.DownColor, Panel(0)));
@@ -380,35 +380,6 @@ namespace BRITEZA.RENRILIN.Tests
             Assert.True(DefineNewsMineManage.Open);
         }
 
-        class Quote : IStockQuote
-        {
-            public List<string> Log = new List<string>();
-            public int Command;
-            public byte[] Body;
-            public void RequestMinuteData(ExchangeType exchange, string stockId, int tradeDate) { Log.Add("min " + (byte)exchange + " " + stockId + " " + tradeDate); }
-            public void Request(int command, byte[] blob) { Command = command; Body = blob; }
-            public bool IsAuthenicated { get { return true; } }
-            public void Login(string userId, string password) { }
-            public void Connect() { }
-            public void Disconnect() { }
-            public string UserName { get; set; }
-            public string Password { get; set; }
-            public byte Proxy { get; set; }
-            public string Host { get; set; }
-            public int Port { get; set; }
-            public string ProxyHost { get; set; }
-            public int ProxyPort { get; set; }
-            public string ProxyUserName { get; set; }
-            public string ProxyPassword { get; set; }
-            public void FireError(Exception ex) { }
-            public void LoadBaseData() { }
-            public void UpdateQuoteData() { }
-            public void RequestMarketInfo(ExchangeType exchange) { }
-            public void RequestSnapShot(ExchangeType exchange, string stockId) { }
-            public void RequestKLineData(ExchangeType exchange, string stockId, byte klineType, byte mode, int beginDate, int n) { }
-            public void RequestDayK(ExchangeType exchange, string stockId) { }
-            public void RequestDayK(ExchangeType exchange, string stockId, int daycnt) { }
-        }
 
         class FakeRemoting : IRemoting, IRENRILINFactory, INewsMine
         {

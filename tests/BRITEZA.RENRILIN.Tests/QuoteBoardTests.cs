@@ -48,7 +48,8 @@ namespace BRITEZA.RENRILIN.Tests
             public void UpdateQuoteData() { }
             public void RequestMarketInfo(ExchangeType exchange) { }
             public void RequestSnapShot(ExchangeType exchange, string stockId) { }
-            public void RequestMinuteData(ExchangeType exchange, string stockId, int tradeDate) { }
+            public List<string> Log = new List<string>();
+            public void RequestMinuteData(ExchangeType exchange, string stockId, int tradeDate) { Log.Add("min " + (byte)exchange + " " + stockId + " " + tradeDate); }
             public void RequestKLineData(ExchangeType exchange, string stockId, byte klineType, byte mode, int beginDate, int n) { }
             public void RequestDayK(ExchangeType exchange, string stockId) { }
             public void RequestDayK(ExchangeType exchange, string stockId, int daycnt) { }
@@ -94,6 +95,9 @@ namespace BRITEZA.RENRILIN.Tests
             container.Register(new Style());
             container.Register<IStockQuote>(quote);
             Shell shell = new Shell(container, broker, new[] { typeof(QuoteTableView).Assembly }.Concat(more).ToArray());
+            // 工具条上的跑马灯(004)与此无关：显示前拿掉，它就不去取 RSS
+            foreach (ToolStrip strip in shell.Controls.OfType<ToolStrip>().Where(t => t.GetType() == typeof(ToolStrip)))
+                strip.Items.Clear();
             shell.Show();
             return new ShellScope { Shell = shell };
         }
