@@ -35,13 +35,8 @@ namespace BRITEZA.RENRILIN.Client.Common
             if (price == 0)
                 price = info.PrevClosePx;
 
-            using (Form form = new Form())
+            using (Form form = Dialog.Create("价位预警", 240, 150))
             {
-                form.Text = "价位预警";
-                form.FormBorderStyle = FormBorderStyle.FixedDialog;
-                form.StartPosition = FormStartPosition.CenterParent;
-                form.MinimizeBox = form.MaximizeBox = form.ShowInTaskbar = false;
-                form.ClientSize = new Size(240, 150);
                 NumericUpDown high = NewPrice(alarm, "High", 66), low = NewPrice(alarm, "Low", 92);
                 Button ok = new Button { Text = "确定", DialogResult = DialogResult.OK };
                 Button cancel = new Button { Text = "取消", DialogResult = DialogResult.Cancel };

@@ -130,13 +130,8 @@ namespace BRITEZA.RENRILIN.Client.Common
         /// </summary>
         public void InsertToPlate(StockCode? stockCode)
         {
-            using (Form form = new Form())
+            using (Form form = Dialog.Create(stockCode == null ? "管理自定义板块" : "加入到板块 - " + stockCode.Value.StockId, 420, 300))
             {
-                form.Text = stockCode == null ? "管理自定义板块" : "加入到板块 - " + stockCode.Value.StockId;
-                form.FormBorderStyle = FormBorderStyle.FixedDialog;
-                form.StartPosition = FormStartPosition.CenterParent;
-                form.MinimizeBox = form.MaximizeBox = form.ShowInTaskbar = false;
-                form.ClientSize = new Size(420, 300);
                 ListBox lstPlate = new ListBox(), lstStock = new ListBox();
                 lstPlate.SetBounds(10, 10, 190, 244);
                 lstStock.SetBounds(220, 10, 190, 244);
@@ -246,13 +241,8 @@ namespace BRITEZA.RENRILIN.Client.Common
         /// </summary>
         private string AskName(IWin32Window owner)
         {
-            using (Form form = new Form())
+            using (Form form = Dialog.Create("新建自定义板块", 260, 75))
             {
-                form.Text = "新建自定义板块";
-                form.FormBorderStyle = FormBorderStyle.FixedDialog;
-                form.StartPosition = FormStartPosition.CenterParent;
-                form.MinimizeBox = form.MaximizeBox = form.ShowInTaskbar = false;
-                form.ClientSize = new Size(260, 75);
                 TextBox txtName = new TextBox();
                 txtName.SetBounds(10, 10, 240, 22);
                 Button ok = new Button { Text = "确定" }, cancel = new Button { Text = "取消", DialogResult = DialogResult.Cancel };
