@@ -71,7 +71,7 @@ namespace BRITEZA.RENRILIN.AddIns
                     // Cells[2] is the hidden ID column (Column6).
                     if (this.dataGridView1.Rows[i].Cells[2].Value.ToString() == this.currentID)
                     {
-                        this.dataGridView1.Rows[i].Selected = true;
+                        this.dataGridView1.CurrentCell = this.dataGridView1.Rows[i].Cells[0];
                         this.dataGridView1.FirstDisplayedScrollingRowIndex = i;
                         return;
                     }

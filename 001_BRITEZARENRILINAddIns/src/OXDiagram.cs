@@ -77,6 +77,7 @@ namespace BRITEZA.RENRILIN.AddIns
             PortionInfo pi = diagram.Portions[0];
             float x = XYUtility.GetX(i, xyStatus.N, xyStatus.Offset, b);
             float h = style.RowHeight;
+            float pre = diagram.TradeDate.Date > 0 ? diagram.TradeDate.PrePrice : info.PrevClosePx;
 
             style.DrawVLine(x, b, style.TagColor, g);
             RectangleF t = new RectangleF(x - 30, b.Bottom, 60, h);
@@ -89,7 +90,6 @@ namespace BRITEZA.RENRILIN.AddIns
                 RectangleF left = new RectangleF(b.X - 60, y - h / 2, 60, h);
                 RectangleF right = new RectangleF(b.Right, y - h / 2, 60, h);
                 style.DrawHLine(y, b, style.TagColor, g);
-                float pre = diagram.TradeDate.Date > 0 ? diagram.TradeDate.PrePrice : info.PrevClosePx;
                 foreach (RectangleF r in new[] { left, right })
                 {
                     style.FillRectangle(r, style.BackColor, g);
@@ -102,7 +102,7 @@ namespace BRITEZA.RENRILIN.AddIns
             // 画在主层缓存的复本上(JChart 每次整体复制)，故不必先恢复区域；没有成交的分钟不列数据
             readout.Visible = item.LastPx > 0;
             readout.Location = Point.Round(new PointF(x < b.X + b.Width / 2 ? b.Right - readout.Width - 1 : b.X + 1, pi.Bounds.Y + 1));
-            readout.Draw(style, sd, item, diagram.TradeDate.Date > 0 ? diagram.TradeDate.Date : diagram.GetCurrentDate());
+            readout.Draw(style, sd, item, diagram.TradeDate.Date > 0 ? diagram.TradeDate.Date : diagram.GetCurrentDate(), pre);
         }
     }
 }

@@ -1523,27 +1523,31 @@ namespace BRITEZA.RENRILIN.AddIns
                             {
                                 MinuteDataItem item;
                                 float y;
-                                if (TradeDate.Date == 0 && orderTicketsPrice && !si.IsIndex)
+                                if (TradeDate.Date == 0 && !si.IsIndex)
                                 {
                                     // Order-book lines cover live, non-index data on the newest
-                                    // day only. A zero ask average is skipped, and the bid average
-                                    // is always plotted.
+                                    // day only, each set under its own switch. A zero ask average
+                                    // is skipped, and the bid average is always plotted.
                                     if (orderTickets != null && i > n && orderTickets.Length > ii)
                                     {
-
-                                        if (orderTickets[ii].AvgOfferPrice > 0)
+                                        if (orderTicketsPrice)
                                         {
-                                            y = XYUtility.GetY(orderTickets[ii].AvgOfferPrice, portions[0].Range, portions[0].Offset, portions[0].Bounds);
-                                            pathOfferPx.AddLine(x, y, x, y);
+                                            if (orderTickets[ii].AvgOfferPrice > 0)
+                                            {
+                                                y = XYUtility.GetY(orderTickets[ii].AvgOfferPrice, portions[0].Range, portions[0].Offset, portions[0].Bounds);
+                                                pathOfferPx.AddLine(x, y, x, y);
+                                            }
+                                            y = XYUtility.GetY(orderTickets[ii].AvgBidPrice, portions[0].Range, portions[0].Offset, portions[0].Bounds);
+                                            pathBidPx.AddLine(x, y, x, y);
                                         }
-                                        y = XYUtility.GetY(orderTickets[ii].AvgBidPrice, portions[0].Range, portions[0].Offset, portions[0].Bounds);
-                                        pathBidPx.AddLine(x, y, x, y);
 
-
-                                        y = XYUtility.GetY(orderTickets[ii].TotalOfferQty, portions[1].Range, portions[1].Offset, portions[1].Bounds);
-                                        pathOfferVolume.AddLine(x, y, x, y);
-                                        y = XYUtility.GetY(orderTickets[ii].TotalBidQty, portions[1].Range, portions[1].Offset, portions[1].Bounds);
-                                        pathBidVolume.AddLine(x, y, x, y);
+                                        if (orderTicketsVolume)
+                                        {
+                                            y = XYUtility.GetY(orderTickets[ii].TotalOfferQty, portions[1].Range, portions[1].Offset, portions[1].Bounds);
+                                            pathOfferVolume.AddLine(x, y, x, y);
+                                            y = XYUtility.GetY(orderTickets[ii].TotalBidQty, portions[1].Range, portions[1].Offset, portions[1].Bounds);
+                                            pathBidVolume.AddLine(x, y, x, y);
+                                        }
                                     }
                                 }
 

@@ -16,6 +16,7 @@ namespace BRITEZA.RENRILIN.AddIns
 		private StockData sd;
 		private MinuteDataItem mi;
 		private int tradeDate = 0;
+		private float prevClosePx;
         private System.ComponentModel.IContainer components = null;
 
 		#region Construct And Destruct
@@ -25,7 +26,8 @@ namespace BRITEZA.RENRILIN.AddIns
         }
 		#endregion
 		#region Public
-		public void Draw(Style style,StockData sd,MinuteDataItem mi,int tradeDate)
+		/// <param name="prevClosePx">the previous close of the day shown (on a historical day, that day's)</param>
+		public void Draw(Style style,StockData sd,MinuteDataItem mi,int tradeDate,float prevClosePx)
 		{
 			// While hidden, the new data is dropped, not stored.
 			if(!this.Visible)return;
@@ -33,6 +35,7 @@ namespace BRITEZA.RENRILIN.AddIns
 			this.sd = sd;
 			this.mi = mi;
 			this.tradeDate = tradeDate;
+			this.prevClosePx = prevClosePx;
 			base.Draw();
         }
 		#endregion
@@ -41,6 +44,8 @@ namespace BRITEZA.RENRILIN.AddIns
 		{
 			if(style == null || sd == null)return;
 			StockInfo info = sd.Get<StockInfo>();
+			// Measured against the previous close of the day shown (a copy: StockData keeps its own)
+			info.PrevClosePx = prevClosePx;
 
 			float rowHeight   = style.RowHeight;
 

@@ -23,7 +23,7 @@ namespace BRITEZA.RENRILIN.Tests
 {
     /// <summary>
     /// 分时走势(RTMinView)：由外壳按文档“分时”打开，行情请求记在 Quote 中，应答直接交给视图的订阅方法；
-    /// 画出的结果从图的屏幕位图上按颜色数像素。右键菜单测试中够不着，菜单项所设的图属性用反射设置。
+    /// 画出的结果从图的屏幕位图上按颜色数像素。右键菜单由右击弹出，从 Mono 的 ToolStripManager 中取；未经菜单的图属性用反射设置。
     /// </summary>
     public class IntradayChartTests : IDisposable
     {
@@ -131,10 +131,10 @@ namespace BRITEZA.RENRILIN.Tests
             return ((IList<PortionInfo>)Prop(Diagram, "Portions"))[i].Bounds;
         }
 
-        /// <summary>屏幕位图上 rect 内颜色为 color 的像素数</summary>
-        int Count(Color color, RectangleF rect)
+        /// <summary>图的屏幕位图(或 screen)上 rect 内颜色为 color 的像素数</summary>
+        int Count(Color color, RectangleF rect, Bitmap screen = null)
         {
-            Bitmap screen = (Bitmap)typeof(BRITEZA.RENRILIN.Controls.JChart).GetField("screen", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view);
+            screen = screen ?? (Bitmap)typeof(BRITEZA.RENRILIN.Controls.JChart).GetField("screen", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view);
             int n = 0;
             Rectangle r = Rectangle.Intersect(Rectangle.Round(rect), new Rectangle(Point.Empty, screen.Size));
             for (int x = r.Left; x < r.Right; x++)
@@ -142,6 +142,16 @@ namespace BRITEZA.RENRILIN.Tests
                     if (screen.GetPixel(x, y).ToArgb() == color.ToArgb())
                         n++;
             return n;
+        }
+
+        /// <summary>右键点图弹出的菜单中名为 text 的项(没有时为 null)；菜单从 Mono 的 ToolStripManager 所记的 ToolStrip 中取，随即关上</summary>
+        ToolStripMenuItem MenuItem(string text)
+        {
+            Mouse("OnMouseClick", Panel(0).X + 50, Panel(0).Y + 50, MouseButtons.Right);
+            var strips = (List<WeakReference>)typeof(ToolStripManager).GetField("toolstrips", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            ContextMenuStrip menu = strips.Select(w => w.Target).OfType<ContextMenuStrip>().Last(m => m.Visible);
+            menu.Close();
+            return menu.Items.OfType<ToolStripMenuItem>().SingleOrDefault(i => i.Text == text);
         }
 
         static void Wait(Func<bool> done)
@@ -176,12 +186,20 @@ namespace BRITEZA.RENRILIN.Tests
         }
 
         [Fact]
-        public void HistoricalDayIsRequestedAndDrawnThenLiveDayBack()
+        public void HistoricalDayIsRequestedDrawnAndReadAgainstItsCloseThenLiveDayBack()
         {
             StockDA.Get(Pf).SetTempData("20261210", Minutes(9.9f, 0.2f));
             view.TradeDate = new TradeDate(20261210, 9.9f);
             Assert.Contains("min 1 600000 20261210", quote.Log);
             Assert.True(Count(style.TagColor, Panel(0)) > 200);
+            // 9:30 的价格与均价在当日昨收 9.9 之上、今日昨收 10 之下：浮动框按当日昨收着色
+            XYStatus xy = (XYStatus)Prop(Diagram, "XYStatus");
+            Mouse("OnMouseMove", XYUtility.GetX(10, xy.N, xy.Offset, (RectangleF)Prop(Diagram, "Bounds")), Panel(0).Y + 40, MouseButtons.None, 0);
+            RTMinFloat readout = view.Controls.OfType<RTMinFloat>().Single();
+            Bitmap box = new Bitmap(readout.Width, readout.Height);
+            readout.DrawToBitmap(box, new Rectangle(Point.Empty, box.Size));
+            Assert.True(Count(style.UpColor, readout.ClientRectangle, box) > 50);
+            Assert.Equal(0, Count(style.DownColor, readout.ClientRectangle, box));
             view.TradeDate = default(TradeDate);
             Assert.Equal("min 1 600000 0", quote.Log.Last(l => l.StartsWith("min 1 600000")));
         }
@@ -240,6 +258,14 @@ namespace BRITEZA.RENRILIN.Tests
             Assert.Contains("min 1 000001 0", quote.Log);
             view.Draw();
             Assert.True(Count(style.DefineColors[1], Panel(0)) > 100);
+            // 颜色从 DefineColors[1] 起用：第 6 个叠加是菜单所给的最后一个
+            for (int i = 1; i <= 5; i++)
+            {
+                Assert.NotNull(MenuItem("叠加品种"));
+                addons.GetType().GetMethod("Add").Invoke(addons, new object[] { new StockCode(ExchangeType.SHSE, "60000" + (i + 4)) });
+            }
+            view.Draw();
+            Assert.Null(MenuItem("叠加品种"));
             addons.GetType().GetMethod("Clear").Invoke(addons, null);
             view.Draw();
             Assert.Equal(0, Count(style.DefineColors[1], Panel(0)));
@@ -290,16 +316,19 @@ namespace BRITEZA.RENRILIN.Tests
         [Fact]
         public void OrderTicketLinesAreRequestedAndDrawnWithDepth()
         {
+            Assert.Null(MenuItem("操盘线"));
             remoting.Identity.Right.DataLevel = UserDataLevel.Depth;
-            Prop(Diagram, "OrderTicketsPrice", true);
-            view.OnQuoteDataUpdate(this, EventArgs.Empty);
+            MenuItem("操盘线").PerformClick();
             Assert.Equal((int)MsgID.MinuteLatestTimeAndBananaLine, quote.Requests.Last().Key);
             Assert.Equal(BinaryUtility.GetBytes(Pf), quote.Requests.Last().Value);
-            int before = Count(style.DownColor, Panel(0));
+            int price = Count(style.DownColor, Panel(0)), volume = Count(style.DownColor, Panel(1));
             view.OnResponsed(this, new ResponseEventArgs<ResponseData>(TicketReply(Next)));
-            Assert.Equal(before, Count(style.DownColor, Panel(0)));
+            Assert.Equal(volume, Count(style.DownColor, Panel(1)));
             view.OnResponsed(this, new ResponseEventArgs<ResponseData>(TicketReply(Pf)));
-            Assert.True(Count(style.DownColor, Panel(0)) > before + 200, "average offer line");
+            Assert.True(Count(style.DownColor, Panel(1)) > volume + 200, "total offer quantity line");
+            Assert.Equal(price, Count(style.DownColor, Panel(0)));
+            MenuItem("盘口隧道").PerformClick();
+            Assert.True(Count(style.DownColor, Panel(0)) > price + 200, "average offer line");
         }
 
         static ResponseData TicketReply(StockCode code)
@@ -368,12 +397,21 @@ namespace BRITEZA.RENRILIN.Tests
         }
 
         [Fact]
-        public void ForumXmlIsParsedAndItsSwitchKeptInDataConfig()
+        public void ForumXmlIsParsedTheClickedTopicShownAndItsSwitchKept()
         {
             LatestMessages m = DefineNewsMineManage.LoadLatestMessagesFromXml(
                 "<r><total>1</total><x/><list><t><id>7</id><f>600000</f><fn>浦发</fn><title>话题</title><time>09:35     20261211</time></t></list></r>");
             LatestMessage t = m.Topics.Single();
             Assert.Equal(new object[] { 1, "7", "话题", 935, Today, "2026-12-11 09:35" }, new object[] { m.Total, t.ID, t.TitleName, t.PTime, t.PDate, t.PDateTime });
+            // 窗口打开所点话题的网页
+            m.Topics.Add(new LatestMessage { ID = "8", TitleName = "另一话题" });
+            using (DefineNewsMineView form = new DefineNewsMineView(m, "8", "600000", StockDA.Get(Pf), remoting))
+            {
+                form.Show();
+                Application.DoEvents();
+                DataGridView grid = form.Controls.OfType<DataGridView>().Single();
+                Assert.Equal("8", grid.SelectedRows.Cast<DataGridViewRow>().Single().Cells[2].Value); // 网页地址取自选中的行
+            }
             DefineNewsMineManage.Open = false;
             Assert.Equal("off", DataConfig.GetValue("DefineNewsMine"));
             DataConfig.SetValue("DefineNewsMine", "x");
