@@ -19,7 +19,7 @@ namespace BRITEZA.RENRILIN.Client.Common
 
         /// <summary>
         /// 取设置 key:T 为 string 时是设置的文本(没有时取默认值);
-        /// T 为 Icon 时设置是程序目录下的图标文件,没有时是空白图标
+        /// T 为 Icon 时设置是程序目录下的图标文件,没有时为 null
         /// </summary>
         public static T GetObject<T>(string key)
         {
@@ -27,32 +27,11 @@ namespace BRITEZA.RENRILIN.Client.Common
             if (typeof(T) == typeof(Icon))
             {
                 string path = value == null ? null : Path.Combine(Application.StartupPath, value);
-                return (T)(object)(path != null && File.Exists(path) ? new Icon(path) : BlankIcon());
+                return (T)(object)(path != null && File.Exists(path) ? new Icon(path) : null);
             }
             if (value == null)
                 defaults.TryGetValue(key, out value);
             return (T)(object)value;
-        }
-
-        /// <summary>
-        /// 16x16 全透明的 32 位图标
-        /// </summary>
-        private static Icon BlankIcon()
-        {
-            const int size = 16, xor = size * size * 4, and = size * 4;
-            using (MemoryStream ms = new MemoryStream())
-            using (BinaryWriter w = new BinaryWriter(ms))
-            {
-                w.Write((short)0); w.Write((short)1); w.Write((short)1);
-                w.Write((byte)size); w.Write((byte)size); w.Write((byte)0); w.Write((byte)0);
-                w.Write((short)1); w.Write((short)32); w.Write(40 + xor + and); w.Write(22);
-                w.Write(40); w.Write(size); w.Write(size * 2); w.Write((short)1); w.Write((short)32);
-                w.Write(0); w.Write(xor + and); w.Write(0); w.Write(0); w.Write(0); w.Write(0);
-                w.Write(new byte[xor + and]);
-                w.Flush();
-                ms.Position = 0;
-                return new Icon(ms);
-            }
         }
     }
 }

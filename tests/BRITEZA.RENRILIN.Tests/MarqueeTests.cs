@@ -24,8 +24,8 @@ namespace BRITEZA.RENRILIN.Tests
     public class MarqueeTests : IDisposable
     {
         const string Feed = "<?xml version=\"1.0\" encoding=\"utf-8\"?><rss version=\"2.0\"><channel><title>资讯</title>" +
-            "<item><title>第一条</title><link>http://127.0.0.1/a</link><pubDate>Tue, 10 Jun 2008 10:30:00 GMT</pubDate></item>" +
-            "<item><title>第二条</title><link>http://127.0.0.1/b</link><pubDate>Tue, 10 Jun 2008 09:30:00 GMT</pubDate></item>" +
+            "<item><title>第一条</title><link>http://127.0.0.1/a</link><pubDate>Thu, 17 Dec 2026 10:30:00 GMT</pubDate></item>" +
+            "<item><title>第二条</title><link>http://127.0.0.1/b</link><pubDate>Wed, 16 Dec 2026 09:30:00 GMT</pubDate></item>" +
             "</channel></rss>";
         const string WebBrowserView = "BRITEZA.RENRILIN.AddIns.WebBrowserView";
 
@@ -175,7 +175,7 @@ namespace BRITEZA.RENRILIN.Tests
         }
 
         [Fact]
-        public void MarqueeXsltTurnsATwoItemFeedIntoMarqueesWithBothTitlesAndNewWindowLinks()
+        public void MarqueeXsltTurnsATwoItemFeedIntoMarqueesInFeedOrderWithNewWindowLinks()
         {
             string xslt = new ResourceManager("BRITEZA.RENRILIN.AddIns.Properties.Resources", typeof(MarqueeView).Assembly).GetString("MarqueeXslt");
             var transform = new XslCompiledTransform();
@@ -186,6 +186,7 @@ namespace BRITEZA.RENRILIN.Tests
             Assert.Contains("<marquee", page);
             Assert.Contains("<a href=\"http://127.0.0.1/a\" target=\"_blank\">第一条</a>", page);
             Assert.Contains("<a href=\"http://127.0.0.1/b\" target=\"_blank\">第二条</a>", page);
+            Assert.True(page.IndexOf("第一条") < page.IndexOf("第二条"), "feed order (the dates are not in text order)");
             Assert.DoesNotContain("资讯", page);
         }
     }

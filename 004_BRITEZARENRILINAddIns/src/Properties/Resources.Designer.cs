@@ -76,7 +76,6 @@ namespace BRITEZA.RENRILIN.AddIns.Properties {
         ///			&lt;/head&gt;
         ///			&lt;body&gt;
         ///				&lt;xsl:for-each select=&quot;rss/channel/item&quot;&gt;
-        ///					&lt;xsl:sort select=&quot;pubDate&quot; order=&quot;descending&quot;/&gt;
         ///					&lt;marquee onmouseover=&quot;this.stop()&quot; [rest of string was truncated]&quot;; 的本地化字符串。
         /// </summary>
         internal static string MarqueeXslt {
