@@ -53,7 +53,7 @@ namespace BRITEZA.RENRILIN.Client.Common
         /// <summary>
         /// 从文件重新读入全部配置值
         /// </summary>
-        internal static void Load()
+        private static void Load()
         {
             lock (sync)
             {

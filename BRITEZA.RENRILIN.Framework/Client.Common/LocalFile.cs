@@ -1,9 +1,6 @@
 using System.IO;
-using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using System.Xml;
-
-[assembly: InternalsVisibleTo("BRITEZA.RENRILIN.Tests")]
 
 namespace BRITEZA.RENRILIN.Client.Common
 {

@@ -16,7 +16,7 @@ namespace BRITEZA.RENRILIN.Client.Common
         private static UserDefineFactory instance;
         private readonly List<Plate> plates = new List<Plate>();
 
-        internal UserDefineFactory()
+        private UserDefineFactory()
         {
             foreach (XmlElement e in LocalFile.Load(FileName, "UserDefine").DocumentElement.SelectNodes("Plate"))
             {

@@ -26,13 +26,9 @@ namespace Stubs.Servers
         private int clock;
         private Timer timer;
 
-        public QuoteServer() : this(QuoteData.DataPath("QuoteDataFile", @"Data\quote.xml"))
+        public QuoteServer()
         {
-        }
-
-        public QuoteServer(string dataFile)
-        {
-            this.dataFile = dataFile;
+            dataFile = QuoteData.DataPath("QuoteDataFile", @"Data\quote.xml");
         }
 
         [Dependency]

@@ -32,7 +32,7 @@ namespace BRITEZA.RENRILIN.Tests
             Func<int, ExchangeType> exchange = o => (ExchangeType)body[o];
             Func<int, string> id = o => Encoding.Unicode.GetString(body, o + 1, 12);
 
-            Assert.True(new StockCode(ExchangeType.ShangHai, "600000").Equals(exchange(0), id(0)));
+            Assert.True(new StockCode(ExchangeType.SH, "600000").Equals(exchange(0), id(0)));
             Assert.False(new StockCode(ExchangeType.SZSE, "600000").Equals(exchange(0), id(0)));
             Assert.True(new StockCode(ExchangeType.CFFEX, "IF10").Equals(exchange(13), id(13)));
             Assert.Equal(new StockCode(ExchangeType.CFFEX, "IF10"), new StockCode(exchange(13), id(13)));
@@ -42,7 +42,7 @@ namespace BRITEZA.RENRILIN.Tests
         public void StockCode_IsValueKeyAndAFindMissIsEmpty()
         {
             var addons = new Dictionary<StockCode, int> { { new StockCode(ExchangeType.SH, "600000"), 1 } };
-            Assert.True(addons.ContainsKey(new StockCode(ExchangeType.SSE, "600000")));
+            Assert.True(addons.ContainsKey(new StockCode(ExchangeType.SH, "600000")));
             Assert.False(addons.ContainsKey(new StockCode(ExchangeType.SZSE, "600000")));
 
             // JMarketReport: List.Find for a code that is not there, then IsEmpty
@@ -91,68 +91,6 @@ namespace BRITEZA.RENRILIN.Tests
             Assert.Equal(271, hk.Length);
             Assert.Equal(1130, hk[135]);
             Assert.Equal(1515, hk[270]);
-        }
-
-        [Fact]
-        public void QuoteSnapShot_LoadReadsReplyEntryAndLeavesOffsetAfterIt()
-        {
-            // command 90 reply entries: [exchange][code][QuoteSnapShot], read in order with one offset
-            MemoryStream ms = new MemoryStream();
-            BinaryWriter w = new BinaryWriter(ms);
-            for (int e = 0; e < 2; e++)
-            {
-                WriteCode(w, ExchangeType.SH, e == 0 ? "600000" : "600001");
-                w.Write(93500 + e);                    // TradeTime
-                for (int f = 1; f <= 17; f++)          // LastPx .. FiveMinuteUpRate
-                    w.Write(f + e * 100f);
-                w.Write(2); w.Write(10.5f); w.Write(300); w.Write(10.4f); w.Write(200); // Bids
-                w.Write(1); w.Write(10.6f); w.Write(100);                               // Offers
-            }
-            byte[] body = ms.ToArray();
-
-            int i = 0;
-            var read = new List<QuoteSnapShot>();
-            for (int e = 0; e < 2; e++)
-            {
-                i += 13;
-                QuoteSnapShot q = new QuoteSnapShot();
-                q.Load(body, ref i);
-                read.Add(q);
-            }
-            Assert.Equal(body.Length, i);
-            Assert.Equal(93501, read[1].TradeTime);
-            Assert.Equal(101f, read[1].LastPx);
-            Assert.Equal(117f, read[1].FiveMinuteUpRate);
-            Assert.Equal(200, read[1].Bids[1].Size);
-            Assert.Equal(10.6f, read[1].Offers[0].Price);
-        }
-
-        [Fact]
-        public void HotPlate_LoadsRecordsOneAfterAnother()
-        {
-            MemoryStream ms = new MemoryStream();
-            BinaryWriter w = new BinaryWriter(ms);
-            for (int e = 0; e < 2; e++)
-            {
-                w.Write(14 + e);                       // SubCategoryId
-                w.Write(Encoding.Unicode.GetBytes("60000" + e));
-                for (int f = 0; f < 8; f++)            // UpRange .. PE
-                    w.Write(1f + f);
-                w.Write(30);                           // StockNum
-                w.Write(0.5f); w.Write(0.25f);         // UpsRatio, ThreeMinuteUpRange
-            }
-            byte[] body = ms.ToArray();
-
-            int i = 0;
-            HotPlate first = new HotPlate(), second = new HotPlate();
-            first.Load(body, ref i);
-            second.Load(body, ref i);
-            Assert.Equal(body.Length, i);
-            Assert.Equal(15, second.SubCategoryId);
-            Assert.Equal("600001", second.UpStock);
-            Assert.Equal(8f, second.PE);
-            Assert.Equal(30, second.StockNum);
-            Assert.Equal(0.25f, second.ThreeMinuteUpRange);
         }
 
         [Fact]

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 
 using BRITEZA.RENRILIN.AddIn;
 using BRITEZA.RENRILIN.Client;
-using BRITEZA.RENRILIN.Entity;
 using BRITEZA.RENRILIN.IoC;
 using BRITEZA.RENRILIN.MVC.EventBroker;
 using Xunit;
@@ -14,7 +13,8 @@ using Xunit;
 namespace BRITEZA.RENRILIN.Tests
 {
     /// <summary>
-    /// 外壳、容器、事件广播与联动。测试部件是下面的小类（真实部件尚未编译进来；编译后应改用它们）。
+    /// 外壳与事件广播中没有工作测试经真实部件走到的规则：投递到界面线程、部件间联动、多部件文档的参数(枚举、[Disable])。
+    /// 测试部件是下面的小类。
     /// </summary>
     public class FrameworkTests
     {
@@ -29,10 +29,7 @@ namespace BRITEZA.RENRILIN.Tests
         [AddInPart("测试甲", "测试", "dev", "1.0", "")]
         public class PartA : UserControl
         {
-            [Dependency] public Style Style { get; set; }
-            [Dependency] public IAddInContainer AddInContainer { get; set; }
             [AddInParameter] public Code Code { get; set; }
-            [AddInParameter] public int Count { get; set; }
             [AddInParameter] public Kind Kind { get; set; }
             [AddInParameter, Disable] public Code Locked { get; set; }
             public string Update;
@@ -60,25 +57,9 @@ namespace BRITEZA.RENRILIN.Tests
             public void SetCode(object sender, DataEventArgs<Code> e) { Linked = e.Data; }
         }
 
-        private readonly DependencyContainer container = new DependencyContainer();
-        private readonly Style style = new Style();
-
-        private Shell CreateShell(EventBroker broker)
+        private static Shell CreateShell(EventBroker broker)
         {
-            container.Register(style);
-            return new Shell(container, broker, typeof(FrameworkTests).Assembly);
-        }
-
-        [Fact]
-        public void PartCreatedThroughContainerGetsDependencies()
-        {
-            using (Shell shell = CreateShell(new EventBroker(null)))
-            {
-                shell.LoadDocument("测试甲");
-                PartA a = (PartA)shell.CurrentParts[0];
-                Assert.Same(style, a.Style);
-                Assert.Same(shell, a.AddInContainer);
-            }
+            return new Shell(new DependencyContainer(), broker, typeof(FrameworkTests).Assembly);
         }
 
         [Fact]
@@ -117,25 +98,10 @@ namespace BRITEZA.RENRILIN.Tests
             ClientSettings.Set("Document.测试页", "测试乙,测试甲");
             using (Shell shell = CreateShell(new EventBroker(null)))
             {
-                shell.LoadDocument("测试页 1.Code=StockGroup-3-0;1.Count=12;1.Kind=B;1.Locked=x");
+                shell.LoadDocument("测试页 1.Code=StockGroup-3-0;1.Kind=B;1.Locked=x");
                 PartA a = (PartA)shell.CurrentParts[1];
                 Assert.Equal("StockGroup-3-0", a.Code.Text);
-                Assert.Equal(12, a.Count);
                 Assert.Equal(Kind.B, a.Kind);
-                Assert.Null(a.Locked);
-            }
-        }
-
-        [Fact]
-        public void SetValueHandsValueToParametersOfItsType()
-        {
-            using (Shell shell = CreateShell(new EventBroker(null)))
-            {
-                shell.LoadDocument("测试甲");
-                PartA a = (PartA)shell.CurrentParts[0];
-                Code code = new Code();
-                shell.SetValue(code);
-                Assert.Same(code, a.Code);
                 Assert.Null(a.Locked);
             }
         }

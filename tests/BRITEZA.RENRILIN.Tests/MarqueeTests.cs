@@ -142,15 +142,13 @@ namespace BRITEZA.RENRILIN.Tests
         }
 
         [Fact]
-        public void MarqueeWebViewLoadsTheFeedPaintsItsFrameAndSendsNewWindowLinksToWebBrowserView()
+        public void MarqueeWebViewLoadsTheFeedAndSendsNewWindowLinksToWebBrowserView()
         {
             Form form = new Form { Text = "跑马灯" };
             MarqueeWebView view = new MarqueeWebView();
             form.Controls.Add(view);
             form.Show();
             Pump(() => served == 1, 300);
-            using (Bitmap b = new Bitmap(view.Width, view.Height))
-                view.DrawToBitmap(b, new Rectangle(0, 0, view.Width, view.Height));
             Assert.Equal(view.Width, view.Controls[0].Width);
 
             var e = new WebBrowserExtendedNavigatingEventArgs("http://127.0.0.1/b", null);

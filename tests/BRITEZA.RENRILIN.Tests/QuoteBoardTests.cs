@@ -81,12 +81,12 @@ namespace BRITEZA.RENRILIN.Tests
         }
 
         /// <summary>
-        /// 外壳用后只隐藏不销毁: 外壳建起的 跑马灯 工具栏项在后台读完 RSS 后还要调用它的窗口.
+        /// 外壳用后销毁.
         /// </summary>
         private sealed class ShellScope : IDisposable
         {
             public Shell Shell;
-            public void Dispose() { Shell.Hide(); }
+            public void Dispose() { Shell.Dispose(); }
         }
 
         private ShellScope OpenShell(params System.Reflection.Assembly[] more)

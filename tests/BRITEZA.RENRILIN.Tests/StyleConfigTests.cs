@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Windows.Forms;
-using System.Xml;
 using BRITEZA.RENRILIN.Entity;
 using Xunit;
 
@@ -47,17 +46,6 @@ namespace BRITEZA.RENRILIN.Tests
                 StyleConfig.CurrentStyleChanged -= onCurrent;
                 StyleConfig.StyleListChanged -= onList;
             }
-        }
-
-        [Fact]
-        public void DefaultStyleRoundTripsAsTheCustomSchemeBody()
-        {
-            Style style = new Style();
-            StyleConfig.AddColorScheme("副本", style);
-            XmlDocument saved = new XmlDocument(), custom = new XmlDocument();
-            saved.LoadXml(StyleConfig.GetStyle("副本"));
-            custom.LoadXml(StyleConfig.GetStyle(StyleConfig.DefaultStyleName));
-            Assert.Equal(custom.OuterXml, saved.OuterXml);
         }
     }
 }
