@@ -513,7 +513,7 @@ namespace BRITEZA.RENRILIN.AddIns
 				#region 选择股票
 				case Keys.O:
 					// The exact comparison means Ctrl+Shift+O or Ctrl+Alt+O do not match.
-					if (ModifierKeys == Keys.Control && style.DefineColors.Length - 1 > diagram.Addons.Count)//选择股票，叠加数目同菜单
+					if (ModifierKeys == Keys.Control && CanAddAddon)//选择股票
 					{
 						StockCode stock = new StockPicker().Pick();
 						if (!stock.IsEmpty && !diagram.Addons.Contains(stock))
@@ -658,7 +658,7 @@ namespace BRITEZA.RENRILIN.AddIns
 				if (diagram.TradeDate.Date == 0)
 				{
 					//品种叠加
-					if (style.DefineColors.Length - 1 > diagram.Addons.Count)//支持的叠加数目(颜色从1起用)
+					if (CanAddAddon)//支持的叠加数目
 					{
 						ToolStripMenuItem addonMenu = new ToolStripMenuItem("叠加品种");
 						cms.Items.Add(addonMenu);
@@ -877,6 +877,13 @@ namespace BRITEZA.RENRILIN.AddIns
 			}
 
 			cms.Show(this, x, y);
+		}
+		/// <summary>
+		/// 还可叠加：叠加线的颜色从 DefineColors[1] 起用
+		/// </summary>
+		private bool CanAddAddon
+		{
+			get { return style.DefineColors.Length - 1 > diagram.Addons.Count; }
 		}
 		private void SetDays(object sender, EventArgs e)
 		{

@@ -33,9 +33,10 @@ namespace BRITEZA.RENRILIN.Client.Common
             StockInfo info = data == null ? default(StockInfo) : data.Get<StockInfo>();
             float price = data == null ? 0 : data.Get<QuoteSnapShot>().LastPx;
             // 无快照时(如从分时图打开)取最后一个有成交的分钟价
-            MinuteDataItem[] minutes = data == null ? null : data.Get<MinuteDataItem[]>();
-            for (int i = minutes == null ? -1 : minutes.Length - 1; price == 0 && i >= 0; i--)
-                price = minutes[i].LastPx;
+            MinuteDataItem[] minutes = price == 0 && data != null ? data.Get<MinuteDataItem[]>() : null;
+            int last = minutes == null ? -1 : Array.FindLastIndex(minutes, m => m.LastPx > 0);
+            if (last >= 0)
+                price = minutes[last].LastPx;
             if (price == 0)
                 price = info.PrevClosePx;
 
