@@ -331,6 +331,48 @@ namespace BRITEZA.RENRILIN.Tests
             Assert.True(Count(style.DownColor, Panel(0)) > price + 200, "average offer line");
         }
 
+        [Fact]
+        public void MenuAddsToSelfSelectOnceAndPriceAlarmShowsLastMinuteAndSavesItsLimit()
+        {
+            UserDefineFactory factory = UserDefineFactory.GetInstance();
+            bool listed = factory.GetStockListById(0).Contains(Pf);
+            string file = Path.Combine(Application.StartupPath, "UserData", "AlarmStock.xml");
+            byte[] alarms = File.Exists(file) ? File.ReadAllBytes(file) : null;
+            string shown = null;
+            // 对话框是模态的：在它的消息循环空闲时读现价、填上限价、按确定
+            EventHandler answer = (s, e) =>
+            {
+                Form form = Application.OpenForms.OfType<Form>().FirstOrDefault(f => f.Text == "价位预警");
+                if (form == null)
+                    return;
+                shown = form.Controls.OfType<Label>().Single(l => l.Text.StartsWith("现价")).Text;
+                form.Controls.OfType<NumericUpDown>().OrderBy(b => b.Top).First().Value = 12.34m;
+                form.Controls.OfType<Button>().Single(b => b.Text == "确定").PerformClick();
+            };
+            Application.Idle += answer;
+            try
+            {
+                MenuItem("加入到自选股").PerformClick();
+                MenuItem("加入到自选股").PerformClick();
+                Assert.Single(factory.GetStockListById(0), Pf);
+                MenuItem("价位预警").PerformClick();
+                Assert.Equal("现价: " + Minutes(10f, 0.2f)[250].LastPx.ToString("F2"), shown); // 无快照：最后一个有成交的分钟
+                float high, low;
+                AlarmStockManage.GetAlarm(Pf, out high, out low);
+                Assert.Equal(12.34f, high);
+            }
+            finally
+            {
+                Application.Idle -= answer;
+                if (!listed)
+                    factory.DeleteStockFromUserDefineGroup(Pf);
+                if (alarms == null)
+                    File.Delete(file);
+                else
+                    File.WriteAllBytes(file, alarms);
+            }
+        }
+
         static ResponseData TicketReply(StockCode code)
         {
             MemoryStream ms = new MemoryStream();
