@@ -148,7 +148,7 @@ namespace BRITEZA.RENRILIN.AddIns
 						diagram.indexPortionDiagram.IsUdsEnabled = false;
 					}
 					StockData stockData = StockDA.Get(diagram.StockCode);
-					StockInfo stockInfo = stockData.Get<StockInfo>();
+					StockInfo stockInfo = (stockData != null) ? stockData.Get<StockInfo>() : default(StockInfo);
 					//显示资金流向
 					if (stockInfo.InstrumentType == InstrumentType.ShangHaiA
 						|| stockInfo.InstrumentType == InstrumentType.ShenZhenA
@@ -608,7 +608,7 @@ namespace BRITEZA.RENRILIN.AddIns
 				{
 					//非新股
 					MarketInfo marketInfo = StockDA.Get(this.StockCode.Exchange);
-					QuoteInfo quoteInfo = stockData.Get<QuoteInfo>();
+					QuoteInfo quoteInfo = (stockData != null) ? stockData.Get<QuoteInfo>() : default(QuoteInfo);
 					// Price-limit scaling is offered only when the market date is later than the
 					// listing date.
 					if (marketInfo.OrigDate > quoteInfo.ListDate)

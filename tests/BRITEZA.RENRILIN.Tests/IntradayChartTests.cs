@@ -186,6 +186,17 @@ namespace BRITEZA.RENRILIN.Tests
         }
 
         [Fact]
+        public void SecurityWithoutCachedDataIsRequestedAndItsMenuOpens()
+        {
+            StockCode uncached = new StockCode(ExchangeType.SHSE, "600999");
+            Assert.Null(StockDA.Get(uncached));
+            view.StockCode = uncached;
+            Assert.Equal(uncached, view.StockCode);
+            Assert.Contains("min 1 600999 0", quote.Log);
+            Assert.NotNull(MenuItem("多日分时图"));
+        }
+
+        [Fact]
         public void HistoricalDayIsRequestedDrawnAndReadAgainstItsCloseThenLiveDayBack()
         {
             StockDA.Get(Pf).SetTempData("20261210", Minutes(9.9f, 0.2f));
