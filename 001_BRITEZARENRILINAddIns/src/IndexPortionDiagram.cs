@@ -453,11 +453,12 @@ namespace BRITEZA.RENRILIN.AddIns
                                 float[] fs = new float[lines.CurrentValues.Length];
                                 // Shifts the values right by lines.Offset so that the index i
                                 // matches the minute index. The first Offset slots are set to NaN
-                                // and are skipped below.
-                                Array.Copy(lines.CurrentValues, 0, fs, lines.Offset, lines.CurrentValues.Length - lines.Offset);
+                                // and are skipped below; an Offset past the last value leaves
+                                // no value to show.
+                                Array.Copy(lines.CurrentValues, 0, fs, Math.Min(lines.Offset, fs.Length), Math.Max(lines.CurrentValues.Length - lines.Offset, 0));
                                 if (lines.Offset > 0)
                                 {
-                                    for (int j = 0; j < lines.Offset; j++)
+                                    for (int j = 0; j < lines.Offset && j < fs.Length; j++)
                                     {
                                         fs[j] = float.NaN;
                                     }
@@ -548,7 +549,7 @@ namespace BRITEZA.RENRILIN.AddIns
                         toolTip.Draw +=new System.Windows.Forms.DrawToolTipEventHandler(toolTip_Draw);
                     }
                 }
-                Point tp = chart.ParentForm.PointToScreen(new Point((int)titleBounds.X + 20, (int)titleBounds.Y + 30));
+                Point tp = chart.TopLevelControl.PointToClient(chart.PointToScreen(new Point((int)titleBounds.X + 20, (int)titleBounds.Y + 30)));
                 // The text passed here is replaced in owner draw, which paints info.Comment;
                 // toolTip_Popup sets the size from that comment.
                 toolTip.Show("0", chart.TopLevelControl, tp.X, tp.Y);

@@ -28,14 +28,14 @@ namespace BRITEZA.RENRILIN.AddIns
 					float[] newData=new float[line.CurrentValues.Length];
 					// Shifts the values right by Offset so point i shows source value i-Offset;
 					// with Offset 2 and 10 values, source 0..7 land at 2..9 and the last two are
-					// dropped.
-					Array.Copy(line.CurrentValues, 0, newData, line.Offset, line.CurrentValues.Length-line.Offset);
+					// dropped. An Offset past the last value leaves no point to show.
+					Array.Copy(line.CurrentValues, 0, newData, Math.Min(line.Offset, newData.Length), Math.Max(line.CurrentValues.Length-line.Offset, 0));
 				
 					// Leading slots have no source value and are set to NaN so they are not
 					// plotted as zero.
 					if(line.Offset>0)
 					{
-						for(int i=0; i<line.Offset; i++)
+						for(int i=0; i<line.Offset && i<newData.Length; i++)
 						{
 							newData[i]=float.NaN;
 						}

@@ -312,6 +312,28 @@ namespace BRITEZA.RENRILIN.Tests
             Assert.True(Count(style.UpColor, ipd.Portion.Bounds) > 100);
         }
 
+        [Fact]
+        public void IndicatorLineShiftedPastItsValuesAndTitleTooltipAtTheTitle()
+        {
+            Prop(Diagram, "IsShowIndex", true);
+            view.Draw();
+            IndexPortionDiagram ipd = (IndexPortionDiagram)Field(Diagram, "indexPortionDiagram");
+            var lines = ((BRITEZA.IndexCenterCore.Common.IndexResultSet)Field(ipd, "result")).Lines;
+            // 平移超过全部取值的线不画，其余的线照画
+            lines[0].Offset = lines[0].CurrentValues.Length + 1;
+            Bitmap bmp = new Bitmap(view.Width, view.Height);
+            using (Graphics g = Graphics.FromImage(bmp))
+                ipd.Draw(false, (XYStatus)Prop(Diagram, "XYStatus"), style, g);
+            Assert.Equal(0, Count(lines[0].LineColor, ipd.Portion.Bounds, bmp));
+            Assert.True(Count(lines[1].LineColor, ipd.Portion.Bounds, bmp) > 100);
+            // 指标说明的提示框出在标题右下
+            RectangleF title = (RectangleF)Field(ipd, "titleBounds");
+            Mouse("OnMouseMove", title.X + 5, title.Y + 5, MouseButtons.None, 0);
+            ToolTip tip = (ToolTip)Field(ipd, "toolTip");
+            Control window = (Control)typeof(ToolTip).GetField("tooltip_window", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tip);
+            Assert.Equal(view.PointToScreen(new Point((int)title.X + 20, (int)title.Y + 30)), window.Location);
+        }
+
         static ResponseData UpDownReply(StockCode code)
         {
             MemoryStream ms = new MemoryStream();
