@@ -216,7 +216,7 @@ namespace BRITEZA.RENRILIN.AddIns
 		private bool ConvertXtoN(float x, out int date, out int time)
 		{
 			int index = XYUtilityEx.GetIndex(x, minDiagram.XYStatus.N, minDiagram.XYStatus.Offset, minDiagram.Bounds);
-            if (index < 0 || index >= minDiagram.Data.Length)
+            if (index < 0 || minDiagram.Data == null || index >= minDiagram.Data.Length)
             {
                 date = 0;
                 time = 0;
@@ -240,10 +240,10 @@ namespace BRITEZA.RENRILIN.AddIns
 			x = 0;
 			if (minDiagram.Data == null) return false;
 
-			// The date test does not depend on the bar, so any other date yields -1, which is
-			// still converted to an x and reported as success.
+			// Any other date, or a time that matches no bar, yields -1 and no x.
 			int index = Array.FindIndex(minDiagram.Data,
                 data => (date == minDiagram.GetCurrentDateEx() && data.TimeStamp == time));
+			if (index < 0) return false;
 			x = XYUtilityEx.GetX(index, minDiagram.XYStatus.N, minDiagram.XYStatus.Offset, minDiagram.Bounds);
 
 			return true;		

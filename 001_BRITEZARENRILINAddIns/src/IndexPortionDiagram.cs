@@ -579,10 +579,14 @@ namespace BRITEZA.RENRILIN.AddIns
         void toolTip_Draw(object sender, System.Windows.Forms.DrawToolTipEventArgs e)
         {
             Graphics g = e.Graphics;
-            g.FillRectangle(new SolidBrush(Color.FromArgb(220, 86, 84, 84)), e.Bounds);
-            g.DrawRectangle(new Pen(Color.FromArgb(86, 84, 84)), e.Bounds);
-            g.DrawString(info.Comment, SystemFonts.DefaultFont,new SolidBrush(Color.Gray), 
-                (RectangleF)e.Bounds);
+            using (SolidBrush back = new SolidBrush(Color.FromArgb(220, 86, 84, 84)), fore = new SolidBrush(Color.Gray))
+            using (Pen pen = new Pen(Color.FromArgb(86, 84, 84)))
+            {
+                g.FillRectangle(back, e.Bounds);
+                g.DrawRectangle(pen, e.Bounds);
+                g.DrawString(info.Comment, SystemFonts.DefaultFont,fore, 
+                    (RectangleF)e.Bounds);
+            }
         }
 
         void toolTip_Popup(object sender, System.Windows.Forms.PopupEventArgs e)

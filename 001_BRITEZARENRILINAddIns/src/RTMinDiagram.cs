@@ -729,12 +729,12 @@ namespace BRITEZA.RENRILIN.AddIns
                         }
                         if (TradeDate.Date == 0)
                         {
-                            // Order-book averages widen the axes only for live data. Slots are
-                            // taken modulo N, and a zero bid average is ignored so it cannot pull
-                            // the minimum to 0.
+                            // Order-book averages widen the axes only for live data. Slots map to
+                            // ticket items as in ForEach, and a zero bid average is ignored so it
+                            // cannot pull the minimum to 0.
                             if (orderTicketsPrice)
                             {
-                                var ii = i % N;
+                                var ii = (stockCode.Exchange == ExchangeType.HK ? (Days > 1 ? i % N : i) :(Days > 1 ? i % N + 10 : i));
                                 if (orderTickets != null && orderTickets.Length > ii)
                                 {
                                     var orderTicket = orderTickets[ii];
@@ -750,7 +750,7 @@ namespace BRITEZA.RENRILIN.AddIns
                             }
                             if (orderTicketsVolume)
                             {
-                                var ii = i % N;
+                                var ii = (stockCode.Exchange == ExchangeType.HK ? (Days > 1 ? i % N : i) :(Days > 1 ? i % N + 10 : i));
                                 if (orderTickets != null && orderTickets.Length > ii)
                                 {
                                     var orderTicket = orderTickets[ii];
@@ -1362,13 +1362,16 @@ namespace BRITEZA.RENRILIN.AddIns
             if (isShowHideFlowTag)
             {
                 this.style.FillRectangle(hideBounds, style.ForeColor, g);
-                if(isHideFlow)
+                using (Font font = new Font(style.DefaultFont.Name, style.DefaultFont.Size - 5))
                 {
-                    style.DrawString("<<", style.EqualColor, hideBounds, StringAlignment.Center, new Font(style.DefaultFont.Name, style.DefaultFont.Size-5), g);
-                }
-                else
-                {
-                    style.DrawString(">>", style.EqualColor, hideBounds, StringAlignment.Center, new Font(style.DefaultFont.Name, style.DefaultFont.Size - 5), g);
+                    if(isHideFlow)
+                    {
+                        style.DrawString("<<", style.EqualColor, hideBounds, StringAlignment.Center, font, g);
+                    }
+                    else
+                    {
+                        style.DrawString(">>", style.EqualColor, hideBounds, StringAlignment.Center, font, g);
+                    }
                 }
             }
         }

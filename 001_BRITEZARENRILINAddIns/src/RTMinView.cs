@@ -25,6 +25,7 @@ namespace BRITEZA.RENRILIN.AddIns
 
 		private RTMinDiagram diagram;
 		private DrawAnalysisLine analysisLine;
+		private ContextMenuStrip contextMenu;
 		
 
 		public RTMinView()
@@ -593,7 +594,10 @@ namespace BRITEZA.RENRILIN.AddIns
 			StockData stockData = StockDA.Get(this.StockCode);
 			StockInfo info = (stockData != null) ? stockData.Get<StockInfo>() : default(StockInfo);
 
-			ContextMenuStrip cms = new ContextMenuStrip();
+			// 上次弹出的菜单已关闭，先释放
+			if (contextMenu != null)
+				contextMenu.Dispose();
+			ContextMenuStrip cms = contextMenu = new ContextMenuStrip();
 
 			if (this.StockCode.Exchange != ExchangeType.HK)//港股没有叠加和多日分时
 			{
