@@ -227,12 +227,13 @@ namespace BRITEZA.RENRILIN.AddIns {
                 textIndex++;
                 if (textIndex >= RssText.Count)
                     textIndex = 0;
-                // Each item needs pubDate, title and link children, and pubDate must parse with
-                // DateTime.Parse. Otherwise this throws during painting.
-                var pubDate = DateTime.Parse(RssText.Item(textIndex).SelectSingleNode("pubDate").InnerText);
+                // An item without a pubDate, or with one DateTime.TryParse rejects, still shows; a
+                // missing title or link reads as "".
+                DateTime pubDate;
+                DateTime.TryParse(RssText.Item(textIndex).SelectSingleNode("pubDate")?.InnerText, out pubDate);
 
-                text = RssText.Item(textIndex).SelectSingleNode("title").InnerText;
-                link = RssText.Item(textIndex).SelectSingleNode("link").InnerText;
+                text = RssText.Item(textIndex).SelectSingleNode("title")?.InnerText ?? "";
+                link = RssText.Item(textIndex).SelectSingleNode("link")?.InnerText ?? "";
             }
         }
 
@@ -368,13 +369,13 @@ namespace BRITEZA.RENRILIN.AddIns {
 
             bool isFormOpen = false;
             foreach (Form f in Application.OpenForms) {
-                if (f.Text == title) {
+                if (f.Text == title && wbvType.IsInstanceOfType(f)) {
                     isFormOpen = true;
                     wbvInstance = f;
                 }
             }
-            // A new view is created only when no open form's Text equals title; otherwise that
-            // form is activated.
+            // A new view is created only when no open web view's Text equals title; otherwise that
+            // view is activated.
             if (wbvInstance == null && !isFormOpen) {
                 wbvInstance = Activator.CreateInstance(wbvType, new object[] { url, size, title }); // ... the args
                 PropertyInfo propWebBrowser = wbvType.GetProperty("WebBrowser");

@@ -167,13 +167,13 @@ namespace BRITEZA.RENRILIN.AddIns {
 
             bool isFormOpen = false;
             foreach (Form f in Application.OpenForms) {
-                if (f.Text == title) {
+                if (f.Text == title && wbvType.IsInstanceOfType(f)) {
                     isFormOpen = true;
                     wbvInstance = f;
                 }
             }
-            // A new view is created only when no open form's Text equals title; otherwise that
-            // form is activated.
+            // A new view is created only when no open web view's Text equals title; otherwise that
+            // view is activated.
             if (wbvInstance == null && !isFormOpen) {
                 wbvInstance = Activator.CreateInstance(wbvType, new object[] { url, size, title }); // ... the args
                 //获取行情应用的滚动条显示属性

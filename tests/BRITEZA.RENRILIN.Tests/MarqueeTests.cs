@@ -31,6 +31,7 @@ namespace BRITEZA.RENRILIN.Tests
 
         readonly HttpListener listener = new HttpListener();
         volatile bool feedFails;
+        volatile string feed = Feed;
         int served;
 
         public MarqueeTests()
@@ -51,7 +52,7 @@ namespace BRITEZA.RENRILIN.Tests
             {
                 HttpListenerContext c;
                 try { c = listener.GetContext(); } catch { return; }
-                byte[] body = Encoding.UTF8.GetBytes(Feed);
+                byte[] body = Encoding.UTF8.GetBytes(feed);
                 c.Response.StatusCode = feedFails ? 404 : 200;
                 if (!feedFails)
                     c.Response.OutputStream.Write(body, 0, body.Length);
@@ -129,7 +130,15 @@ namespace BRITEZA.RENRILIN.Tests
             }
             typeof(Control).GetMethod("OnMouseClick", BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(view, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 200, 10, 0) });
-            Assert.NotNull(OpenView(view.ScrollText == "第一条" ? "http://127.0.0.1/a" : "http://127.0.0.1/b"));
+            string url = view.ScrollText == "第一条" ? "http://127.0.0.1/a" : "http://127.0.0.1/b";
+            Assert.NotNull(OpenView(url));
+
+            // 另有标题为空的窗口开着：再次点击仍打开网页，不去激活那个窗口
+            OpenView(url).Dispose();
+            new Form().Show();
+            typeof(Control).GetMethod("OnMouseClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(view, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 200, 10, 0) });
+            Assert.NotNull(OpenView(url));
 
             // 刷新失败：仍轮换原来的标题
             Cursor.Position = new Point(600, 400);
@@ -139,6 +148,17 @@ namespace BRITEZA.RENRILIN.Tests
             string[] after = NextHeadlines(view, 2);
             Assert.Equal(2, after.Length);
             Assert.Subset(new System.Collections.Generic.HashSet<string> { "第一条", "第二条" }, new System.Collections.Generic.HashSet<string>(after));
+
+            // 条目缺 pubDate、日期无法解析、缺 title：照样轮换（缺的标题为空）
+            feedFails = false;
+            feed = "<?xml version=\"1.0\" encoding=\"utf-8\"?><rss version=\"2.0\"><channel><title>资讯</title>" +
+                "<item><title>第三条</title><link>http://127.0.0.1/c</link></item>" +
+                "<item><title>第四条</title><link>http://127.0.0.1/d</link><pubDate>Fri, 18 Dec 2026 10:30:00 CST</pubDate></item>" +
+                "<item><link>http://127.0.0.1/e</link><pubDate>Fri, 18 Dec 2026 09:30:00 GMT</pubDate></item>" +
+                "</channel></rss>";
+            typeof(MarqueeView).GetMethod("LoadData", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, null);
+            Pump(() => served == 3, 500);
+            Assert.Equal(new[] { "第三条", "第四条", "", "第三条" }, NextHeadlines(view, 4));
         }
 
         [Fact]
@@ -155,6 +175,13 @@ namespace BRITEZA.RENRILIN.Tests
             typeof(MarqueeWebView).GetMethod("webBrowser_BeforeNewWindow", BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(view, new object[] { view.Controls[0], e });
             Assert.True(e.Cancel);
+            Assert.NotNull(OpenView("http://127.0.0.1/b"));
+
+            // 另有标题为空的窗口开着：新窗口链接仍打开网页
+            OpenView("http://127.0.0.1/b").Dispose();
+            new Form().Show();
+            typeof(MarqueeWebView).GetMethod("webBrowser_BeforeNewWindow", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(view, new object[] { view.Controls[0], new WebBrowserExtendedNavigatingEventArgs("http://127.0.0.1/b", null) });
             Assert.NotNull(OpenView("http://127.0.0.1/b"));
         }
 
