@@ -13,6 +13,10 @@ namespace BRITEZA.RENRILIN.AddIns {
             if (disposing && (components != null)) {
                 components.Dispose();
             }
+            if (disposing) {
+                timer.Dispose();
+                refreshTimer.Dispose();
+            }
             base.Dispose(disposing);
         }
 

@@ -26,6 +26,10 @@ namespace BRITEZA.RENRILIN.AddIns {
         /// headline leaves the strip, the next feed item replaces it.
         /// </summary>
         private System.Timers.Timer timer;
+        /// <summary>
+        /// Reloads the feed every 5 minutes; released with the scroll timer in Dispose.
+        /// </summary>
+        private System.Timers.Timer refreshTimer;
         private IAddInContainer addInContainer;
         /// <summary>
         /// Holds the text bounds from the last paint. Tick repaints only this area, inflated.
@@ -109,8 +113,8 @@ namespace BRITEZA.RENRILIN.AddIns {
             };
 
             // Refreshes the feed every 300000 ms (5 minutes), after one immediate load.
-            System.Timers.Timer t = new System.Timers.Timer() { Interval = 300000, Enabled = true };
-            t.Elapsed += (sender, e) => LoadData();
+            refreshTimer = new System.Timers.Timer() { Interval = 300000, Enabled = true };
+            refreshTimer.Elapsed += (sender, e) => LoadData();
             LoadData();
         }
 
@@ -173,6 +177,7 @@ namespace BRITEZA.RENRILIN.AddIns {
                 Invalidate(region);
                 // Paints at once rather than waiting for the next WM_PAINT.
                 Update();
+                region.Dispose();
             }
         }
         protected override void OnPaint(PaintEventArgs pe) {

@@ -13,6 +13,9 @@ namespace BRITEZA.RENRILIN.AddIns {
             if (disposing && (components != null)) {
                 components.Dispose();
             }
+            if (disposing) {
+                refreshTimer.Dispose();
+            }
             base.Dispose(disposing);
         }
 

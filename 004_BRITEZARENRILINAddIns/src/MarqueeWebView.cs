@@ -25,14 +25,19 @@ namespace BRITEZA.RENRILIN.AddIns {
         /// </summary>
         private IAddInContainer addInContainer;
         private ExtendedWebBrowser webBrowser;
+        /// <summary>
+        /// Reloads the feed every 5 minutes from Init on; released in Dispose.
+        /// </summary>
+        private System.Timers.Timer refreshTimer;
         
         private ImageAttributes attributes = new ImageAttributes();
         public MarqueeWebView() {
             InitializeComponent();
-            // Refreshes the feed every 300000 ms (5 minutes). Elapsed fires on a thread-pool
-            // thread; SetDocument marshals the result to the browser's thread.
-            System.Timers.Timer t = new System.Timers.Timer() { Interval = 300000, Enabled = true };
-            t.Elapsed += (sender, e) =>
+            // Refreshes the feed every 300000 ms (5 minutes) once Init has created the browser and
+            // started the timer. Elapsed fires on a thread-pool thread; SetDocument marshals the
+            // result to the browser's thread.
+            refreshTimer = new System.Timers.Timer() { Interval = 300000 };
+            refreshTimer.Elapsed += (sender, e) =>
             {
                 this.LoadData();
             };
@@ -74,6 +79,7 @@ namespace BRITEZA.RENRILIN.AddIns {
             this.SetDocument(Resources.Blank);
 
             LoadData();
+            refreshTimer.Start();
         }
 
         private void LoadData() {
@@ -153,6 +159,8 @@ namespace BRITEZA.RENRILIN.AddIns {
             // height, across the middle rectangle. The flip-Y wrap mode set in OnLoad applies
             // here.
             e.Graphics.DrawImage(middle, rect, 1, 0, 1, 22, GraphicsUnit.Pixel, attributes);
+            // Each resource getter returns a new Bitmap.
+            left.Dispose(); right.Dispose(); middle.Dispose();
         }
 
         //about webPage to open
