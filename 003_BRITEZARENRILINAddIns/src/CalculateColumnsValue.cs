@@ -9,14 +9,13 @@ namespace BRITEZA.RENRILIN.AddIns
     {
         /// <summary>
         /// Builds the stock row from the cached snapshot, financial, quote and static data. It
-        /// returns null when StockDA has no entry for the code, and callers must check for that.
+        /// returns null when StockDA has no entry for the code, as the other builders do, and callers
+        /// must check for that.
         /// </summary>
         public static JStockRow GetJStockRow(StockCode sc)
         {
             JStockRow row = new JStockRow();
             StockData data = StockDA.Get(sc);
-            // This null return is only done for stocks. The other builders read from data
-            // directly.
             if (null == data)
             {
                 return null;
@@ -125,6 +124,10 @@ namespace BRITEZA.RENRILIN.AddIns
         {
             JFundRow row = new JFundRow();
             StockData data = StockDA.Get(sc);
+            if (null == data)
+            {
+                return null;
+            }
             StockInfo stockInfoRow = data.Get<StockInfo>();
             FinancialInfo financialRow = data.Get<FinancialInfo>();
             QuoteInfo quoteInfoRow = data.Get<QuoteInfo>();
@@ -164,6 +167,10 @@ namespace BRITEZA.RENRILIN.AddIns
         {
             JIndexRow row = new JIndexRow();
             StockData data = StockDA.Get(sc);
+            if (null == data)
+            {
+                return null;
+            }
             StockInfo stockInfoRow = data.Get<StockInfo>();
             FinancialInfo financialRow = data.Get<FinancialInfo>();
             QuoteInfo quoteInfoRow = data.Get<QuoteInfo>();
@@ -201,6 +208,10 @@ namespace BRITEZA.RENRILIN.AddIns
         {
             JBondRow row = new JBondRow();
             StockData data = StockDA.Get(sc);
+            if (null == data)
+            {
+                return null;
+            }
             StockInfo stockInfoRow = data.Get<StockInfo>();
             FinancialInfo financialRow = data.Get<FinancialInfo>();
             QuoteInfo quoteInfoRow = data.Get<QuoteInfo>();
@@ -236,6 +247,10 @@ namespace BRITEZA.RENRILIN.AddIns
         {
             JWarrantRow row = new JWarrantRow();
             StockData data = StockDA.Get(sc);
+            if (null == data)
+            {
+                return null;
+            }
             StockInfo stockInfoRow = data.Get<StockInfo>();
             FinancialInfo financialRow = data.Get<FinancialInfo>();
             QuoteInfo quoteInfoRow = data.Get<QuoteInfo>();
@@ -270,6 +285,10 @@ namespace BRITEZA.RENRILIN.AddIns
         {
             JFutureRow row = new JFutureRow();
             StockData data = StockDA.Get(sc);
+            if (null == data)
+            {
+                return null;
+            }
             StockInfo stockInfoRow = data.Get<StockInfo>();
             FutureSnapShot snapShotRow = data.Get<FutureSnapShot>();
 
@@ -616,13 +635,13 @@ namespace BRITEZA.RENRILIN.AddIns
                 // later. For example, LastPx 10, 1000 shares and NetProfit 250 at 630 gives 10 *
                 // 1000 / (250 * 2) = 20.
                 if (d <= 331)
-                    return financialInfo.NetProfit == 0 ? 0 : snapShot.LastPx == 0 ? stockInfo.PrevClosePx * financialInfo.OutStandingShares / (financialInfo.NetProfit * 4) * 100 : snapShot.LastPx * financialInfo.OutStandingShares / (financialInfo.NetProfit * 4);
+                    return financialInfo.NetProfit == 0 ? 0 : snapShot.LastPx == 0 ? stockInfo.PrevClosePx * financialInfo.OutStandingShares / (financialInfo.NetProfit * 4) : snapShot.LastPx * financialInfo.OutStandingShares / (financialInfo.NetProfit * 4);
                 else if (d <= 630)
-                    return financialInfo.NetProfit == 0 ? 0 : snapShot.LastPx == 0 ? stockInfo.PrevClosePx * financialInfo.OutStandingShares / (financialInfo.NetProfit * 2) * 100 : snapShot.LastPx * financialInfo.OutStandingShares / (financialInfo.NetProfit * 2);
+                    return financialInfo.NetProfit == 0 ? 0 : snapShot.LastPx == 0 ? stockInfo.PrevClosePx * financialInfo.OutStandingShares / (financialInfo.NetProfit * 2) : snapShot.LastPx * financialInfo.OutStandingShares / (financialInfo.NetProfit * 2);
                 else if (d <= 930)
-                    return financialInfo.NetProfit == 0 ? 0 : snapShot.LastPx == 0 ? stockInfo.PrevClosePx * financialInfo.OutStandingShares / (financialInfo.NetProfit * 4 / 3) * 100 : snapShot.LastPx * financialInfo.OutStandingShares / (financialInfo.NetProfit * 4 / 3);
+                    return financialInfo.NetProfit == 0 ? 0 : snapShot.LastPx == 0 ? stockInfo.PrevClosePx * financialInfo.OutStandingShares / (financialInfo.NetProfit * 4 / 3) : snapShot.LastPx * financialInfo.OutStandingShares / (financialInfo.NetProfit * 4 / 3);
                 else
-                    return financialInfo.NetProfit == 0 ? 0 : snapShot.LastPx == 0 ? stockInfo.PrevClosePx * financialInfo.OutStandingShares / financialInfo.NetProfit * 100 : snapShot.LastPx * financialInfo.OutStandingShares / financialInfo.NetProfit;
+                    return financialInfo.NetProfit == 0 ? 0 : snapShot.LastPx == 0 ? stockInfo.PrevClosePx * financialInfo.OutStandingShares / financialInfo.NetProfit : snapShot.LastPx * financialInfo.OutStandingShares / financialInfo.NetProfit;
             }
             return 0;
         }

@@ -353,11 +353,12 @@ PriceGroup.Finance, AllowSort = true, Frozen = false, Order = 38, ColumnWidth = 
 
         /// <summary>
         /// Writes the same "type-value-exchange" layout that Parse splits on. For example, an
-        /// Instrument category of AStock on exchange 1 gives "Instrument-AStock-1".
+        /// Instrument category of AStock on exchange 1 gives "Instrument-AStock-1". A picked list
+        /// is written as the flat exchange,code list that Parse reads back.
         /// </summary>
         public override string ToString()
         {
-            return String.Format("{0}-{1}-{2}", categoryType, Value, exchange);
+            return String.Format("{0}-{1}-{2}", categoryType, this.categoryType == CategoryType.Pick && null != this.pickIDs ? String.Join(",", this.pickIDs.ConvertAll(sc => sc.Exchange + "," + sc.StockId).ToArray()) : Value, exchange);
         }
 
         public static Category Parse(String s)

@@ -384,12 +384,12 @@ namespace BRITEZA.RENRILIN.AddIns
         private void ReplaceStockCodeList(int offset, List<int> ii)
         {
             // ii is moved to the page's start: its ids are removed wherever they are, then
-            // inserted at offset. With ids [1,2,3,4], ii [4,1] and offset 1, the result is
-            // [2,4,1,3].
+            // inserted at offset, or at the end when fewer ids are left. With ids [1,2,3,4], ii
+            // [4,1] and offset 1, the result is [2,4,1,3].
             if (offset < this.ids.Count)
             {
                 this.ids.RemoveAll(h => ii.Exists(p => p == h));
-                this.ids.InsertRange(offset, ii);
+                this.ids.InsertRange(Math.Min(offset, this.ids.Count), ii);
             }
         }
 

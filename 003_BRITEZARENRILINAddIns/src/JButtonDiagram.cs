@@ -97,8 +97,8 @@ namespace BRITEZA.RENRILIN.AddIns {
         /// </summary>
         public void Draw(Graphics g, RectangleF bounds) {
             // Font is three points smaller than the style default; a default size of 3 or less
-            // gives a size the Font constructor rejects. This Font is not disposed here.
-            Font f = new Font(style.DefaultFont.FontFamily.Name, style.DefaultFont.Size-3);
+            // gives a size the Font constructor rejects. It is disposed after each draw.
+            using (Font f = new Font(style.DefaultFont.FontFamily.Name, style.DefaultFont.Size-3))
             using (GraphicsPath gp = new GraphicsPath()) {
                 // Example: a title measuring 40 with TextSpace 2 gives a width of 44, stored in
                 // both Width and Bounds.

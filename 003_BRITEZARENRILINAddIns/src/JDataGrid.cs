@@ -705,7 +705,8 @@ namespace BRITEZA.RENRILIN.AddIns
 
         public bool CtrlPageDown()
         {
-            if (FirstRowIndex + RowCount < DataSource.Count)
+            // With no row on screen there is no last page to go to.
+            if (RowCount > 0 && FirstRowIndex + RowCount < DataSource.Count)
             {
                 // The last page starts at the final partial page. For example, 45 rows at 20 per
                 // page starts at row 40. firstRowIndex is assigned directly, so the later

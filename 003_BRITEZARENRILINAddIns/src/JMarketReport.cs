@@ -67,10 +67,10 @@ namespace BRITEZA.RENRILIN.AddIns
                 {
                     case Keys.Tab:
                         {
-                            // Tab switches between market and finance columns. Futures views have
-                            // the switch hidden and stay on market columns, so Tab does nothing
-                            // there.
-                            if (this.price != Price.Future)
+                            // Tab switches between market and finance columns. Index and futures
+                            // views have the switch hidden and stay on market columns, so Tab does
+                            // nothing there.
+                            if (this.price != Price.Future && this.price != Price.Index)
                             {
                                 if (this.priceGroup == PriceGroup.Market)
                                 {
@@ -262,11 +262,11 @@ namespace BRITEZA.RENRILIN.AddIns
                         }
                         else
                         {
-                            // On later pages the positions are shifted by one page's RowCount
+                            // On later pages the positions are shifted by the page's first row
                             // before indexing into stockList.
-                            tempSC = this.stockList[this.jdgReport.Grid.RowCount + e.PageIndex];
-                            this.stockList.RemoveAt(this.jdgReport.Grid.RowCount + e.PageIndex);
-                            this.stockList.Insert(this.jdgReport.Grid.RowCount + e.PageTotal, tempSC);
+                            tempSC = this.stockList[this.jdgReport.Grid.FirstRowIndex + e.PageIndex];
+                            this.stockList.RemoveAt(this.jdgReport.Grid.FirstRowIndex + e.PageIndex);
+                            this.stockList.Insert(this.jdgReport.Grid.FirstRowIndex + e.PageTotal, tempSC);
                         }
 
                         //自定义股票板块导航
@@ -1039,14 +1039,14 @@ namespace BRITEZA.RENRILIN.AddIns
 
         /// <summary>
         /// Entries equal to any of scs are removed first, so each code appears once after scs is
-        /// inserted at the offset.
+        /// inserted at the offset, or at the end when the removal left fewer entries than that.
         /// </summary>
         private void ReplaceStockCodeList(int offset, List<StockCode> scs)
         {
             if (offset < this.stockList.Count)
             {
                 this.stockList.RemoveAll(sc => scs.Exists(s => s.Equals(sc)));
-                this.stockList.InsertRange(offset, scs);
+                this.stockList.InsertRange(Math.Min(offset, this.stockList.Count), scs);
                 StockDA.ResetStockCodeList(this.stockList);
             }
         }
@@ -1396,8 +1396,13 @@ namespace BRITEZA.RENRILIN.AddIns
             List<StockCode> regain = new List<StockCode>();
             foreach (var current in jgrs)
             {
-                regain.Add(new StockCode((ExchangeType)current.SecurityExchange, current.SecurityId));
+                if (null != current)
+                {
+                    regain.Add(new StockCode((ExchangeType)current.SecurityExchange, current.SecurityId));
+                }
             }
+            // Codes with no data in StockDA get null rows; they stay at the end in list order.
+            regain.AddRange(this.stockList.FindAll(sc => null == StockDA.Get(sc)));
 
             // With an empty stockList the sort leaves the list as it was. Otherwise StockDA takes
             // the new order, and stockList is re-read from it so both hold the same sequence.

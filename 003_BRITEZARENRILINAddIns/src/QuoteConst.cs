@@ -94,7 +94,7 @@ namespace BRITEZA.RENRILIN.AddIns
 
                     instrumentCategory.Add("中小企业板块", new Category(CategoryType.Instrument, InstrumentType.SME, 2));
                     instrumentCategory.Add("创业板", new Category(CategoryType.Instrument, InstrumentType.GEM, 2));
-                    instrumentCategory.Add("股指期货", new Category(CategoryType.Instrument, InstrumentType.FutureIndex, 2));
+                    instrumentCategory.Add("股指期货", new Category(CategoryType.Instrument, InstrumentType.FutureIndex, 3));
                     // The user-defined list uses CategoryType.Define with zero for the instrument
                     // type and exchange.
                     instrumentCategory.Add("自选", new Category(CategoryType.Define, 0, 0));
@@ -185,8 +185,8 @@ namespace BRITEZA.RENRILIN.AddIns
                     category.Add("热点板块", "热点板块 0.CategoryId=0;0.ItemFunctionId=热点板块");
                     category.Add("中小企业板块", "报价 0.Category=Instrument-CNGrowingEquity-2;0.ItemFunctionId=分时");
                     category.Add("创业板", "报价 0.Category=Instrument-GEM-2;0.ItemFunctionId=分时");
-                    // Uses exchange 3, which has no counterpart in the other tables;
-                    // InstrumentCategory files 股指期货 under exchange 2.
+                    // Uses exchange 3, as InstrumentCategory does for 股指期货; StockCategory has no
+                    // entry for it.
                     category.Add("股指期货", "报价 0.Category=Instrument-IF-3;0.ItemFunctionId=分时");
                 }
                 return category;

@@ -98,6 +98,8 @@ namespace BRITEZA.RENRILIN.AddIns
             {
                 this.Category = e.C;
             };
+            // The ticks are raised on the UI thread, which owns the table and its controls.
+            timer.SynchronizingObject = this;
             timer.Enabled = true;
             timer.Interval = 3000;
             timer.Elapsed += (sender, e) =>

@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 
 using BRITEZA.RENRILIN.AddIns;
@@ -28,8 +29,9 @@ namespace BRITEZA.RENRILIN.Tests
         public class RecordingQuote : IStockQuote
         {
             public List<KeyValuePair<int, byte[]>> Requests = new List<KeyValuePair<int, byte[]>>();
+            public List<Thread> Threads = new List<Thread>();
             public bool IsAuthenicated { get { return true; } }
-            public void Request(int command, byte[] blob) { Requests.Add(new KeyValuePair<int, byte[]>(command, blob)); }
+            public void Request(int command, byte[] blob) { Threads.Add(Thread.CurrentThread); Requests.Add(new KeyValuePair<int, byte[]>(command, blob)); }
             public byte[] Last(int command) { return Requests.LastOrDefault(r => r.Key == command).Value; }
             public void Login(string userId, string password) { }
             public void Connect() { }
@@ -191,6 +193,10 @@ namespace BRITEZA.RENRILIN.Tests
         [Fact]
         public void QuoteBoardShowsCategoryAndBottomBarSwitchesIt()
         {
+            // 今日未成交 (现价 0): 市盈率按昨收算, 10 × 1000 / 500 = 20
+            StockCode noTrade = new StockCode(ExchangeType.SZSE, Code(4));
+            StockDA.Set(noTrade, new QuoteSnapShot { TradeTime = 150000, LastPx = 0 });
+            StockDA.Set(noTrade, new FinancialInfo { ReportDate = 20261231, NetProfit = 500, OutStandingShares = 1000 });
             using (ShellScope scope = OpenShell())
             {
                 Shell shell = scope.Shell;
@@ -203,6 +209,7 @@ namespace BRITEZA.RENRILIN.Tests
                 Assert.Equal(szB.Take(grid.Grid.RowCount), Codes(grid));
                 int row = Codes(grid).IndexOf(Code(3));
                 Assert.Equal(10.2m, Math.Round(Convert.ToDecimal(grid.Grid.GetValue("最新", row)), 2));
+                Assert.Equal(20m, Math.Round(Convert.ToDecimal(grid.Grid.GetValue("市盈率", Codes(grid).IndexOf(Code(4)))), 2));
                 // 底部栏 "自选": 自选股为空, 表格清空
                 Toolbar bar = Find<Toolbar>(Find<BottomControl>(shell));
                 System.Drawing.RectangleF b = bar.Btns[6].Bounds;
@@ -286,6 +293,17 @@ namespace BRITEZA.RENRILIN.Tests
                 Assert.Equal(0, byCode[0]);
                 Assert.Equal(grid.Grid.RecordCount, BitConverter.ToInt32(byCode, 15));
             }
+            // 没有行情数据的代码: 列头排序照常, 它留在表尾
+            using (ShellScope scope = OpenShell())
+            {
+                scope.Shell.LoadDocument("报价 0.Category=Pick-SZSE," + Code(1) + ",SZSE,989999,SZSE," + Code(2) + "-0");
+                Pump();
+                JdgReport grid = Find<JdgReport>(scope.Shell);
+                System.Drawing.Point p = At(grid, "最新");
+                Click(grid, p.X, p.Y);
+                Pump();
+                Assert.Equal(new[] { Code(2), Code(1), "989999" }, Codes(grid));
+            }
         }
 
         [Fact]
@@ -303,6 +321,15 @@ namespace BRITEZA.RENRILIN.Tests
                 Assert.Equal(2, grid.GetPageIndex());
                 Assert.Equal(-(rows + 1), BitConverter.ToInt32(quote.Last(90), 1));
                 Assert.Equal(Code(rows + 1), Codes(grid)[0]);
+                // 第 2 页的应答带回的代码多于本页之后剩下的 (都已在表中): 它们排到表尾
+                string[] sent = Enumerable.Range(1, 31 - rows).Select(Code).ToArray();
+                Reply90(quote.Last(90), sent.Select(c => R(c, 20f)).ToArray());
+                Assert.Equal(sent.Skip(1), Codes(grid));
+                // 表格矮得放不下一行时, Ctrl+PageDown 不动
+                grid.Dock = DockStyle.None;
+                grid.Height = grid.Grid.Style.RowHeight + 2;
+                Assert.Equal(0, grid.Grid.RowCount);
+                Key(grid, Keys.Control | Keys.PageDown);
             }
         }
 
@@ -327,6 +354,8 @@ namespace BRITEZA.RENRILIN.Tests
                 Stopwatch sw = Stopwatch.StartNew();
                 while (sw.ElapsedMilliseconds < 2600) Application.DoEvents();
                 Assert.True(quote.Requests.Count(r => r.Key == 20004) > sent);
+                // 轮询在界面线程上发请求
+                Assert.All(quote.Threads, t => Assert.Same(Thread.CurrentThread, t));
             }
         }
 
@@ -343,6 +372,12 @@ namespace BRITEZA.RENRILIN.Tests
                 Key(grid, Keys.Tab);
                 Assert.False(grid.Grid.Columns["最新"].Visible);
                 Assert.True(grid.Grid.Columns["每股收益"].Visible);
+                Key(grid, Keys.Tab);
+                Assert.True(grid.Grid.Columns["最新"].Visible);
+                // 指数没有财务列: Tab 不切换
+                shell.LoadDocument("报价 0.Category=Instrument-CNIndex-2");
+                Pump();
+                grid = Find<JdgReport>(shell);
                 Key(grid, Keys.Tab);
                 Assert.True(grid.Grid.Columns["最新"].Visible);
             }
@@ -376,6 +411,8 @@ namespace BRITEZA.RENRILIN.Tests
                 shell.LoadDocument(Board);
                 Pump();
                 QuoteTableView view = (QuoteTableView)shell.CurrentParts[0];
+                // 选股类别写成文本再读回, 还是这 30 只
+                Assert.Equal((List<StockCode>)view.Category.Value, (List<StockCode>)Category.Parse(view.Category.ToString()).Value);
                 StockCode changed = new StockCode();
                 view.StockChanged += (s, e) => changed = e.Data;
                 JdgReport grid = Find<JdgReport>(view);
@@ -411,6 +448,7 @@ namespace BRITEZA.RENRILIN.Tests
         public void DraggingRowInSelfSelectReordersUsersList()
         {
             StockCode[] codes = { new StockCode(ExchangeType.SZSE, Code(1)), new StockCode(ExchangeType.SZSE, Code(2)), new StockCode(ExchangeType.SZSE, Code(3)) };
+            StockCode[] all = Enumerable.Range(1, 30).Select(i => new StockCode(ExchangeType.SZSE, Code(i))).ToArray();
             UserDefineFactory factory = UserDefineFactory.GetInstance();
             ClearSelfSelect();
             foreach (StockCode sc in codes) factory.InsertStockToUserDefineGroup(sc);
@@ -425,8 +463,29 @@ namespace BRITEZA.RENRILIN.Tests
                 Call(grid, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, to.X, to.Y, 0));
                 Assert.Equal(new[] { codes[1], codes[2], codes[0] }, factory.GetStockListById(0));
                 Assert.Equal(new[] { Code(2), Code(3), Code(1) }, Codes(grid));
+
+                // 第 3 页上拖动: 移的是这一页的行
+                ClearSelfSelect();
+                foreach (StockCode sc in all) factory.InsertStockToUserDefineGroup(sc);
+                shell.LoadDocument("报价 0.Category=Define-0-0");
+                Pump();
+                grid = Find<JdgReport>(shell);
+                grid.Dock = DockStyle.None;
+                grid.Height = grid.Grid.Style.RowHeight * 6;
+                int first = grid.Grid.RowCount * 2;
+                Key(grid, Keys.PageDown);
+                Key(grid, Keys.PageDown);
+                from = At(grid, "名称", 0);
+                to = At(grid, "名称", 2);
+                Call(grid, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, from.X, from.Y, 0));
+                Call(grid, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, to.X, to.Y, 0));
+                List<StockCode> moved = all.ToList();
+                moved.RemoveAt(first);
+                moved.Insert(first + 2, all[first]);
+                Assert.Equal(moved, factory.GetStockListById(0));
+                Assert.Equal(new[] { Code(first + 2), Code(first + 3), Code(first + 1) }, Codes(grid).Take(3));
             }
-            foreach (StockCode sc in codes) factory.DeleteStockFromUserDefineGroup(sc);
+            foreach (StockCode sc in all) factory.DeleteStockFromUserDefineGroup(sc);
         }
 
         [Fact]
