@@ -38,8 +38,8 @@ namespace BRITEZA.RENRILIN.AddIns
             {
                 row.NowPrice = (snapShotRow.Bids == null || snapShotRow.Bids.Length == 0 || snapShotRow.Bids[0].Price == 0) ? 0 : snapShotRow.Bids[0].Price;
                 // Percentage change against the previous close. For example, a best bid of 10.5
-                // and a close of 10 gives 5.
-                row.UpRange = (snapShotRow.Bids == null || snapShotRow.Bids.Length == 0 || snapShotRow.Bids[0].Price == 0) ? 0 : ((snapShotRow.Bids[0].Price - stockInfoRow.PrevClosePx) / stockInfoRow.PrevClosePx * 100);
+                // and a close of 10 gives 5. A zero close gives 0, as after the open.
+                row.UpRange = (snapShotRow.Bids == null || snapShotRow.Bids.Length == 0 || snapShotRow.Bids[0].Price == 0 || stockInfoRow.PrevClosePx == 0) ? 0 : ((snapShotRow.Bids[0].Price - stockInfoRow.PrevClosePx) / stockInfoRow.PrevClosePx * 100);
             }
             else
             {

@@ -34,7 +34,7 @@ namespace BRITEZA.RENRILIN.AddIns {
                     g.DrawPath(Pens.White, path);
                     break;
                 case Style.DrawMode.SolidText:
-                    g.FillPath(Pens.White.Brush, path);
+                    g.FillPath(Brushes.White, path);
                     break;
             }
         }

@@ -31,6 +31,7 @@ namespace BRITEZA.RENRILIN.AddIns
         public BRITEZA.RENRILIN.Entity.Style Style { set { style = value; } }
 
         private HotPlateReport quote = new HotPlateReport();
+        private System.Windows.Forms.ContextMenuStrip popupMenu = null;
         public HotPlateView() {
             InitializeComponent();
             quote.Dock = DockStyle.Fill;
@@ -184,8 +185,9 @@ namespace BRITEZA.RENRILIN.AddIns
         /// <param name="x"></param>
         /// <param name="y"></param>
         public void PopUp(int x, int y) {
-            //构造菜单
-            System.Windows.Forms.ContextMenuStrip menu = new System.Windows.Forms.ContextMenuStrip();
+            //构造菜单, 上次弹出的菜单在此释放
+            if (null != popupMenu) popupMenu.Dispose();
+            System.Windows.Forms.ContextMenuStrip menu = popupMenu = new System.Windows.Forms.ContextMenuStrip();
 
             //板块行情
             System.Windows.Forms.ToolStripMenuItem optionShise;

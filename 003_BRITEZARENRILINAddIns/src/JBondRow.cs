@@ -107,10 +107,9 @@ namespace BRITEZA.RENRILIN.AddIns
 		}
 
        /// <summary>
-       /// Compared against 昨收 for colour even though it is a count, so colour follows that
-       /// comparison rule rather than the trade count's own sign.
+       /// A count, so it is drawn in the neutral colour rather than compared with a price.
        /// </summary>
-       [JTableColumn("成交笔数", "成交笔数", JDataGridColumnDataType.Decimal, JDataGridColumnTextColorType.Dynamic, PriceGroup.Market, AllowSort=true, Frozen=false, Order=20, ToCompareColumn="昨收", ColumnWidth=100)]
+       [JTableColumn("成交笔数", "成交笔数", JDataGridColumnDataType.Decimal, JDataGridColumnTextColorType.Other, PriceGroup.Market, AllowSort=true, Frozen=false, Order=20, ColumnWidth=100)]
 		public float TradesNum {
 			get{return System.Convert.ToSingle(this["成交笔数"]);}
 			set{this["成交笔数"]=value;}

@@ -133,16 +133,15 @@ namespace BRITEZA.RENRILIN.AddIns {
                         break;
                 }
                 gp.AddLines(points);
-                // A pen is created only to borrow its solid brush for filling.
-                using (Pen pen = new Pen(BackColor(focus))) {
-                    g.FillPath(pen.Brush, gp);
+                using (Brush brush = new SolidBrush(BackColor(focus))) {
+                    g.FillPath(brush, gp);
                 }
-                using (Pen pen = new Pen(ForeColor(focus))) {
+                using (Brush brush = new SolidBrush(ForeColor(focus))) {
                     using (StringFormat sf = new StringFormat()) {
                         sf.Alignment = StringAlignment.Center;
                         // Text is centred on the tab's midpoint and starts one corner-size below
                         // the top.
-                        g.DrawString(this.title, f, pen.Brush, bounds.X + bounds.Width / 2, bounds.Y + this.obtusely, sf);
+                        g.DrawString(this.title, f, brush, bounds.X + bounds.Width / 2, bounds.Y + this.obtusely, sf);
                     }
                 }
                 // The line position is computed for the focused state but nothing is drawn with

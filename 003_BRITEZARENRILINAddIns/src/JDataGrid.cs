@@ -150,12 +150,12 @@ namespace BRITEZA.RENRILIN.AddIns
             get
             {
                 // This is the number of rows on the current page: whatever is left after
-                // FirstRowIndex, capped at RowCount. If FirstRowIndex is past the end, the result
-                // is negative, so it returns RowCount.
+                // FirstRowIndex, capped at RowCount. If FirstRowIndex is past the end, no row is
+                // left and it returns 0.
                 int record = DataSource.Count - FirstRowIndex;
-                if (record >= 0 && record < RowCount)
+                if (record < RowCount)
                 {
-                    return record;
+                    return Math.Max(record, 0);
                 }
                 return RowCount;
             }
@@ -411,12 +411,10 @@ namespace BRITEZA.RENRILIN.AddIns
             if (pageRow > 0)
             {
                 // Pages are numbered from 1. For example, with 20 rows per page, page 3 starts at
-                // row 40. If SetFirstRow rejects the row, the method still returns true and resets
-                // the selection.
+                // row 40. A page past the last one is rejected by SetFirstRow and gives false.
                 int iFirstRow = pageRow * (iPage - 1);
-                if (iFirstRow != FirstRowIndex)
+                if (iFirstRow != FirstRowIndex && SetFirstRow(iFirstRow))
                 {
-                    SetFirstRow(iFirstRow);
                     SetCurrentRow(0);
                     return true;
                 }

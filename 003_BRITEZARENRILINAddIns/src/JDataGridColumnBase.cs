@@ -28,16 +28,15 @@ namespace BRITEZA.RENRILIN.AddIns {
         /// 是否可见
         /// </summary>
         bool visible = true;
-        float colWidth = 75f;
+        float colWidth = 50f;
         /// <summary>
         /// 初始化
         /// </summary>
         /// <param name="container"></param>
         public JDataGridColumnBase(JDataGrid container)
             : base(container) {
-            // The drawn width starts at 50. ColWidth keeps its own value, and only its setter
-            // copies that value into Bounds.
-            this.SetBounds(this.Bounds.X, this.Bounds.Y, 50f, this.Bounds.Height);
+            // The drawn width starts at ColWidth; its setter copies a new value into Bounds.
+            this.SetBounds(this.Bounds.X, this.Bounds.Y, this.colWidth, this.Bounds.Height);
         }
         public override void InitContainer(JDataGrid container) {
             base.InitContainer(container);

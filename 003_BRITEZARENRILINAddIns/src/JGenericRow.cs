@@ -99,7 +99,7 @@ namespace BRITEZA.RENRILIN.AddIns
                         else
                         {
                             // The compare throws if either field value is null.
-                            result = x[name].ToString().CompareTo(y[name]);
+                            result = x[name].ToString().CompareTo(y[name].ToString());
                         }
                         break;
                     }

@@ -55,6 +55,8 @@ namespace BRITEZA.RENRILIN.AddIns
         private MarketDataField sortField = MarketDataField.涨跌幅;
         private Style style = new Style();
         private DateTime dateTime = DateTime.Now;
+        private Font titleFont = new Font("Arial", 9F, FontStyle.Regular);
+        private ContextMenuStrip columnMenu = null;
 
         public JMarketReport()
         {
@@ -775,7 +777,7 @@ namespace BRITEZA.RENRILIN.AddIns
             this.topControl.BackColor = this.style.BackColor;
             this.topControl.Init(this.style);
             this.topControl.Invalidate();
-            this.jLabelTitleMessage.Font = new Font("Arial", 9F, FontStyle.Regular);
+            this.jLabelTitleMessage.Font = this.titleFont;
             this.jLabelTitleMessage.ForeColor = this.style.OtherColor;
             this.jLabelPoint.BackColor = this.style.BackColor;
             this.jLabelPoint.ForeColor = this.style.FlagColor;
@@ -1426,7 +1428,12 @@ namespace BRITEZA.RENRILIN.AddIns
 
         private void PopUp(int x, int y, string name, int index, bool flag)
         {
-            ContextMenuStrip pm = new ContextMenuStrip();
+            // The menu of the previous header right-click is released before a new one is built.
+            if (null != this.columnMenu)
+            {
+                this.columnMenu.Dispose();
+            }
+            ContextMenuStrip pm = this.columnMenu = new ContextMenuStrip();
 
             if (flag)
             {

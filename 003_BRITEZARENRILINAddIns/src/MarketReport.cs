@@ -121,7 +121,7 @@ namespace BRITEZA.RENRILIN.AddIns
         #region Methods
         protected override void OnDraw(Graphics g)
         {
-            using (Pen p = new Pen(Color))
+            using (SolidBrush brush = new SolidBrush(Color))
             {
 
                 using (StringFormat format = new StringFormat())
@@ -139,7 +139,7 @@ namespace BRITEZA.RENRILIN.AddIns
                         {
                             if (RowIndex == 0 && this.Value.Contains("评级"))
                             {
-                                g.DrawString(Value, Style.DefaultFont, p.Brush, this.Bounds.Left, this.Bounds.Y + this.Bounds.Height / 4, format);
+                                g.DrawString(Value, Style.DefaultFont, brush, this.Bounds.Left, this.Bounds.Y + this.Bounds.Height / 4, format);
                             }
                             else
                             {
@@ -148,13 +148,13 @@ namespace BRITEZA.RENRILIN.AddIns
                         }
                         else
                         {
-                            g.DrawString(Value, Style.DefaultFont, p.Brush, this.Bounds.Left, this.Bounds.Y + this.Bounds.Height / 4, format);
+                            g.DrawString(Value, Style.DefaultFont, brush, this.Bounds.Left, this.Bounds.Y + this.Bounds.Height / 4, format);
                         }
                     }
                     else
                     {
                         format.Alignment = StringAlignment.Far;
-                        g.DrawString(Value, Style.DefaultFont, p.Brush, this.Bounds.Right, this.Bounds.Y + this.Bounds.Height / 4, format);
+                        g.DrawString(Value, Style.DefaultFont, brush, this.Bounds.Right, this.Bounds.Y + this.Bounds.Height / 4, format);
                     }
                 }
 

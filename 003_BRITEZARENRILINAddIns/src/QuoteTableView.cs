@@ -499,9 +499,13 @@ namespace BRITEZA.RENRILIN.AddIns
         }
 
 
+        ContextMenuStrip popupMenu;
+
         public void PopUp(int x, int y)
         {
-            ContextMenuStrip popupStrip = new ContextMenuStrip();
+            // The menu of the previous right-click is released before a new one is built.
+            if (popupMenu != null) popupMenu.Dispose();
+            ContextMenuStrip popupStrip = popupMenu = new ContextMenuStrip();
 
             // For exchange 3 no items are added and the menu is never shown.
             if (category.Exchange == 3)
