@@ -28,6 +28,9 @@ namespace BRITEZA.RENRILIN.AddIns
 
 		List<string> currentIDs;
 
+		// 提示框的字体，每次悬停重画共用一个，图关闭时释放
+		Font tipFont = new Font("宋体", 10);
+
 		public NewsMineDiagram(JChart chart, RTMinDiagram diagram)
 		{
 			this.chart = chart as RTMinView;
@@ -36,10 +39,11 @@ namespace BRITEZA.RENRILIN.AddIns
 			{
 				if ( e.Button == MouseButtons.Left )
 				{
-					// A double-click opens the viewer only when it lands inside a drawn diamond.
+					// A double-click opens the viewer only when it lands inside a drawn diamond and
+					// the last hover draw listed a title there.
 					if (md != null && null != (object) this.flagItems)
 					{
-						if (this.path.IsVisible(this.xyStatus.X, this.xyStatus.Y))
+						if (this.path.IsVisible(this.xyStatus.X, this.xyStatus.Y) && null != (object)this.currentIDs && this.currentIDs.Count != 0)
 						{
 							this.PopUp(this.xyStatus.X, this.xyStatus.Y);
 						}
@@ -52,12 +56,20 @@ namespace BRITEZA.RENRILIN.AddIns
 			// stock.
 			timer.Interval = 300000;
 			timer.Tick += new EventHandler(timer_Tick);
-
+			timer.Start();
 
 			// Turning a category on or off refetches so the list matches the switches.
-			ClassicNewsMineManage.SwitchClicked += (sender, e) =>
+			EventHandler switchClicked = (sender, e) =>
 			{
 				this.RequestClassicNewsMines(sd);
+			};
+			ClassicNewsMineManage.SwitchClicked += switchClicked;
+			// SwitchClicked is static: the closed chart's diagram leaves it, and its timer stops.
+			chart.Disposed += (sender, e) =>
+			{
+				timer.Dispose();
+				ClassicNewsMineManage.SwitchClicked -= switchClicked;
+				tipFont.Dispose();
 			};
 		}
 
@@ -154,7 +166,7 @@ namespace BRITEZA.RENRILIN.AddIns
                                 title = classicNewsMineList.ClassicNewsMines[mineIndex].Title;
                                 // A title wider than 240 px in 10 pt 宋体 is cut to 14 characters
                                 // plus an ellipsis so it fits the 250 px tip.
-                                if (g.MeasureString(title, new Font("宋体", 10)).Width > 240)
+                                if (g.MeasureString(title, tipFont).Width > 240)
                                 {
                                     title = "★ " + title.Substring(0, 14) + "…";
                                 }
@@ -178,22 +190,23 @@ namespace BRITEZA.RENRILIN.AddIns
                                 currentIDs.Add(classicNewsMineList.ClassicNewsMines[mineIndex].Guid);
                                 getBounds(rectDisplayNewsMineObj);
                                 style.FillRectangle(rectDisplayNewsMineObj, Color.White, g);
-                                style.DrawString(title, Color.Black, rectDisplayNewsMineObj, StringAlignment.Near, new System.Drawing.Font("宋体", 10), g);
+                                style.DrawString(title, Color.Black, rectDisplayNewsMineObj, StringAlignment.Near, tipFont, g);
                             }
                         }
-                        // The 13:00 point also lists items from 11:30 through 13:00 (PTime below
-                        // 1301), because the lunch break has no minute points of its own.
-                        if (iTime == 1300)
+                        // The 11:30 point, labelled 13:00, also lists items after 11:30 through 13:00
+                        // (PTime below 1301), because the lunch break has no minute points of its
+                        // own. Its rows follow those listed above for 11:30 itself.
+                        if (iTime == 1130)
                         {
-                            int ctWeeHourTip = 0;
+                            int ctWeeHourTip = displayTipCount;
                             for (int mineIndex = 0; mineIndex < classicNewsMineList.ClassicNewsMines.Count; mineIndex++)
                             {
-                                if (classicNewsMineList.ClassicNewsMines[mineIndex].PTime >= 1130 && classicNewsMineList.ClassicNewsMines[mineIndex].PTime < 1301)
+                                if (classicNewsMineList.ClassicNewsMines[mineIndex].PTime > 1130 && classicNewsMineList.ClassicNewsMines[mineIndex].PTime < 1301)
                                 {
                                     string title;
                                     ++ctWeeHourTip;
                                     title = classicNewsMineList.ClassicNewsMines[mineIndex].Title;
-                                    if (g.MeasureString(title, new Font("宋体", 10)).Width > 240)
+                                    if (g.MeasureString(title, tipFont).Width > 240)
                                     {
                                         title = "★ " + title.Substring(0, 14) + "…";
                                     }
@@ -214,7 +227,7 @@ namespace BRITEZA.RENRILIN.AddIns
                                     currentIDs.Add(classicNewsMineList.ClassicNewsMines[mineIndex].Guid);
                                     getBounds(rectDisplayNewsMineObj);
                                     style.FillRectangle(rectDisplayNewsMineObj, Color.White, g);
-                                    style.DrawString(title, Color.Black, rectDisplayNewsMineObj, StringAlignment.Near, new System.Drawing.Font("宋体", 10), g);
+                                    style.DrawString(title, Color.Black, rectDisplayNewsMineObj, StringAlignment.Near, tipFont, g);
                                 }
                             }
                         }
@@ -226,7 +239,7 @@ namespace BRITEZA.RENRILIN.AddIns
                             {
                                 string title;
                                 title = classicNewsMineList.ClassicNewsMines[mineIndex].Title;
-                                if (g.MeasureString(title, new Font("宋体", 10)).Width > 240)
+                                if (g.MeasureString(title, tipFont).Width > 240)
                                 {
                                     title = "★ " + title.Substring(0, 14) + "…";
                                 }
@@ -240,7 +253,7 @@ namespace BRITEZA.RENRILIN.AddIns
                                 getBounds(rectDisplayNewsMineObj);
 
                                 style.FillRectangle(rectDisplayNewsMineObj, Color.White, g);
-                                style.DrawString(title, Color.Black, rectDisplayNewsMineObj, StringAlignment.Near, new System.Drawing.Font("宋体", 10), g);
+                                style.DrawString(title, Color.Black, rectDisplayNewsMineObj, StringAlignment.Near, tipFont, g);
                             }
                         }
 
@@ -251,7 +264,7 @@ namespace BRITEZA.RENRILIN.AddIns
                             {
                                 string title;
                                 title = classicNewsMineList.ClassicNewsMines[mineIndex].Title;
-                                if (g.MeasureString(title, new Font("宋体", 10)).Width > 240)
+                                if (g.MeasureString(title, tipFont).Width > 240)
                                 {
                                     title = "★ " + title.Substring(0, 14) + "…";
                                 }
@@ -265,7 +278,7 @@ namespace BRITEZA.RENRILIN.AddIns
                                 getBounds(rectDisplayNewsMineObj);
 
                                 style.FillRectangle(rectDisplayNewsMineObj, Color.White, g);
-                                style.DrawString(title, Color.Black, rectDisplayNewsMineObj, StringAlignment.Near, new System.Drawing.Font("宋体", 10), g);
+                                style.DrawString(title, Color.Black, rectDisplayNewsMineObj, StringAlignment.Near, tipFont, g);
                             }
                         }
                     }
@@ -292,9 +305,16 @@ namespace BRITEZA.RENRILIN.AddIns
 		/// <param name="stockData">股票数据</param>
 		public void RequestClassicNewsMines(StockData stockData)
 		{
+			// Before any stock is shown (a switch clicked or the timer ticking first) there is
+			// nothing to fetch.
+			if (null == (object)stockData)
+			{
+				return;
+			}
 			// The list is replaced right away, so hover and flags see no items until the fetches
-			// fill it again.
-			classicNewsMineList = new ClassicNewsMineList();
+			// fill it again. The fetches add to their own list, so an earlier fetch still in flight
+			// adds nothing to this one.
+			ClassicNewsMineList list = classicNewsMineList = new ClassicNewsMineList();
 			DataTable GongGaoDt = new DataTable();
 			DataTable XinWenDt = new DataTable();
 			DataTable DianPingDt = new DataTable();
@@ -351,7 +371,7 @@ namespace BRITEZA.RENRILIN.AddIns
 								classicNewsMine.Type = ClassicNewsMineType.Gonggao;
 
 
-								this.classicNewsMineList.ClassicNewsMines.Add(classicNewsMine);
+								list.ClassicNewsMines.Add(classicNewsMine);
 							}
 						}
 					}
@@ -397,7 +417,7 @@ namespace BRITEZA.RENRILIN.AddIns
 										classicNewsMine.Type = ClassicNewsMineType.Xinwen;
 
 
-										this.classicNewsMineList.ClassicNewsMines.Add(classicNewsMine);
+										list.ClassicNewsMines.Add(classicNewsMine);
 									}
 								}
 							}
@@ -443,7 +463,7 @@ namespace BRITEZA.RENRILIN.AddIns
 											classicNewsMine.Type = ClassicNewsMineType.dianping;
 
 
-											this.classicNewsMineList.ClassicNewsMines.Add(classicNewsMine);
+											list.ClassicNewsMines.Add(classicNewsMine);
 										}
 									}
 								}

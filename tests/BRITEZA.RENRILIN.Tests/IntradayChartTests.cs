@@ -424,6 +424,7 @@ namespace BRITEZA.RENRILIN.Tests
         public void NewsMarkerIsDrawnAtItsMinuteAndDoubleClickOpensTheList()
         {
             remoting.News.Rows.Add("600000", "浦发银行", "浦发银行公告", new DateTime(2026, 12, 11, 10, 30, 0), "g1");
+            remoting.News.Rows.Add("600000", "浦发银行", "午间公告", new DateTime(2026, 12, 11, 12, 0, 0), "g2");
             view.StockCode = Next;
             view.StockCode = Pf;
             object mines = ((System.Collections.IList)Field(Diagram, "diagramList"))[0];
@@ -434,10 +435,38 @@ namespace BRITEZA.RENRILIN.Tests
             int slot = Array.IndexOf(DataUtility.RTMinTimes(ExchangeType.SHSE), 1030);
             float x = XYUtility.GetX(slot, xy.N, xy.Offset, (RectangleF)Prop(Diagram, "Bounds"));
             Assert.True(Count(Color.Red, new RectangleF(x - 4, 26, 9, 9)) > 10);
+            Cursor.Position = Point.Empty; // 屏上的指针移出图外：列表窗关上时图不会收到它的移动
             Mouse("OnMouseMove", x, 30, MouseButtons.None, 0);
             Mouse("OnMouseDoubleClick", x, 30, MouseButtons.Left, 2);
             NewsMineView form = Application.OpenForms.OfType<NewsMineView>().Single();
             form.Close();
+            // 菱形边上已属前一分钟之处：悬停列不出标题，双击也就不打开列表
+            int edge = Enumerable.Range((int)x - 3, 3).Last(e => XYUtility.GetIndex(e, xy.N, xy.Offset, (RectangleF)Prop(Diagram, "Bounds")) != slot);
+            Mouse("OnMouseMove", edge, 30, MouseButtons.None, 0);
+            Mouse("OnMouseDoubleClick", edge, 30, MouseButtons.Left, 2);
+            Assert.Empty(Application.OpenForms.OfType<NewsMineView>());
+            // 午休中的公告标在 11:30(轴上标为 13:00)处：悬停列出它，双击打开列表并选中它
+            x = XYUtility.GetX(Array.IndexOf(DataUtility.RTMinTimes(ExchangeType.SHSE), 1130), xy.N, xy.Offset, (RectangleF)Prop(Diagram, "Bounds"));
+            Mouse("OnMouseMove", x, 30, MouseButtons.None, 0);
+            Mouse("OnMouseDoubleClick", x, 30, MouseButtons.Left, 2);
+            form = Application.OpenForms.OfType<NewsMineView>().Single();
+            Assert.Equal("g2", form.Controls.OfType<DataGridView>().Single().CurrentRow.Cells[3].Value);
+            form.Close();
+        }
+
+        [Fact]
+        public void NewsSwitchRefetchesTheShownStockAndPassesOverAChartWithoutOne()
+        {
+            remoting.News.Rows.Add("600000", "浦发银行", "浦发银行公告", new DateTime(2026, 12, 11, 10, 30, 0), "g1");
+            object mines = ((System.Collections.IList)Field(Diagram, "diagramList"))[0];
+            object before = Field(mines, "classicNewsMineList");
+            using (new RTMinView()) // 还没有证券的图
+            {
+                ClassicNewsMineManage.MinGongGaoOpen = true;
+            }
+            Wait(() => ((ClassicNewsMineList)Field(mines, "classicNewsMineList")).ClassicNewsMines.Count > 0);
+            Assert.NotSame(before, Field(mines, "classicNewsMineList"));
+            Assert.Equal("g1", ((ClassicNewsMineList)Field(mines, "classicNewsMineList")).ClassicNewsMines.Single().Guid);
         }
 
         [Fact]
