@@ -34,6 +34,15 @@ namespace BRITEZA.RENRILIN.AddIns
         /// </summary>
         private List<string> currentIDs = new List<string>();
 
+        /// <summary>
+        /// Token of the latest RequestLatestMessages; a download completing under another token
+        /// belongs to an earlier stock or switch state and is dropped.
+        /// </summary>
+        private Guid requestGuid;
+
+        // 提示框的字体，每次悬停重画共用一个，图关闭时释放
+        private Font tipFont = new Font("宋体", 10);
+
         public DefineNewsMineDiagram(JChart chart, RTMinDiagram diagram)
         {
             this.chart = chart as RTMinView;
@@ -58,13 +67,19 @@ namespace BRITEZA.RENRILIN.AddIns
             };
             //定义资讯 更新时间 5分钟
             Timer timer = new Timer();
-            // Interval is in milliseconds: 300 * 1000 gives five minutes. The timer is never
-            // started here, so the Tick handler runs only if Start or Enabled is set on it.
+            // Interval is in milliseconds: 300 * 1000 gives five minutes.
             timer.Interval = 300 * 1000;
             timer.Tick += new EventHandler(timer_Tick);
-            // SwitchClicked is a static event, so every instance subscribes to it and none
-            // unsubscribes.
+            timer.Start();
+            // SwitchClicked is a static event, so every instance subscribes to it and leaves it,
+            // stopping its timer too, when its chart is disposed.
             DefineNewsMineManage.SwitchClicked += new EventHandler(DefineNewsMineManage_SwitchClicked);
+            chart.Disposed += delegate
+            {
+                timer.Dispose();
+                DefineNewsMineManage.SwitchClicked -= new EventHandler(DefineNewsMineManage_SwitchClicked);
+                tipFont.Dispose();
+            };
         }
 
         void DefineNewsMineManage_SwitchClicked(object sender, EventArgs e)
@@ -76,8 +91,9 @@ namespace BRITEZA.RENRILIN.AddIns
             else
             {
                 // Only the combined list is cleared; the First, Middle and Last lists keep their
-                // old content.
+                // old content. Downloads still pending are dropped.
                 latestMessages = null;
+                requestGuid = Guid.Empty;
                 chart.Draw();
             }
         }
@@ -163,7 +179,7 @@ namespace BRITEZA.RENRILIN.AddIns
                             {
                                 messageCount++;
                                 string title = latestMessage.TitleName;
-                                SizeF size = g.MeasureString(title, new Font("宋体", 10));
+                                SizeF size = g.MeasureString(title, tipFont);
                                 // A title wider than 240 px is cut to 14 characters plus an
                                 // ellipsis to fit the 250 px box. A title of fewer than 14
                                 // characters that is still this wide would make Substring throw.
@@ -185,7 +201,7 @@ namespace BRITEZA.RENRILIN.AddIns
                                 currentIDs.Add(latestMessage.ID);
                                 getBounds(bounds);
                                 style.FillRectangle(bounds, Color.White, g);
-                                style.DrawString(title, Color.Black, bounds, StringAlignment.Near, new Font("宋体", 10), g);
+                                style.DrawString(title, Color.Black, bounds, StringAlignment.Near, tipFont, g);
                                 // The eleventh match is drawn at row 10 (offset 150), and the dots
                                 // then cover that same row. So at most ten headlines stay visible
                                 // and the last ID in currentIDs belongs to a hidden row.
@@ -198,23 +214,25 @@ namespace BRITEZA.RENRILIN.AddIns
                                         bound = new Rectangle(x - 10 - 250, y + 20 + 150, 250, 15);
                                     getBounds(bound);
                                     style.FillRectangle(bound, Color.White, g);
-                                    style.DrawString("..........", Color.Black, bound, StringAlignment.Near, new Font("宋体", 10), g);
+                                    style.DrawString("..........", Color.Black, bound, StringAlignment.Near, tipFont, g);
                                     break;
                                 }
                             }
                         }
 
                         //午间
-                        if (time == 1300)
+                        // The 11:30 point, labelled 13:00, also lists the news after 11:30 through
+                        // 13:00, in the rows after those listed above for 11:30 itself.
+                        if (time == 1130)
                         {
-                            int messageCountNoon = 0;
+                            int messageCountNoon = Math.Min(messageCount, 10);
                             foreach (LatestMessage latestMessage in latestMessagesMiddle.Topics)
                             {
-                                if (latestMessage.PTime >= 1130 && latestMessage.PTime < 1301)
+                                if (latestMessage.PTime > 1130 && latestMessage.PTime < 1301)
                                 {
                                     messageCountNoon++;
                                     string title = latestMessage.TitleName;
-                                    SizeF size = g.MeasureString(title, new Font("宋体", 10));
+                                    SizeF size = g.MeasureString(title, tipFont);
                                     if (size.Width > 240)
                                     {
                                         title = "★ " + title.Substring(0, 14) + "…";
@@ -231,7 +249,7 @@ namespace BRITEZA.RENRILIN.AddIns
                                     currentIDs.Add(latestMessage.ID);
                                     getBounds(bounds);
                                     style.FillRectangle(bounds, Color.White, g);
-                                    style.DrawString(title, Color.Black, bounds, StringAlignment.Near, new Font("宋体", 10), g);
+                                    style.DrawString(title, Color.Black, bounds, StringAlignment.Near, tipFont, g);
                                     if (messageCountNoon > 10)
                                     {
                                         Rectangle bound;
@@ -241,7 +259,7 @@ namespace BRITEZA.RENRILIN.AddIns
                                             bound = new Rectangle(x - 10 - 250, y + 20 + 150, 250, 15);
                                         getBounds(bound);
                                         style.FillRectangle(bound, Color.White, g);
-                                        style.DrawString("..........", Color.Black, bound, StringAlignment.Near, new Font("宋体", 10), g);
+                                        style.DrawString("..........", Color.Black, bound, StringAlignment.Near, tipFont, g);
                                         break;
                                     }
                                 }
@@ -258,7 +276,7 @@ namespace BRITEZA.RENRILIN.AddIns
                                 for (int i = 0; i < latestMessagesFirst.Topics.Count; i++)
                                 {
                                     string title = latestMessagesFirst.Topics[i].TitleName;
-                                    SizeF size = g.MeasureString(title, new Font("宋体", 10));
+                                    SizeF size = g.MeasureString(title, tipFont);
                                     if (size.Width > 240)
                                     {
                                         title = "★ " + title.Substring(0, 14) + "…";
@@ -271,7 +289,7 @@ namespace BRITEZA.RENRILIN.AddIns
                                     currentIDs.Add(latestMessagesFirst.Topics[i].ID);
                                     getBounds(bounds);
                                     style.FillRectangle(bounds, Color.White, g);
-                                    style.DrawString(title, Color.Black, bounds, StringAlignment.Near, new Font("宋体", 10), g);
+                                    style.DrawString(title, Color.Black, bounds, StringAlignment.Near, tipFont, g);
                                 }
                             }
                             else
@@ -279,7 +297,7 @@ namespace BRITEZA.RENRILIN.AddIns
                                 for (int j = 0; j < 10; j++)
                                 {
                                     string title = latestMessagesFirst.Topics[j].TitleName;
-                                    SizeF size = g.MeasureString(title, new Font("宋体", 10));
+                                    SizeF size = g.MeasureString(title, tipFont);
                                     if (size.Width > 240)
                                     {
                                         title = "★ " + title.Substring(0, 14) + "…";
@@ -292,12 +310,12 @@ namespace BRITEZA.RENRILIN.AddIns
                                     currentIDs.Add(latestMessagesFirst.Topics[j].ID);
                                     getBounds(bounds);
                                     style.FillRectangle(bounds, Color.White, g);
-                                    style.DrawString(title, Color.Black, bounds, StringAlignment.Near, new Font("宋体", 10), g);
+                                    style.DrawString(title, Color.Black, bounds, StringAlignment.Near, tipFont, g);
                                 }
                                 Rectangle bound = new Rectangle(x - 10 - 250, y + 20 + 150, 250, 15);
                                 getBounds(bound);
                                 style.FillRectangle(bound, Color.White, g);
-                                style.DrawString("..........", Color.Black, bound, StringAlignment.Near, new Font("宋体", 10), g);
+                                style.DrawString("..........", Color.Black, bound, StringAlignment.Near, tipFont, g);
                             }
                         }
 
@@ -309,7 +327,7 @@ namespace BRITEZA.RENRILIN.AddIns
                                 for (int i = 0; i < latestMessagesLast.Topics.Count; i++)
                                 {
                                     string title = latestMessagesLast.Topics[i].TitleName;
-                                    SizeF size = g.MeasureString(title, new Font("宋体", 10));
+                                    SizeF size = g.MeasureString(title, tipFont);
                                     if (size.Width > 240)
                                     {
                                         title = "★ " + title.Substring(0, 14) + "…";
@@ -322,7 +340,7 @@ namespace BRITEZA.RENRILIN.AddIns
                                     currentIDs.Add(latestMessagesLast.Topics[i].ID);
                                     getBounds(bounds);
                                     style.FillRectangle(bounds, Color.White, g);
-                                    style.DrawString(title, Color.Black, bounds, StringAlignment.Near, new Font("宋体", 10), g);
+                                    style.DrawString(title, Color.Black, bounds, StringAlignment.Near, tipFont, g);
                                 }
                             }
                             else
@@ -330,7 +348,7 @@ namespace BRITEZA.RENRILIN.AddIns
                                 for (int j = 0; j < 10; j++)
                                 {
                                     string title = latestMessagesLast.Topics[j].TitleName;
-                                    SizeF size = g.MeasureString(title, new Font("宋体", 10));
+                                    SizeF size = g.MeasureString(title, tipFont);
                                     if (size.Width > 240)
                                     {
                                         title = "★ " + title.Substring(0, 14) + "…";
@@ -343,12 +361,12 @@ namespace BRITEZA.RENRILIN.AddIns
                                     currentIDs.Add(latestMessagesLast.Topics[j].ID);
                                     getBounds(bounds);
                                     style.FillRectangle(bounds, Color.White, g);
-                                    style.DrawString(title, Color.Black, bounds, StringAlignment.Near, new Font("宋体", 10), g);
+                                    style.DrawString(title, Color.Black, bounds, StringAlignment.Near, tipFont, g);
                                 }
                                 Rectangle bound = new Rectangle(x + 10, y + 20 + 150, 250, 15);
                                 getBounds(bound);
                                 style.FillRectangle(bound, Color.White, g);
-                                style.DrawString("..........", Color.Black, bound, StringAlignment.Near, new Font("宋体", 10), g);
+                                style.DrawString("..........", Color.Black, bound, StringAlignment.Near, tipFont, g);
                             }
                         }
                     }
@@ -368,6 +386,12 @@ namespace BRITEZA.RENRILIN.AddIns
             string urlfirst;
             string url;
             string urllast;
+            // No stock is shown yet (the switch clicked or the timer ticking first): nothing to
+            // fetch.
+            if (stockData == null)
+            {
+                return;
+            }
             #region 数据源
             // News is fetched only when the current day is shown and the switch is on. Otherwise
             // the old lists stay, but the flags are cleared.
@@ -399,40 +423,55 @@ namespace BRITEZA.RENRILIN.AddIns
                 client.Headers[HttpRequestHeader.UserAgent] = "jrjfunder";
                 WebClient clientlast = new WebClient();
                 clientlast.Headers[HttpRequestHeader.UserAgent] = "jrjfunder";
-                // new Guid() is the all-zero Guid, so every request shares the same token. The
-                // UserState check therefore tells nothing about which request finished.
-                Guid guid = new Guid();
+                // Each request has its own token. A completion is used only while its token is
+                // still requestGuid, so a chain started for an earlier stock adds nothing here.
+                Guid guid = Guid.NewGuid();
+                requestGuid = guid;
                 // The downloads are chained: after-close from urllast, then in-session from url,
                 // then pre-open from urlfirst. Each request starts only in the completion handler
                 // of the one before it.
                 this.latestMessagesFirst = new LatestMessages();//先请求闭市，重新建立latestMessagesFirst，将闭市消息全部存放其中
+                // The other two lists start empty too, so a layout made before their downloads end
+                // reads empty lists, not missing ones or those of the previous stock.
+                this.latestMessagesMiddle = new LatestMessages();
+                this.latestMessagesLast = new LatestMessages();
                 try
                 {
                     // The Completed handler is attached after the async call starts; a request
-                    // that finished first would never raise it. eeFirst.Result throws when the
-                    // download failed or was cancelled.
+                    // that finished first would never raise it. A failed download (a network
+                    // error, or no such list for the stock) has no Result: its list stays empty
+                    // and the next one is still requested.
                     clientFirst.DownloadStringAsync(new Uri(urllast), guid);
                     clientFirst.DownloadStringCompleted += delegate(object senderFirst, DownloadStringCompletedEventArgs eeFirst)
                     {
-                        if (eeFirst.UserState.Equals(guid))
+                        clientFirst.Dispose();
+                        if (eeFirst.UserState.Equals(requestGuid))
                         {
-                            string result = eeFirst.Result;
-                            this.latestMessagesFirst = DefineNewsMineManage.LoadLatestMessagesFromXml(result);
-                            this.latestMessages.Topics.AddRange(this.latestMessagesFirst.Topics);
+                            if (eeFirst.Error == null)
+                            {
+                                string result = eeFirst.Result;
+                                this.latestMessagesFirst = DefineNewsMineManage.LoadLatestMessagesFromXml(result);
+                                this.latestMessages.Topics.AddRange(this.latestMessagesFirst.Topics);
+                            }
                             this.latestMessagesMiddle = new LatestMessages();//再请求盘中，重新建立latestMessagesMiddle，将盘中消息全部存放其中
                             client.DownloadStringAsync(new Uri(url), guid);
                             client.DownloadStringCompleted += delegate(object sender, DownloadStringCompletedEventArgs ee)
                             {
-                                if (ee.UserState.Equals(guid))
+                                client.Dispose();
+                                if (ee.UserState.Equals(requestGuid))
                                 {
-                                    string result1 = ee.Result;
-                                    this.latestMessagesMiddle = DefineNewsMineManage.LoadLatestMessagesFromXml(result1);
-                                    this.latestMessages.Topics.AddRange(this.latestMessagesMiddle.Topics);
+                                    if (ee.Error == null)
+                                    {
+                                        string result1 = ee.Result;
+                                        this.latestMessagesMiddle = DefineNewsMineManage.LoadLatestMessagesFromXml(result1);
+                                        this.latestMessages.Topics.AddRange(this.latestMessagesMiddle.Topics);
+                                    }
                                     this.latestMessagesLast = new LatestMessages();//再请求开盘，重新建立latestMessagesLast，将开盘消息全部存放其中
                                     clientlast.DownloadStringAsync(new Uri(urlfirst), guid);
                                     clientlast.DownloadStringCompleted += delegate(object sendlast, DownloadStringCompletedEventArgs eelast)
                                     {
-                                        if (eelast.UserState.Equals(guid))
+                                        clientlast.Dispose();
+                                        if (eelast.UserState.Equals(requestGuid) && eelast.Error == null)
                                         {
                                             string result2 = eelast.Result;
                                             this.latestMessagesLast = DefineNewsMineManage.LoadLatestMessagesFromXml(result2);

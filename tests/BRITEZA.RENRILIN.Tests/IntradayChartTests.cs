@@ -470,6 +470,80 @@ namespace BRITEZA.RENRILIN.Tests
         }
 
         [Fact]
+        public void ForumListsOfTheShownStockAreDrawnWhenOneIsMissingOrAnEarlierRequestIsPending()
+        {
+            // 论坛列表由测试自己的服务应答：600000 没有盘中列表(404)；先请求 600004 的各列表
+            const string list = "<TopicList><Total>1</Total><Page>1</Page><Topics><Topic><ID>{0}</ID><ForumID>f</ForumID><ForumName>吧</ForumName>" +
+                "<TitleName>话题{0}</TitleName><PTime>{1}, 20261211</PTime></Topic></Topics></TopicList>";
+            var files = new Dictionary<string, string> {
+                { "topiclistInf_last_600004.xml", string.Format(list, "40", "15:40:00") },
+                { "topiclistInf_600004.xml", string.Format(list, "41", "10:30:00") },
+                { "topiclistInf_first_600004.xml", string.Format(list, "42", "09:20:00") },
+                { "topiclistInf_last_600000.xml", string.Format(list, "10", "15:40:00") },
+                { "topiclistInf_first_600000.xml", string.Format(list, "30", "09:20:00") } };
+            System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            probe.Start();
+            string feedBase = "http://127.0.0.1:" + ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            var requests = new System.Collections.Concurrent.ConcurrentQueue<System.Net.HttpListenerContext>();
+            var held = new List<System.Net.HttpListenerContext>();
+            // 处理消息并应答请求(answer 不许可的先留着)，直到 done 成立
+            Action<Func<string, bool>, Func<bool>> serve = (answer, done) => Wait(() =>
+            {
+                System.Net.HttpListenerContext c;
+                while (requests.TryDequeue(out c))
+                    held.Add(c);
+                foreach (System.Net.HttpListenerContext r in held.Where(r => answer(Path.GetFileName(r.Request.Url.AbsolutePath))).ToList())
+                {
+                    string body;
+                    r.Response.StatusCode = files.TryGetValue(Path.GetFileName(r.Request.Url.AbsolutePath), out body) ? 200 : 404;
+                    byte[] bytes = System.Text.Encoding.UTF8.GetBytes(body ?? "");
+                    r.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    r.Response.Close();
+                    held.Remove(r);
+                }
+                return done();
+            });
+            object forum = ((System.Collections.IList)Field(Diagram, "diagramList"))[1];
+            Func<IEnumerable<string>> ids = () => ((LatestMessages)Field(forum, "latestMessages")).Topics.Select(t => t.ID);
+            using (System.Net.HttpListener feed = new System.Net.HttpListener())
+            {
+                feed.Prefixes.Add(feedBase + "/");
+                feed.Start();
+                new System.Threading.Thread(() => { try { while (true) requests.Enqueue(feed.GetContext()); } catch (Exception) { } }) { IsBackground = true }.Start();
+                string oldBase = ClientSettings.Get("NewsFeedBase");
+                ClientSettings.Set("NewsFeedBase", feedBase);
+                try
+                {
+                    using (new RTMinView()) // 还没有证券的图
+                    {
+                        DefineNewsMineManage.Open = true;
+                    }
+                    view.StockCode = Next;
+                    view.StockCode = Pf;
+                    // 只答闭市后的列表：此时重画，盘前列表还没有
+                    serve(name => name.StartsWith("topiclistInf_last_"), () => ids().Contains("10"));
+                    view.Draw();
+                    serve(name => true, () => ids().Contains("30"));
+                    Assert.Equal(new[] { "10", "30" }, ids().OrderBy(id => id));
+                    // 盘前与闭市后的话题标在 9:30 与 15:00 处
+                    view.Draw();
+                    XYStatus xy = (XYStatus)Prop(Diagram, "XYStatus");
+                    foreach (int slot in new[] { 10, 250 })
+                    {
+                        float x = XYUtility.GetX(slot, xy.N, xy.Offset, (RectangleF)Prop(Diagram, "Bounds"));
+                        Assert.True(Count(Color.Yellow, new RectangleF(x - 4, 16, 9, 9)) > 10);
+                    }
+                }
+                finally
+                {
+                    ClientSettings.Set("NewsFeedBase", oldBase);
+                    DataConfig.SetValue("DefineNewsMine", "off");
+                }
+            }
+        }
+
+        [Fact]
         public void AnalystLineIsDrawnWithTheMouseAndDeleted()
         {
             object line = Field(view, "analysisLine");
