@@ -732,9 +732,9 @@ namespace BRITEZA.RENRILIN.AddIns
                             // Order-book averages widen the axes only for live data. Slots map to
                             // ticket items as in ForEach, and a zero bid average is ignored so it
                             // cannot pull the minimum to 0.
+                            var ii = (stockCode.Exchange == ExchangeType.HK ? (Days > 1 ? i % N : i) :(Days > 1 ? i % N + 10 : i));
                             if (orderTicketsPrice)
                             {
-                                var ii = (stockCode.Exchange == ExchangeType.HK ? (Days > 1 ? i % N : i) :(Days > 1 ? i % N + 10 : i));
                                 if (orderTickets != null && orderTickets.Length > ii)
                                 {
                                     var orderTicket = orderTickets[ii];
@@ -750,7 +750,6 @@ namespace BRITEZA.RENRILIN.AddIns
                             }
                             if (orderTicketsVolume)
                             {
-                                var ii = (stockCode.Exchange == ExchangeType.HK ? (Days > 1 ? i % N : i) :(Days > 1 ? i % N + 10 : i));
                                 if (orderTickets != null && orderTickets.Length > ii)
                                 {
                                     var orderTicket = orderTickets[ii];
