@@ -17,7 +17,7 @@ namespace BRITEZA.RENRILIN.Entity
         /// </summary>
         public static int[] RTMinTimes(ExchangeType exchange)
         {
-            return (int)exchange < 3 ? stockTimes : futureTimes;
+            return exchange < ExchangeType.HK ? stockTimes : futureTimes;
         }
 
         /// <summary>

@@ -23,15 +23,15 @@ namespace BRITEZA.RENRILIN.Entity
             // each access, including the several accesses inside one method.
             get
             {
-                string jsPath = Path.Combine(Application.StartupPath, "ColorScheme.xml");
+                string styleFilePath = Path.Combine(Application.StartupPath, "ColorScheme.xml");
                 // The seeding runs only when the file is absent. An existing file is used as it
                 // is, even if it is empty or malformed, and the Load calls in the other methods
                 // then fail on it.
-                if (!File.Exists(jsPath))
+                if (!File.Exists(styleFilePath))
                 {
                     // Creating and closing an empty file first means the path exists before the
                     // XML is written over it by Save below.
-                    using (FileStream fs = File.Create(jsPath)) //确保文件存在
+                    using (FileStream fs = File.Create(styleFilePath)) //确保文件存在
                     {
                         fs.Close();
                     }
@@ -387,10 +387,10 @@ namespace BRITEZA.RENRILIN.Entity
                         xml.LoadXml(schemeXml);
                         // Saving writes over the empty file created above. After this, later
                         // accesses skip the whole block.
-                        xml.Save(jsPath);
+                        xml.Save(styleFilePath);
                     }
                 }
-                return jsPath;
+                return styleFilePath;
             }
         }
 
@@ -456,12 +456,10 @@ namespace BRITEZA.RENRILIN.Entity
             XmlDocument schemeXmlDoc = new XmlDocument();
             schemeXmlDoc.XmlResolver = null;
             schemeXmlDoc.Load(StyleFileName);
-            XmlNode rootXmlNode = schemeXmlDoc.DocumentElement;
             XmlNode styleXmlNode = FindScheme(schemeXmlDoc, styleName);
             if (styleXmlNode != null)
             {
-                string styleXml = styleXmlNode.InnerXml;
-                return styleXml;
+                return styleXmlNode.InnerXml;
             }
             return null;
         }
