@@ -57,7 +57,7 @@ namespace BRITEZA.RENRILIN.AddIns {
         /// <summary>
         /// Null until the first successful download, then replaced from a thread-pool thread.
         /// </summary>
-        private XmlNodeList RssText;
+        private XmlNodeList rssItems;
         private string link = "";
         private int textIndex;
 
@@ -128,7 +128,7 @@ namespace BRITEZA.RENRILIN.AddIns {
         }
 
         private void LoadData() {
-            var mRssUrl = (Client.ClientSettings.Get("RssBase") ?? "http://203.0.113.10") + "/pub/rss/pubtimerss.jsp?classid=96";
+            var rssUrl = (Client.ClientSettings.Get("RssBase") ?? "http://203.0.113.10") + "/pub/rss/pubtimerss.jsp?classid=96";
             // The feed is written to Temp\Marquee.xml under the startup folder, overwriting the
             // previous copy on each refresh.
             string tempFolder = Path.Combine(Application.StartupPath, "Temp");
@@ -146,13 +146,13 @@ namespace BRITEZA.RENRILIN.AddIns {
                 // stay in place.
                 using (WebClient client = new WebClient()) {
                     try {
-                        client.DownloadFile(new Uri(mRssUrl), fileName);
+                        client.DownloadFile(new Uri(rssUrl), fileName);
                         var xdoc = new XmlDocument();
                         // With no resolver, external DTDs and entities are not fetched while
                         // loading the saved file.
                         xdoc.XmlResolver = null;
                         xdoc.Load(fileName);
-                        RssText = xdoc.SelectNodes("rss/channel/item");
+                        rssItems = xdoc.SelectNodes("rss/channel/item");
                         // ResetScrollText increments before reading, so -1 makes item 0 the
                         // first headline shown after a reload.
                         textIndex = -1;
@@ -228,17 +228,17 @@ namespace BRITEZA.RENRILIN.AddIns {
         private void ResetScrollText() {
             // Does nothing until items are loaded, or when the feed has none; the current text
             // stays.
-            if (RssText != null && RssText.Count > 0) {
+            if (rssItems != null && rssItems.Count > 0) {
                 textIndex++;
-                if (textIndex >= RssText.Count)
+                if (textIndex >= rssItems.Count)
                     textIndex = 0;
                 // An item without a pubDate, or with one DateTime.TryParse rejects, still shows; a
                 // missing title or link reads as "".
                 DateTime pubDate;
-                DateTime.TryParse(RssText.Item(textIndex).SelectSingleNode("pubDate")?.InnerText, out pubDate);
+                DateTime.TryParse(rssItems.Item(textIndex).SelectSingleNode("pubDate")?.InnerText, out pubDate);
 
-                text = RssText.Item(textIndex).SelectSingleNode("title")?.InnerText ?? "";
-                link = RssText.Item(textIndex).SelectSingleNode("link")?.InnerText ?? "";
+                text = rssItems.Item(textIndex).SelectSingleNode("title")?.InnerText ?? "";
+                link = rssItems.Item(textIndex).SelectSingleNode("link")?.InnerText ?? "";
             }
         }
 
@@ -386,7 +386,7 @@ namespace BRITEZA.RENRILIN.AddIns {
                 PropertyInfo propWebBrowser = wbvType.GetProperty("WebBrowser");
                 PropertyInfo propScrollBarEnable = typeof(WebBrowser).GetProperty("ScrollBarsEnabled");
                 // Sets ScrollBarsEnabled on the view's WebBrowser property through reflection.
-                propScrollBarEnable.SetValue(propWebBrowser.GetValue(wbvInstance, null), (bool)scrollbarEnabled, null); //show the scrollbar or not base on props
+                propScrollBarEnable.SetValue(propWebBrowser.GetValue(wbvInstance, null), scrollbarEnabled, null); //show the scrollbar or not base on props
 
                 showMethod.Invoke(wbvInstance, new object[] { this.TopLevelControl });   // Show form non-modal	
             } else {

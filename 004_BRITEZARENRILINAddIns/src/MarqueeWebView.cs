@@ -188,7 +188,7 @@ namespace BRITEZA.RENRILIN.AddIns {
                 PropertyInfo propWebBrowser = wbvType.GetProperty("WebBrowser");
                 PropertyInfo propScrollBarEnable = typeof(WebBrowser).GetProperty("ScrollBarsEnabled");
                 // Sets ScrollBarsEnabled on the view's WebBrowser property through reflection.
-                propScrollBarEnable.SetValue(propWebBrowser.GetValue(wbvInstance, null), (bool)scrollbarEnabled, null); //show the scrollbar or not base on props
+                propScrollBarEnable.SetValue(propWebBrowser.GetValue(wbvInstance, null), scrollbarEnabled, null); //show the scrollbar or not base on props
 
                 // Passes this control's top-level control to the view's Show(Control).
                 showMethod.Invoke(wbvInstance, new object[] { this.TopLevelControl });   // Show form non-modal	
