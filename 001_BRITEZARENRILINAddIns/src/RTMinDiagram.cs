@@ -16,7 +16,7 @@ namespace BRITEZA.RENRILIN.AddIns
         const int RowSpace = 30;
         const int IndexRowSpace = 40;
 
-        private Graphics gg;
+        private Graphics lastGraphics;
 
         List<IDiagram> diagramList = new List<IDiagram>();
         OXDiagram oxDiagram = null;
@@ -128,15 +128,15 @@ namespace BRITEZA.RENRILIN.AddIns
 
         void InitDiagramList()
         {
-            var d = StockDA.Get(stockCode);
-            if (d != null)
+            var stockData = StockDA.Get(stockCode);
+            if (stockData != null)
             {
                 foreach (var diagram in diagramList)
                 {
-                    diagram.Reset(d);
+                    diagram.Reset(stockData);
                 }
                 indexPortionDiagram.Reset();
-                if (stockCode.Exchange == ExchangeType.HK || d.Get<StockInfo>().IsIndex)
+                if (stockCode.Exchange == ExchangeType.HK || stockData.Get<StockInfo>().IsIndex)
                 {
                     priceLimit = false;
                 }
@@ -313,23 +313,23 @@ namespace BRITEZA.RENRILIN.AddIns
 
                     tradeDateList = new int[Days];
                     var mi = StockDA.Get(stockCode.Exchange);
-                    var list = StockDA.GetData<int[]>("TradeDates");
+                    var tradeDates = StockDA.GetData<int[]>("TradeDates");
                     // Finds where the market's current date sits in the trade-date list, so the
                     // window ends on that date.
-                    var i = Array.FindLastIndex<int>(list, (d) => d == mi.OrigDate);
+                    var i = Array.FindLastIndex<int>(tradeDates, (d) => d == mi.OrigDate);
                     // When the current date is not in the list yet, it is put in the last slot and
                     // the Days - 1 dates before it come from the end of the list. For example,
                     // with Days = 3 the copy takes the last 2 entries of the list.
                     if (i < 0)
                     {
                         tradeDateList[Days - 1] = mi.OrigDate;
-                        Array.Copy(list, list.Length + 1 - tradeDateList.Length, tradeDateList, 0, tradeDateList.Length - 1);
+                        Array.Copy(tradeDates, tradeDates.Length + 1 - tradeDateList.Length, tradeDateList, 0, tradeDateList.Length - 1);
                     }
                     else
                     {
                         // When the current date is found, the window is the Days dates ending at
-                        // it. For example, with Days = 3 and i = 99 it copies list[97..99].
-                        Array.Copy(list, i + 1 - tradeDateList.Length, tradeDateList, 0, tradeDateList.Length);
+                        // it. For example, with Days = 3 and i = 99 it copies tradeDates[97..99].
+                        Array.Copy(tradeDates, i + 1 - tradeDateList.Length, tradeDateList, 0, tradeDateList.Length);
                     }
 
                     if (DaysChanged != null)
@@ -410,10 +410,10 @@ namespace BRITEZA.RENRILIN.AddIns
         {
             if (items != null && items.Length > xyStatus.Current)
             {
-                var info = items[xyStatus.Current];
+                var item = items[xyStatus.Current];
                 // An empty slot takes its time from the exchange time table. Only the returned
                 // copy is changed, not the stored item.
-                if (info.TimeStamp == 0)
+                if (item.TimeStamp == 0)
                 {
                     var i = xyStatus.Current;
                     // For multi-day non-HK views the timestamp comes from the day's own minute,
@@ -425,10 +425,10 @@ namespace BRITEZA.RENRILIN.AddIns
                     }
                     if (DataUtility.RTMinTimes(stockCode.Exchange).Length > i)
                     {
-                        info.TimeStamp = DataUtility.RTMinTimes(stockCode.Exchange)[i];
+                        item.TimeStamp = DataUtility.RTMinTimes(stockCode.Exchange)[i];
                     }
                 }
-                return info;
+                return item;
             }
             return default(MinuteDataItem);
         }
@@ -521,22 +521,22 @@ namespace BRITEZA.RENRILIN.AddIns
             // Leaves 60 px rails left and right for price and percent labels, and one text row
             // above (header) and below (time axis).
             this.bounds = new RectangleF(bounds.X + railLeftWidth, bounds.Y + railBottomHeight, bounds.Width - railLeftWidth - railLeftWidth, bounds.Height - railBottomHeight - railBottomHeight);
-            RectangleF r, r2, r3;
+            RectangleF priceBounds, volumeBounds, indexBounds;
             // The price panel takes 2/3 of the height and volume 1/3. With the index panel shown,
             // those two share 3/4 and the index panel gets the bottom 1/4. When hidden, the index
             // panel gets a zero-size rectangle.
-            r = new RectangleF(this.bounds.X, this.bounds.Y, this.bounds.Width, this.bounds.Height / 3 * 2);
-            r2 = new RectangleF(this.bounds.X, r.Bottom, this.bounds.Width, this.bounds.Height / 3);
-            r3 = new RectangleF(this.bounds.X, r2.Bottom, 0, 0);
+            priceBounds = new RectangleF(this.bounds.X, this.bounds.Y, this.bounds.Width, this.bounds.Height / 3 * 2);
+            volumeBounds = new RectangleF(this.bounds.X, priceBounds.Bottom, this.bounds.Width, this.bounds.Height / 3);
+            indexBounds = new RectangleF(this.bounds.X, volumeBounds.Bottom, 0, 0);
             if (isShowIndex)
             {
-                r = new RectangleF(this.bounds.X, this.bounds.Y, this.bounds.Width, this.bounds.Height * 3 / 4 / 3 * 2);
-                r2 = new RectangleF(this.bounds.X, r.Bottom, this.bounds.Width, this.bounds.Height * 3 / 4 / 3);
-                r3 = new RectangleF(this.bounds.X, r2.Bottom, this.bounds.Width, this.bounds.Height / 4);
+                priceBounds = new RectangleF(this.bounds.X, this.bounds.Y, this.bounds.Width, this.bounds.Height * 3 / 4 / 3 * 2);
+                volumeBounds = new RectangleF(this.bounds.X, priceBounds.Bottom, this.bounds.Width, this.bounds.Height * 3 / 4 / 3);
+                indexBounds = new RectangleF(this.bounds.X, volumeBounds.Bottom, this.bounds.Width, this.bounds.Height / 4);
             }
-            indexPortionDiagram.SetBounds(r3);
+            indexPortionDiagram.SetBounds(indexBounds);
 
-            float vol = 0;
+            float priceRange = 0;
             float offset = 0;
             float volMax = 0;
 
@@ -623,13 +623,13 @@ namespace BRITEZA.RENRILIN.AddIns
             if (Days > 1)
             {
                 items = new MinuteDataItem[Days * N];
-                var temp = sd.Get<MinuteDataItem[]>();
-                if (temp != null)
+                var dayItems = sd.Get<MinuteDataItem[]>();
+                if (dayItems != null)
                 {
                     // Today's data fills the last day slot. The copy starts at source index 10, so
                     // the first 10 slots of the day array are left out and exactly N minutes land
                     // at (Days - 1) * N.
-                    Array.Copy(temp, 10, items, (Days - 1) * N, N);
+                    Array.Copy(dayItems, 10, items, (Days - 1) * N, N);
                 }
                 // Earlier days fill the slots before today, from the second-last trade date
                 // backwards. Day i occupies items[i * N .. i * N + N - 1]. A day with no cached
@@ -637,10 +637,10 @@ namespace BRITEZA.RENRILIN.AddIns
                 // drawing.
                 for (int i = tradeDateList.Length - 2; i >= 0; i--)
                 {
-                    temp = sd.GetTempData<MinuteDataItem[]>(tradeDateList[i].ToString());
-                    if (temp != null)
+                    dayItems = sd.GetTempData<MinuteDataItem[]>(tradeDateList[i].ToString());
+                    if (dayItems != null)
                     {
-                        Array.Copy(temp, 10, items, (i) * N, N);
+                        Array.Copy(dayItems, 10, items, (i) * N, N);
                     }
                 }
             }
@@ -776,13 +776,13 @@ namespace BRITEZA.RENRILIN.AddIns
                         addons.Calc(stockCode, ref priceMax, ref priceMin);
                     }
 
-                    var temp = sd.Get<MinuteDataItem[]>();
-                    if (temp != null)
+                    var todayItems = sd.Get<MinuteDataItem[]>();
+                    if (todayItems != null)
                     {
                         // The line helper may widen priceMax/priceMin further. Without today's
                         // minute data both are reset to 0, which forces the 10% fallback span
                         // below.
-                        lxItems = RTMinUtility.GetLXItems(info, stockCode, temp, sd.Get<IndexData>(), ref priceMax, ref priceMin);
+                        lxItems = RTMinUtility.GetLXItems(info, stockCode, todayItems, sd.Get<IndexData>(), ref priceMax, ref priceMin);
                     }
                     else
                     {
@@ -799,21 +799,21 @@ namespace BRITEZA.RENRILIN.AddIns
                 if (priceMax > 0 && priceMin > 0)
                 {
                     // The price axis is symmetric around the previous close and spans twice the
-                    // largest deviation. For example, prev 10.00, max 10.50 and min 9.80 give vol
+                    // largest deviation. For example, prev 10.00, max 10.50 and min 9.80 give priceRange
                     // = 0.50 * 2 = 1.00. A zero max or min means no usable extremes, so the
                     // fallback applies.
-                    vol = Math.Max(Math.Abs(priceMax - prevClosePx), Math.Abs(priceMin - prevClosePx)) * 2;
+                    priceRange = Math.Max(Math.Abs(priceMax - prevClosePx), Math.Abs(priceMin - prevClosePx)) * 2;
                 }
                 else
                 {
                     // The fallback span is 10% of the previous close, which is ±5% around it. For
                     // example, prev 10 gives an axis from 9.5 to 10.5.
-                    vol = (float)(prevClosePx * 0.1);
+                    priceRange = (float)(prevClosePx * 0.1);
                 }
-                // Offset is chosen so the previous close lands at mid height. With vol 1.00 and
+                // Offset is chosen so the previous close lands at mid height. With priceRange 1.00 and
                 // prev 10, offset = 0.5 - 10 = -9.5. DrawCoordinate relies on this, recovering the
                 // previous close as Range / 2 - Offset.
-                offset = vol / 2 - prevClosePx;
+                offset = priceRange / 2 - prevClosePx;
                 volMax = volumeMax * 1.05f;
 
                 if (stockCode.Exchange == ExchangeType.HK)
@@ -838,22 +838,22 @@ namespace BRITEZA.RENRILIN.AddIns
                     }
                     if (priceMax > 0 && priceMin > 0)
                     {
-                        vol = Math.Max(Math.Abs(priceMax - prevClosePx), Math.Abs(priceMin - prevClosePx)) * 2;
+                        priceRange = Math.Max(Math.Abs(priceMax - prevClosePx), Math.Abs(priceMin - prevClosePx)) * 2;
                     }
                     else
                     {
-                        vol = (float)(prevClosePx * 0.1);
+                        priceRange = (float)(prevClosePx * 0.1);
                     }
                 }
                 else
                 {
-                    vol = (float)(prevClosePx * 0.1);
+                    priceRange = (float)(prevClosePx * 0.1);
                 }
-                offset = vol / 2 - prevClosePx;
+                offset = priceRange / 2 - prevClosePx;
             }
 
             // Rescaling applies only to live data with a positive span and a drawable price area.
-            if (sd != null && vol > 0 && r.Height > 0 && TradeDate.Date == 0)
+            if (sd != null && priceRange > 0 && priceBounds.Height > 0 && TradeDate.Date == 0)
             {
                 float space = 0;
                 if (info.IsIndex)
@@ -861,36 +861,36 @@ namespace BRITEZA.RENRILIN.AddIns
                     // This measures how many pixels one price step covers. An index uses a step of
                     // 1 point. Other stocks use one unit of the last decimal, for example 0.01
                     // when Decimals is 2.
-                    space = XYUtility.GetY(prevClosePx, vol, offset, r) - XYUtility.GetY(prevClosePx + 1, vol, offset, r);
+                    space = XYUtility.GetY(prevClosePx, priceRange, offset, priceBounds) - XYUtility.GetY(prevClosePx + 1, priceRange, offset, priceBounds);
                 }
                 else
                 {
-                    space = XYUtility.GetY(prevClosePx, vol, offset, r) - XYUtility.GetY((float)(prevClosePx + Math.Pow(0.1, sd.Get<StockInfo>().Decimals)), vol, offset, r);
+                    space = XYUtility.GetY(prevClosePx, priceRange, offset, priceBounds) - XYUtility.GetY((float)(prevClosePx + Math.Pow(0.1, sd.Get<StockInfo>().Decimals)), priceRange, offset, priceBounds);
                 }
                 // When a single step would be taller than a grid row, the span is widened so that
-                // one step equals one grid row. For example, with r.Height 300 there are 10 rows
-                // of 30 px, and Decimals 2 gives vol = 0.01 * 300 / 30 = 0.1. The previous close
+                // one step equals one grid row. For example, with priceBounds.Height 300 there are 10 rows
+                // of 30 px, and Decimals 2 gives priceRange = 0.01 * 300 / 30 = 0.1. The previous close
                 // stays centred.
                 if (space > RowSpace)
                 {
-                    int row = (int)(r.Height / RowSpace);
+                    int row = (int)(priceBounds.Height / RowSpace);
                     // A panel shorter than one RowSpace gets a single row the full height of the
                     // panel, which avoids dividing by zero.
-                    space = row == 0 ? r.Height : (r.Height) / row;
-                    vol = (float)((info.IsIndex ? 1 : Math.Pow(0.1, sd.Get<StockInfo>().Decimals)) * (r.Height) / space);
-                    offset = vol / 2 - prevClosePx;
+                    space = row == 0 ? priceBounds.Height : (priceBounds.Height) / row;
+                    priceRange = (float)((info.IsIndex ? 1 : Math.Pow(0.1, sd.Get<StockInfo>().Decimals)) * (priceBounds.Height) / space);
+                    offset = priceRange / 2 - prevClosePx;
                 }
             }
 
-            portions[0].Range = vol;
+            portions[0].Range = priceRange;
             portions[0].Offset = offset;
-            portions[0].Bounds = r;
+            portions[0].Bounds = priceBounds;
             if (portions0BoundChanged != null)
-                portions0BoundChanged(r);
+                portions0BoundChanged(priceBounds);
 
             portions[1].Range = volMax;
             portions[1].Offset = 0;
-            portions[1].Bounds = r2;
+            portions[1].Bounds = volumeBounds;
 
             // Slot 2 is replaced by the index panel's own PortionInfo rather than the one created
             // in the constructor.
@@ -985,77 +985,77 @@ namespace BRITEZA.RENRILIN.AddIns
                 {
                     // A zero or infinite span would make the mapping meaningless, so the label
                     // reads 0.
-                    float num = float.IsInfinity(this.portions[0].Range) || this.portions[0].Range.Equals(0) ? 0 : XYUtility.GetData(y, this.portions[0].Range, this.portions[0].Offset, this.portions[0].Bounds);
-                    style.DrawString(string.Format("{0:F" + (sd.Get<StockInfo>().IsIndex ? 0 : sd.Get<StockInfo>().Decimals) + "}", num), style.UpColor, new RectangleF(mBounds.X, y - style.RowHeight / 2f, 0, 0), StringAlignment.Far, g);
+                    float price = float.IsInfinity(this.portions[0].Range) || this.portions[0].Range.Equals(0) ? 0 : XYUtility.GetData(y, this.portions[0].Range, this.portions[0].Offset, this.portions[0].Bounds);
+                    style.DrawString(string.Format("{0:F" + (sd.Get<StockInfo>().IsIndex ? 0 : sd.Get<StockInfo>().Decimals) + "}", price), style.UpColor, new RectangleF(mBounds.X, y - style.RowHeight / 2f, 0, 0), StringAlignment.Far, g);
                     // The percent is relative to the previous close. A label value of 0 prints 0%
                     // and does not show -100%.
-                    style.DrawString(String.Format("{0:F2}%", num == 0 ? 0 : ((num - prePrice) / prePrice * 100)), style.UpColor, new RectangleF(mBounds.Right, y - style.RowHeight / 2f, 0, 0), g);
+                    style.DrawString(String.Format("{0:F2}%", price == 0 ? 0 : ((price - prePrice) / prePrice * 100)), style.UpColor, new RectangleF(mBounds.Right, y - style.RowHeight / 2f, 0, 0), g);
 
                 }, null);
                 mBounds.Y += mBounds.Height;
                 DrawCoordinateBase(g, mBounds, (y) =>
                 {
-                    float num = float.IsInfinity(this.portions[0].Range) || this.portions[0].Range.Equals(0) ? 0 : XYUtility.GetData(y, this.portions[0].Range, this.portions[0].Offset, this.portions[0].Bounds);
-                    style.DrawString(string.Format("{0:F" + (sd.Get<StockInfo>().IsIndex ? 0 : sd.Get<StockInfo>().Decimals) + "}",num), num.Equals(prePrice) ? style.EqualColor : style.DownColor, new RectangleF(mBounds.X, y - style.RowHeight / 2f, 0, 0), StringAlignment.Far, g);
+                    float price = float.IsInfinity(this.portions[0].Range) || this.portions[0].Range.Equals(0) ? 0 : XYUtility.GetData(y, this.portions[0].Range, this.portions[0].Offset, this.portions[0].Bounds);
+                    style.DrawString(string.Format("{0:F" + (sd.Get<StockInfo>().IsIndex ? 0 : sd.Get<StockInfo>().Decimals) + "}",price), price.Equals(prePrice) ? style.EqualColor : style.DownColor, new RectangleF(mBounds.X, y - style.RowHeight / 2f, 0, 0), StringAlignment.Far, g);
                     // The lower half prints absolute percentages, and colour carries the sign. A
                     // row exactly at the previous close uses the equal colour.
-                    style.DrawString(String.Format("{0:F2}%",num == 0 ? 0 : Math.Abs(num - prePrice) / prePrice * 100), num.Equals(prePrice) ? style.EqualColor : style.DownColor, new RectangleF(mBounds.Right, y - style.RowHeight / 2f, 0, 0), g);
+                    style.DrawString(String.Format("{0:F2}%",price == 0 ? 0 : Math.Abs(price - prePrice) / prePrice * 100), price.Equals(prePrice) ? style.EqualColor : style.DownColor, new RectangleF(mBounds.Right, y - style.RowHeight / 2f, 0, 0), g);
 
                 }, null);
                 DrawCoordinateBase(g, portions[1].Bounds, (y) =>
                 {
-                    float num = portions[1].Range == 0 ? 0 : XYUtility.GetData(y, portions[1].Range, 0, portions[1].Bounds);
-                    string str = String.Empty;
+                    float volume = portions[1].Range == 0 ? 0 : XYUtility.GetData(y, portions[1].Range, 0, portions[1].Bounds);
+                    string label = String.Empty;
 
                     // Volume labels use 亿 (1e8) and 万 (1e4). Values above 1e6 drop the decimals.
                     // For example, 2,500,000 prints "250万" and 50,000 prints "5.00万".
-                    if (num > 100000000)
+                    if (volume > 100000000)
                     {
-                        str = string.Format("{0:F2}亿", num / 100000000);
+                        label = string.Format("{0:F2}亿", volume / 100000000);
                     }
-                    else if (num > 10000)
+                    else if (volume > 10000)
                     {
-                        if (num > 1000000)
+                        if (volume > 1000000)
                         {
-                            str = string.Format("{0:F0}万", num / 10000);
+                            label = string.Format("{0:F0}万", volume / 10000);
                         }
                         else
                         {
-                            str = string.Format("{0:F2}万", num / 10000);
+                            label = string.Format("{0:F2}万", volume / 10000);
                         }
                     }
                     else
                     {
-                        str = string.Format("{0:F0}", num);
+                        label = string.Format("{0:F0}", volume);
                     }
-                    style.DrawString(str, style.VolumeColor, new RectangleF(portions[1].Bounds.X, y - style.RowHeight / 2f, 0, 0),
+                    style.DrawString(label, style.VolumeColor, new RectangleF(portions[1].Bounds.X, y - style.RowHeight / 2f, 0, 0),
                         StringAlignment.Far, g);
 
                     if (stockCode.Exchange == ExchangeType.HK)
                     {
-                        num = piHold.Range == 0 ? 0 : XYUtility.GetData(y, piHold.Range, piHold.Offset, portions[1].Bounds);
-                        str = string.Empty;
+                        volume = piHold.Range == 0 ? 0 : XYUtility.GetData(y, piHold.Range, piHold.Offset, portions[1].Bounds);
+                        label = string.Empty;
 
-                        if (num > 100000000)
+                        if (volume > 100000000)
                         {
-                            str = string.Format("{0:F2}亿", num / 100000000);
+                            label = string.Format("{0:F2}亿", volume / 100000000);
                         }
-                        else if (num > 10000)
+                        else if (volume > 10000)
                         {
-                            if (num > 1000000)
+                            if (volume > 1000000)
                             {
-                                str = string.Format("{0:F0}万", num / 10000);
+                                label = string.Format("{0:F0}万", volume / 10000);
                             }
                             else
                             {
-                                str = string.Format("{0:F2}万", num / 10000);
+                                label = string.Format("{0:F2}万", volume / 10000);
                             }
                         }
                         else
                         {
-                            str = string.Format("{0:F0}", num);
+                            label = string.Format("{0:F0}", volume);
                         }
-                        style.DrawString(str, style.OtherColor, new RectangleF(portions[1].Bounds.Right, y - style.RowHeight / 2f, 0, 0), g);
+                        style.DrawString(label, style.OtherColor, new RectangleF(portions[1].Bounds.Right, y - style.RowHeight / 2f, 0, 0), g);
                     }
                 }
                 , (i, iDay, x) =>
@@ -1072,12 +1072,12 @@ namespace BRITEZA.RENRILIN.AddIns
                             {
                                 j = DataUtility.RTMinTimes(stockCode.Exchange).Length - 1;
                             }
-                            var v = DataUtility.RTMinTimes(stockCode.Exchange)[j];
+                            var time = DataUtility.RTMinTimes(stockCode.Exchange)[j];
 
                             // 11:30 and 13:00 share one gridline, so the later time is shown.
-                            if (v == 1130)
+                            if (time == 1130)
                             {
-                                v = 1300;
+                                time = 1300;
                             }
                             if (stockCode.Exchange == ExchangeType.HK)
                             {
@@ -1085,16 +1085,16 @@ namespace BRITEZA.RENRILIN.AddIns
                                 // 9:30 and 15:00.
                                 if (i % 4 == 1 || i == 0)
                                 {
-                                    if (v != 930 && v != 1500)
+                                    if (time != 930 && time != 1500)
                                     {
-                                        style.DrawString(string.Format("{0:0#:##}", v), style.TagColor, new RectangleF(x, bounds.Bottom, 0, 0),
+                                        style.DrawString(string.Format("{0:0#:##}", time), style.TagColor, new RectangleF(x, bounds.Bottom, 0, 0),
                                             StringAlignment.Center, g);
                                     }
                                 }
                             }
                             else
                             {
-                                style.DrawString(string.Format("{0:0#:##}", v), style.TagColor, new RectangleF(x, bounds.Bottom, 0, 0),
+                                style.DrawString(string.Format("{0:0#:##}", time), style.TagColor, new RectangleF(x, bounds.Bottom, 0, 0),
                                     StringAlignment.Center, g);
                             }
                         }
@@ -1132,8 +1132,8 @@ namespace BRITEZA.RENRILIN.AddIns
                 {
                     DrawCoordinateBase(g, indexPortionDiagram.Portion.Bounds, (y) =>
                     {
-                        float num = indexPortionDiagram.Portion.Range == 0 ? 0 : XYUtility.GetData(y, indexPortionDiagram.Portion.Range, indexPortionDiagram.Portion.Offset, indexPortionDiagram.Portion.Bounds);
-                        style.DrawString(string.Format("{0:F2}", num), style.ForeColor, new RectangleF(indexPortionDiagram.Portion.Bounds.Right, y - style.RowHeight / 2f, 0, 0), g);
+                        float value = indexPortionDiagram.Portion.Range == 0 ? 0 : XYUtility.GetData(y, indexPortionDiagram.Portion.Range, indexPortionDiagram.Portion.Offset, indexPortionDiagram.Portion.Bounds);
+                        style.DrawString(string.Format("{0:F2}", value), style.ForeColor, new RectangleF(indexPortionDiagram.Portion.Bounds.Right, y - style.RowHeight / 2f, 0, 0), g);
                     });
                 }
             }
@@ -1384,7 +1384,7 @@ namespace BRITEZA.RENRILIN.AddIns
             // HK has no half-day layout, so it is switched off before drawing.
             if (stockCode.Exchange == ExchangeType.HK)
                 Half = false;
-            this.gg = g;
+            this.lastGraphics = g;
 
 			g.Clear(style.BackColor);
 
@@ -1421,22 +1421,22 @@ namespace BRITEZA.RENRILIN.AddIns
                 {
                     addons.ForEach((stock) => pathList.Add(stock, new GraphicsPath()));
 
-                    var cN = (Days - 1) * N;
+                    var lastDayStart = (Days - 1) * N;
 
-                    foreach (var tempPath in pathList.Keys)
+                    foreach (var stock in pathList.Keys)
                     {
-                        var currentTempPath = pathList[tempPath];
+                        var path = pathList[stock];
                         action = delegate(int x, int i, int ii)
                         {
                             // Compared lines are drawn on the newest day only. Non-positive prices
                             // are skipped, leaving gaps.
-                            if (i > cN)
+                            if (i > lastDayStart)
                             {
-                                var price = addons.GetData(tempPath, ii);
+                                var price = addons.GetData(stock, ii);
                                 if (price > 0)
                                 {
                                     var y = XYUtility.GetY(price, portions[0].Range, portions[0].Offset, portions[0].Bounds);
-                                    currentTempPath.AddLine(x, y, x, y);
+                                    path.AddLine(x, y, x, y);
                                 }
                             }
                         };
@@ -1444,8 +1444,8 @@ namespace BRITEZA.RENRILIN.AddIns
                     }
                 }
                 MarketInfo mi;
-                int time;
-                float y2;
+                int currentSlot;
+                float midY;
 
                 // Without minute data an open market gets a flat line at mid height from the left
                 // edge to the current time.
@@ -1454,18 +1454,18 @@ namespace BRITEZA.RENRILIN.AddIns
                     mi = StockDA.Get(stockCode.Exchange);
                     if (!mi.Closed)
                     {
-                        y2 = portions[0].Bounds.Y + portions[0].Bounds.Height / 2;
-                        time = Array.FindIndex<int>(DataUtility.RTMinTimes(stockCode.Exchange), new Predicate<int>(
-                        (time1) =>
+                        midY = portions[0].Bounds.Y + portions[0].Bounds.Height / 2;
+                        currentSlot = Array.FindIndex<int>(DataUtility.RTMinTimes(stockCode.Exchange), new Predicate<int>(
+                        (time) =>
                         {
-                            return mi.OrigTime / 100 == time1;
+                            return mi.OrigTime / 100 == time;
                         }));
-                        if (time >= 0)
+                        if (currentSlot >= 0)
                         {
-                            var x = XYUtility.GetX(time, xyStatus.N, xyStatus.Offset, bounds);
+                            var x = XYUtility.GetX(currentSlot, xyStatus.N, xyStatus.Offset, bounds);
                             if (x > bounds.X)
                             {
-                                style.DrawHLine(y2, new RectangleF(bounds.X, bounds.Y, x - bounds.X, bounds.Height), style.TagColor, g);
+                                style.DrawHLine(midY, new RectangleF(bounds.X, bounds.Y, x - bounds.X, bounds.Height), style.TagColor, g);
 
                             }
                         }
@@ -1474,7 +1474,7 @@ namespace BRITEZA.RENRILIN.AddIns
                 else if (items.Length > 0)
                 {
                     var si = sd.Get<StockInfo>();
-                    var n = (Days - 1) * N;
+                    var lastDayStart = (Days - 1) * N;
                     var w = XYUtility.GetSpaceX(xyStatus.N, bounds);
 
                     var orderTickets = sd.Get<OrderTicketsAverageItem[]>();
@@ -1486,24 +1486,24 @@ namespace BRITEZA.RENRILIN.AddIns
                     if (iFirst < 0 && iLast < 0)
                     {
                         mi = StockDA.Get(stockCode.Exchange);
-                        y2 = portions[0].Bounds.Y + portions[0].Bounds.Height / 2;
-                        time = Array.FindIndex<int>(DataUtility.RTMinTimes(stockCode.Exchange), new Predicate<int>(
-                        (time1) =>
+                        midY = portions[0].Bounds.Y + portions[0].Bounds.Height / 2;
+                        currentSlot = Array.FindIndex<int>(DataUtility.RTMinTimes(stockCode.Exchange), new Predicate<int>(
+                        (time) =>
                         {
-                            return mi.OrigTime / 100 == time1;
+                            return mi.OrigTime / 100 == time;
                         }));
-                        if (time >= 0)
+                        if (currentSlot >= 0)
                         {
-                            var x = XYUtility.GetX(time, xyStatus.N, xyStatus.Offset, bounds);
+                            var x = XYUtility.GetX(currentSlot, xyStatus.N, xyStatus.Offset, bounds);
                             if (x > bounds.X)
                             {
-                                style.DrawHLine(y2, new RectangleF(bounds.X, bounds.Y, x - bounds.X, bounds.Height), style.TagColor, g);
+                                style.DrawHLine(midY, new RectangleF(bounds.X, bounds.Y, x - bounds.X, bounds.Height), style.TagColor, g);
 
                             }
                         }
                         else
                         {
-                            style.DrawHLine(y2, bounds, style.TagColor, g);
+                            style.DrawHLine(midY, bounds, style.TagColor, g);
                         }
                     }
                     else
@@ -1530,7 +1530,7 @@ namespace BRITEZA.RENRILIN.AddIns
                                     // Order-book lines cover live, non-index data on the newest
                                     // day only, each set under its own switch. A zero ask average
                                     // is skipped, and the bid average is always plotted.
-                                    if (orderTickets != null && i > n && orderTickets.Length > ii)
+                                    if (orderTickets != null && i > lastDayStart && orderTickets.Length > ii)
                                     {
                                         if (orderTicketsPrice)
                                         {
@@ -1562,7 +1562,7 @@ namespace BRITEZA.RENRILIN.AddIns
                                 }
                                 if (si.IsCategoryIndex)
                                 {
-                                    if (i > n)
+                                    if (i > lastDayStart)
                                     {
                                         // Averages below |Offset| would fall below the bottom of
                                         // the axis, so they are skipped.
@@ -1640,8 +1640,8 @@ namespace BRITEZA.RENRILIN.AddIns
                                         pathHold.AddLine(x, y, x, y);
                                     }
                                 }
-                                Color ss;
-                                if (i > n)
+                                Color barColor;
+                                if (i > lastDayStart)
                                 {
 
                                     foreach (var diagram in diagramList)
@@ -1651,21 +1651,21 @@ namespace BRITEZA.RENRILIN.AddIns
 
                                     if (lxItems != null)
                                     {
-                                        ss = Color.Empty;
+                                        barColor = Color.Empty;
                                         // Each lxItems value is drawn as a bar from the
                                         // previous-close line, in up or down colour. Equal values
                                         // get Color.Empty.
                                         if (lxItems[ii] > si.PrevClosePx)
                                         {
-                                            ss = style.UpColor;
+                                            barColor = style.UpColor;
                                         }
                                         else if (lxItems[ii] < si.PrevClosePx)
                                         {
-                                            ss = style.DownColor;
+                                            barColor = style.DownColor;
                                         }
                                         style.DrawLine(
                                             new PointF(x, XYUtility.GetY(lxItems[ii], portions[0].Range, portions[0].Offset, portions[0].Bounds))
-                                            , new PointF(x, XYUtility.GetY(si.PrevClosePx, portions[0].Range, portions[0].Offset, portions[0].Bounds)), ss, 2, g);
+                                            , new PointF(x, XYUtility.GetY(si.PrevClosePx, portions[0].Range, portions[0].Offset, portions[0].Bounds)), barColor, 2, g);
                                     }
                                 }
                             };
@@ -1713,11 +1713,11 @@ namespace BRITEZA.RENRILIN.AddIns
                 if (TradeDate.Date == 0)
                 {
                     int k = 1;
-                    foreach (var tempPath in pathList.Keys)
+                    foreach (var stock in pathList.Keys)
                     {
-                        var currentTempPath = pathList[tempPath];
-                        style.DrawPath(g, currentTempPath, style.DefineColors[k]);
-                        currentTempPath.Dispose();
+                        var path = pathList[stock];
+                        style.DrawPath(g, path, style.DefineColors[k]);
+                        path.Dispose();
                         k++;
                     }
                 }
