@@ -361,13 +361,13 @@ namespace BRITEZA.RENRILIN.AddIns
                 }
             }
         }
-        public void DrawActiveObject(bool vernier, XYStatus xyStatus, Action<Rectangle> cacheRectange, Style style, Graphics g)
+        public void DrawActiveObject(bool vernier, XYStatus xyStatus, Action<Rectangle> cacheRectangle, Style style, Graphics g)
         {
             if ((result != null || CNT_UPDOWNTAGNAME == idxName) && vernier)
             {
                 // Hands the readout area to the right of the title to the caller so that strip can
                 // be redrawn as the cursor moves.
-                cacheRectange(Rectangle.Ceiling(new RectangleF(titleBounds.Right, pi.Bounds.Y, pi.Bounds.Width - titleBounds.Width, titleBounds.Height)));
+                cacheRectangle(Rectangle.Ceiling(new RectangleF(titleBounds.Right, pi.Bounds.Y, pi.Bounds.Width - titleBounds.Width, titleBounds.Height)));
                 DrawDetail(xyStatus.Current, style, g);
             }
             GetInfo();

@@ -139,7 +139,7 @@ namespace BRITEZA.RENRILIN.AddIns
 		/// <summary>
 		/// 在分时走势图中，鼠标移到“旗帜”上显示提示框
 		/// </summary>
-		public void DrawActiveObject(Action<Rectangle> getBounds, Style style, Graphics g)
+		public void DrawActiveObject(Action<Rectangle> cacheRectangle, Style style, Graphics g)
 		{
 			if (null != (object)this.xyStatus)
 			{
@@ -188,7 +188,7 @@ namespace BRITEZA.RENRILIN.AddIns
                                 }
 
                                 currentIDs.Add(classicNewsMineList.ClassicNewsMines[mineIndex].Guid);
-                                getBounds(rectDisplayNewsMineObj);
+                                cacheRectangle(rectDisplayNewsMineObj);
                                 style.FillRectangle(rectDisplayNewsMineObj, Color.White, g);
                                 style.DrawString(title, Color.Black, rectDisplayNewsMineObj, StringAlignment.Near, tipFont, g);
                             }
@@ -225,7 +225,7 @@ namespace BRITEZA.RENRILIN.AddIns
                                         rectDisplayNewsMineObj = new Rectangle(mouseX - 10 - 250, mouseY + 20 + (ctWeeHourTip - 1) * 15, 250, 15);
                                     }
                                     currentIDs.Add(classicNewsMineList.ClassicNewsMines[mineIndex].Guid);
-                                    getBounds(rectDisplayNewsMineObj);
+                                    cacheRectangle(rectDisplayNewsMineObj);
                                     style.FillRectangle(rectDisplayNewsMineObj, Color.White, g);
                                     style.DrawString(title, Color.Black, rectDisplayNewsMineObj, StringAlignment.Near, tipFont, g);
                                 }
@@ -250,7 +250,7 @@ namespace BRITEZA.RENRILIN.AddIns
                                 Rectangle rectDisplayNewsMineObj;
                                 rectDisplayNewsMineObj = new Rectangle(mouseX - 10 - 250, mouseY + 20 + (mineIndex) * 15, 250, 15);
                                 currentIDs.Add(classicNewsMineList.ClassicNewsMines[mineIndex].Guid);
-                                getBounds(rectDisplayNewsMineObj);
+                                cacheRectangle(rectDisplayNewsMineObj);
 
                                 style.FillRectangle(rectDisplayNewsMineObj, Color.White, g);
                                 style.DrawString(title, Color.Black, rectDisplayNewsMineObj, StringAlignment.Near, tipFont, g);
@@ -275,7 +275,7 @@ namespace BRITEZA.RENRILIN.AddIns
                                 Rectangle rectDisplayNewsMineObj;
                                 rectDisplayNewsMineObj = new Rectangle(mouseX + 10, mouseY + 20 + (mineIndex) * 15, 250, 15);
                                 currentIDs.Add(classicNewsMineList.ClassicNewsMines[mineIndex].Guid);
-                                getBounds(rectDisplayNewsMineObj);
+                                cacheRectangle(rectDisplayNewsMineObj);
 
                                 style.FillRectangle(rectDisplayNewsMineObj, Color.White, g);
                                 style.DrawString(title, Color.Black, rectDisplayNewsMineObj, StringAlignment.Near, tipFont, g);

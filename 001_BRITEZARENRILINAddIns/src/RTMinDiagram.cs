@@ -1766,18 +1766,18 @@ namespace BRITEZA.RENRILIN.AddIns
         /// 绘制分时走势纵横焦点线
         /// </summary>
         /// <param name="g"></param>
-        /// <param name="cacheRectange"></param>
-        public void DrawActiveObjects(Graphics g, Action<Rectangle> cacheRectange)
+        /// <param name="cacheRectangle"></param>
+        public void DrawActiveObjects(Graphics g, Action<Rectangle> cacheRectangle)
         {
             foreach (var diagram in diagramList)
             {
-                diagram.DrawActiveObject(cacheRectange, style, g);
+                diagram.DrawActiveObject(cacheRectangle, style, g);
             }
 
 
             if (isShowIndex)
             {
-                indexPortionDiagram.DrawActiveObject(((OXDiagram)diagramList[2]).Vernier, xyStatus, cacheRectange, style, g);
+                indexPortionDiagram.DrawActiveObject(((OXDiagram)diagramList[2]).Vernier, xyStatus, cacheRectangle, style, g);
             }
         }
         #region 指数高低线

@@ -153,7 +153,7 @@ namespace BRITEZA.RENRILIN.AddIns
             }
         }
 
-        public void DrawActiveObject(Action<Rectangle> getBounds, Style style, Graphics g)
+        public void DrawActiveObject(Action<Rectangle> cacheRectangle, Style style, Graphics g)
         {
             if (xyStatus != null)
             {
@@ -199,7 +199,7 @@ namespace BRITEZA.RENRILIN.AddIns
                                 else
                                     bounds = new Rectangle(x - 10 - 250, y + 20 + (messageCount - 1) * 15, 250, 15);
                                 currentIDs.Add(latestMessage.ID);
-                                getBounds(bounds);
+                                cacheRectangle(bounds);
                                 style.FillRectangle(bounds, Color.White, g);
                                 style.DrawString(title, Color.Black, bounds, StringAlignment.Near, tipFont, g);
                                 // The eleventh match is drawn at row 10 (offset 150), and the dots
@@ -212,7 +212,7 @@ namespace BRITEZA.RENRILIN.AddIns
                                         bound = new Rectangle(x + 10, y + 20 + 150, 250, 15);
                                     else
                                         bound = new Rectangle(x - 10 - 250, y + 20 + 150, 250, 15);
-                                    getBounds(bound);
+                                    cacheRectangle(bound);
                                     style.FillRectangle(bound, Color.White, g);
                                     style.DrawString("..........", Color.Black, bound, StringAlignment.Near, tipFont, g);
                                     break;
@@ -247,7 +247,7 @@ namespace BRITEZA.RENRILIN.AddIns
                                     else
                                         bounds = new Rectangle(x - 10 - 250, y + 20 + (messageCountNoon - 1) * 15, 250, 15);
                                     currentIDs.Add(latestMessage.ID);
-                                    getBounds(bounds);
+                                    cacheRectangle(bounds);
                                     style.FillRectangle(bounds, Color.White, g);
                                     style.DrawString(title, Color.Black, bounds, StringAlignment.Near, tipFont, g);
                                     if (messageCountNoon > 10)
@@ -257,7 +257,7 @@ namespace BRITEZA.RENRILIN.AddIns
                                             bound = new Rectangle(x + 10, y + 20 + 150, 250, 15);
                                         else
                                             bound = new Rectangle(x - 10 - 250, y + 20 + 150, 250, 15);
-                                        getBounds(bound);
+                                        cacheRectangle(bound);
                                         style.FillRectangle(bound, Color.White, g);
                                         style.DrawString("..........", Color.Black, bound, StringAlignment.Near, tipFont, g);
                                         break;
@@ -287,7 +287,7 @@ namespace BRITEZA.RENRILIN.AddIns
                                     }
                                     Rectangle bounds = new Rectangle(x - 10 - 250, y + 20 + i * 15, 250, 15);
                                     currentIDs.Add(latestMessagesFirst.Topics[i].ID);
-                                    getBounds(bounds);
+                                    cacheRectangle(bounds);
                                     style.FillRectangle(bounds, Color.White, g);
                                     style.DrawString(title, Color.Black, bounds, StringAlignment.Near, tipFont, g);
                                 }
@@ -308,12 +308,12 @@ namespace BRITEZA.RENRILIN.AddIns
                                     }
                                     Rectangle bounds = new Rectangle(x - 10 - 250, y + 20 + j * 15, 250, 15);
                                     currentIDs.Add(latestMessagesFirst.Topics[j].ID);
-                                    getBounds(bounds);
+                                    cacheRectangle(bounds);
                                     style.FillRectangle(bounds, Color.White, g);
                                     style.DrawString(title, Color.Black, bounds, StringAlignment.Near, tipFont, g);
                                 }
                                 Rectangle bound = new Rectangle(x - 10 - 250, y + 20 + 150, 250, 15);
-                                getBounds(bound);
+                                cacheRectangle(bound);
                                 style.FillRectangle(bound, Color.White, g);
                                 style.DrawString("..........", Color.Black, bound, StringAlignment.Near, tipFont, g);
                             }
@@ -338,7 +338,7 @@ namespace BRITEZA.RENRILIN.AddIns
                                     }
                                     Rectangle bounds = new Rectangle(x + 10, y + 20 + i * 15, 250, 15);
                                     currentIDs.Add(latestMessagesLast.Topics[i].ID);
-                                    getBounds(bounds);
+                                    cacheRectangle(bounds);
                                     style.FillRectangle(bounds, Color.White, g);
                                     style.DrawString(title, Color.Black, bounds, StringAlignment.Near, tipFont, g);
                                 }
@@ -359,12 +359,12 @@ namespace BRITEZA.RENRILIN.AddIns
                                     }
                                     Rectangle bounds = new Rectangle(x + 10, y + 20 + j * 15, 250, 15);
                                     currentIDs.Add(latestMessagesLast.Topics[j].ID);
-                                    getBounds(bounds);
+                                    cacheRectangle(bounds);
                                     style.FillRectangle(bounds, Color.White, g);
                                     style.DrawString(title, Color.Black, bounds, StringAlignment.Near, tipFont, g);
                                 }
                                 Rectangle bound = new Rectangle(x + 10, y + 20 + 150, 250, 15);
-                                getBounds(bound);
+                                cacheRectangle(bound);
                                 style.FillRectangle(bound, Color.White, g);
                                 style.DrawString("..........", Color.Black, bound, StringAlignment.Near, tipFont, g);
                             }

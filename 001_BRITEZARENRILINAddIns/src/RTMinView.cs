@@ -398,12 +398,12 @@ namespace BRITEZA.RENRILIN.AddIns
 			diagram.Init(bounds, style);
 			diagram.Draw(g);
 		}
-		protected override void OnDrawActiveObjects(Graphics g, RectangleF bounds, Action<Rectangle> cacheRectange)
+		protected override void OnDrawActiveObjects(Graphics g, RectangleF bounds, Action<Rectangle> cacheRectangle)
 		{
 			if (style == null)
 				return;
 
-			diagram.DrawActiveObjects(g, cacheRectange);
+			diagram.DrawActiveObjects(g, cacheRectangle);
 		}
 
 		//分析师画线区域
