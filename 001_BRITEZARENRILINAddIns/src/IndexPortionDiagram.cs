@@ -74,7 +74,7 @@ namespace BRITEZA.RENRILIN.AddIns
 
         private string[] indexItems = new[] { "MACD", "RSI", "KDJ", "BOLL", "CCI", "OBV", "WR", "ROC", "DMI", CNT_UPDOWNTAGNAME };
         private int currentIndex = 1;
-        private List<RectangleF> rfs = null;
+        private List<RectangleF> tabBounds = null;
 
         public IndexPortionDiagram(BRITEZA.RENRILIN.Controls.JChart chart)
         {
@@ -82,11 +82,11 @@ namespace BRITEZA.RENRILIN.AddIns
 
             chart.MouseDown += (sender, e) =>
             {
-                if (e.Button == MouseButtons.Left && null != rfs)
+                if (e.Button == MouseButtons.Left && null != tabBounds)
                 {
-                    // The search starts at 1 because rfs[0] is the background strip behind the
-                    // tabs, not a tab; tab k in rfs maps to indexItems[k - 1].
-                    int index = rfs.FindIndex(1, (rf) => {
+                    // The search starts at 1 because tabBounds[0] is the background strip behind the
+                    // tabs, not a tab; tab k in tabBounds maps to indexItems[k - 1].
+                    int index = tabBounds.FindIndex(1, (rf) => {
                         return rf.Contains(e.X,e.Y);
                     });
                     if (index != -1 && index != currentIndex)
@@ -163,34 +163,34 @@ namespace BRITEZA.RENRILIN.AddIns
                         }
                     }
                 }
-                foreach (BRITEZA.IndexCenterCore.Common.IPaintingElement var in result.PaintingElements)
+                foreach (BRITEZA.IndexCenterCore.Common.IPaintingElement element in result.PaintingElements)
                 {
-                    var.GetRange(ref min, ref max, start, end);
+                    element.GetRange(ref min, ref max, start, end);
                 }                
-                foreach (BRITEZA.IndexCenterCore.Common.OutputLines varz in result.Lines)
+                foreach (BRITEZA.IndexCenterCore.Common.OutputLines line in result.Lines)
                 {
-                    if (varz.ValueType == Value_Type.Single)
+                    if (line.ValueType == Value_Type.Single)
                     {
-                        if (varz.CurrentValue > max)
+                        if (line.CurrentValue > max)
                         {
-                            max = varz.CurrentValue;
+                            max = line.CurrentValue;
                             // Single values update only one bound per line, so a value above max
                             // skips the min test.
                             continue;
                         }
-                        if (varz.CurrentValue < min)
+                        if (line.CurrentValue < min)
                         {
-                            min = varz.CurrentValue;
+                            min = line.CurrentValue;
                             continue;
                         }
                     }
-                    else if (varz.ValueType == Value_Type.Array)
+                    else if (line.ValueType == Value_Type.Array)
                     {
-                        if (varz.CurrentValues != null)
+                        if (line.CurrentValues != null)
                         {
-                            for (int k = start; k <= end && k < varz.CurrentValues.Length; k++)
+                            for (int k = start; k <= end && k < line.CurrentValues.Length; k++)
                             {
-                                float val = varz.CurrentValues[k];
+                                float val = line.CurrentValues[k];
                                 if (val > max)
                                 { max = val; }
                                 else if (val < min)
@@ -271,7 +271,7 @@ namespace BRITEZA.RENRILIN.AddIns
         }        
         public void Draw(bool vernier, XYStatus xyStatus, Style style, Graphics g)
         {
-            // The tab layout is measured once on the first draw and cached in rfs. After a resize
+            // The tab layout is measured once on the first draw and cached in tabBounds. After a resize
             // with SetBounds the tabs keep their old positions.
             InitIndexList(style, g);
             DrawIndexList(style, null, g);
@@ -309,12 +309,12 @@ namespace BRITEZA.RENRILIN.AddIns
                     // Pixel row of value zero, used as the baseline for line drawing.
                     float yValue = XYUtility.GetY(0, pi.Range, pi.Offset, pi.Bounds);
                     #region Output lines
-                    foreach (IPaintingElement var in result.PaintingElements)
+                    foreach (IPaintingElement element in result.PaintingElements)
                     {
-                        switch (var.ElementType)
+                        switch (element.ElementType)
                         {
                             case PaintingElementType.OutputLine:
-                                OutputLines line = var as OutputLines;                                
+                                OutputLines line = element as OutputLines;                                
                                 if (line.ValueType == Value_Type.Array || line.ValueType == Value_Type.Single)
                                 {
                                     LineDiagram.Draw(line, pi,xyStatus, currentEnd, yValue, style,g);
@@ -329,10 +329,10 @@ namespace BRITEZA.RENRILIN.AddIns
                     float yValue = XYUtility.GetY(0, pi.Range, pi.Offset, pi.Bounds);
                     // The up/down data is shifted right by 10 slots, so the first 10 entries stay
                     // null; DrawDetail reads udsData[i - 10] to match this offset at the cursor.
-                    StockUpDownStatData[] localdata = new StockUpDownStatData[udsData.Length + 10];
+                    StockUpDownStatData[] shiftedData = new StockUpDownStatData[udsData.Length + 10];
                     for (int i = 0; i < udsData.Length; i++)
-                    { localdata[i + 10] = udsData[i]; }
-                    UpDownStatDiagram.Draw(localdata, xyStatus,pi, style, currentEnd,g);
+                    { shiftedData[i + 10] = udsData[i]; }
+                    UpDownStatDiagram.Draw(shiftedData, xyStatus,pi, style, currentEnd,g);
                 }
 
                 #region draw指标名称(参数)
@@ -374,50 +374,50 @@ namespace BRITEZA.RENRILIN.AddIns
         }
         private void InitIndexList(Style style, Graphics g)
         {
-            if (null == rfs)
+            if (null == tabBounds)
             {
-                rfs = new List<RectangleF>();
+                tabBounds = new List<RectangleF>();
 
-                RectangleF nrec = new RectangleF(bounds.X, bounds.Bottom - space.Bottom + 5, bounds.Width, space.Bottom - 5);
-                rfs.Add(nrec);
-                RectangleF rec = new RectangleF(nrec.Location, new SizeF(0, nrec.Height));
+                RectangleF stripBounds = new RectangleF(bounds.X, bounds.Bottom - space.Bottom + 5, bounds.Width, space.Bottom - 5);
+                tabBounds.Add(stripBounds);
+                RectangleF rec = new RectangleF(stripBounds.Location, new SizeF(0, stripBounds.Height));
                 string txt;
-                SizeF sf;
+                SizeF textSize;
 
                 for(int k=0;k<indexItems.Length;k++)
                 { 
                      txt=indexItems[k];
-                    sf = g.MeasureString(txt, style.DefaultFont);
-                    rec = new RectangleF(rec.Location.X + rec.Width, rec.Location.Y, sf.Width+4, rec.Height);
-                    rfs.Add(rec);
+                    textSize = g.MeasureString(txt, style.DefaultFont);
+                    rec = new RectangleF(rec.Location.X + rec.Width, rec.Location.Y, textSize.Width+4, rec.Height);
+                    tabBounds.Add(rec);
                 }
             }
         }
         public void DrawIndexList(Style style, XYStatus xyStatus, Graphics g)
         {
-            style.FillRectangle(rfs[0], Color.FromArgb(220, 86, 84, 84), g);
-            style.DrawRectangle(rfs[0], Color.FromArgb(100, 86, 84, 84), g);
-            for (int i = 1; i < rfs.Count; i++)
+            style.FillRectangle(tabBounds[0], Color.FromArgb(220, 86, 84, 84), g);
+            style.DrawRectangle(tabBounds[0], Color.FromArgb(100, 86, 84, 84), g);
+            for (int i = 1; i < tabBounds.Count; i++)
             {
                 // Stops at the first tab that would overflow the panel width, so any later tabs
                 // are not drawn.
-                if (rfs[i].Right > bounds.Right)
+                if (tabBounds[i].Right > bounds.Right)
                 {
                     return;
                 }
                 if (indexItems[i - 1] != CNT_UPDOWNTAGNAME || isUdsEnabled)
                 {
-                    DrawGradientBack(g, Rectangle.Round(rfs[i]), _itemToolItemSelectedColors);
+                    DrawGradientBack(g, Rectangle.Round(tabBounds[i]), _itemToolItemSelectedColors);
                     if (i == currentIndex)
                     {
-                        DrawGradientBack(g, Rectangle.Round(rfs[i]), _itemToolItemSelectedColors);
-                        style.DrawString(indexItems[i - 1], style.HotColor, rfs[i],
+                        DrawGradientBack(g, Rectangle.Round(tabBounds[i]), _itemToolItemSelectedColors);
+                        style.DrawString(indexItems[i - 1], style.HotColor, tabBounds[i],
                                                 StringAlignment.Center,  g);
                     }
                     else
                     {
-                        DrawGradientBack(g, Rectangle.Round(rfs[i]), _itemToolItemCheckPressColors);
-                        style.DrawString(indexItems[i - 1], style.ShadowColor, rfs[i],
+                        DrawGradientBack(g, Rectangle.Round(tabBounds[i]), _itemToolItemCheckPressColors);
+                        style.DrawString(indexItems[i - 1], style.ShadowColor, tabBounds[i],
                                                 StringAlignment.Center,  g);
                     }
                 }
@@ -434,54 +434,54 @@ namespace BRITEZA.RENRILIN.AddIns
                 recf = new RectangleF(titleBounds.Right + 2, titleBounds.Y, 0, titleBounds.Height);
 
                 string txt;
-                foreach (BRITEZA.IndexCenterCore.Common.OutputLines lines in result.Lines)
+                foreach (BRITEZA.IndexCenterCore.Common.OutputLines line in result.Lines)
                 {
-                    switch (lines.ValueType)
+                    switch (line.ValueType)
                     {
                         case Value_Type.Single:
-                            txt = string.Format("{0}:{1}", lines.Name, string.Format("{0:F" + lines.Precision + "}", lines.CurrentValue));
+                            txt = string.Format("{0}:{1}", line.Name, string.Format("{0:F" + line.Precision + "}", line.CurrentValue));
                             recf.Size = g.MeasureString(txt, style.DefaultNumberFont);
                             style.DrawString(txt,
-                                lines.LineColor, 
+                                line.LineColor, 
                                 recf, StringAlignment.Near, style.DefaultNumberFont,
                             g);
                             recf.X += recf.Width;
                             break;
                         case Value_Type.Array:
-                            if (lines.CurrentValues != null)
+                            if (line.CurrentValues != null)
                             {
-                                float[] fs = new float[lines.CurrentValues.Length];
-                                // Shifts the values right by lines.Offset so that the index i
+                                float[] values = new float[line.CurrentValues.Length];
+                                // Shifts the values right by line.Offset so that the index i
                                 // matches the minute index. The first Offset slots are set to NaN
                                 // and are skipped below; an Offset past the last value leaves
                                 // no value to show.
-                                Array.Copy(lines.CurrentValues, 0, fs, Math.Min(lines.Offset, fs.Length), Math.Max(lines.CurrentValues.Length - lines.Offset, 0));
-                                if (lines.Offset > 0)
+                                Array.Copy(line.CurrentValues, 0, values, Math.Min(line.Offset, values.Length), Math.Max(line.CurrentValues.Length - line.Offset, 0));
+                                if (line.Offset > 0)
                                 {
-                                    for (int j = 0; j < lines.Offset && j < fs.Length; j++)
+                                    for (int j = 0; j < line.Offset && j < values.Length; j++)
                                     {
-                                        fs[j] = float.NaN;
+                                        values[j] = float.NaN;
                                     }
                                 }
-                                if (fs.Length > i && i >= 0 && !float.IsNaN(fs[i]))
+                                if (values.Length > i && i >= 0 && !float.IsNaN(values[i]))
                                 {
                                     tag = string.Empty;
                                     // The arrow compares with the previous minute. If that value
                                     // is NaN both comparisons are false and no arrow is shown.
                                     if (i > 0)
                                     {
-                                        if (fs[i] > fs[i - 1])
+                                        if (values[i] > values[i - 1])
                                         {
                                             tag = "↑";
                                             
                                         }
-                                        else if (fs[i] < fs[i - 1])
+                                        else if (values[i] < values[i - 1])
                                         {
                                             tag = "↓";
                                             
                                         }
                                     }
-                                    txt = string.Format("{0}:{1}{2}", lines.Name, string.Format("{0:F" + lines.Precision + "}", fs[i]), tag);
+                                    txt = string.Format("{0}:{1}{2}", line.Name, string.Format("{0:F" + line.Precision + "}", values[i]), tag);
                                     recf.Size = g.MeasureString(txt, style.DefaultNumberFont);
                                     // When the next value would pass the right edge, the text
                                     // wraps to a new row starting just after the title.
@@ -490,7 +490,7 @@ namespace BRITEZA.RENRILIN.AddIns
                                         recf.Y += recf.Height;
                                         recf.X = titleBounds.Right + 2;
                                     }
-                                    style.DrawString(txt, lines.LineColor,
+                                    style.DrawString(txt, line.LineColor,
                                         recf, StringAlignment.Near, style.DefaultNumberFont,
                                         g);
                                     recf.X += recf.Width;
@@ -528,7 +528,7 @@ namespace BRITEZA.RENRILIN.AddIns
         }
 
         private BRITEZA.RENRILIN.Controls.JChart chart;
-        private Point p = Point.Empty;
+        private Point titleHoverPoint = Point.Empty;
         private ToolTip toolTip;
         private bool inTitleBound = false;
         private void SetInTitleBound(Point point)
@@ -536,11 +536,11 @@ namespace BRITEZA.RENRILIN.AddIns
             if (info != null && !String.IsNullOrEmpty(info.Comment)
                 && this.titleBounds.Contains (point))
             {
-                // p records that the pointer is inside the title; it is cleared on leave so the
+                // titleHoverPoint records that the pointer is inside the title; it is cleared on leave so the
                 // next entry is seen again.
-                if (p.IsEmpty)
+                if (titleHoverPoint.IsEmpty)
                 {
-                    p = point;
+                    titleHoverPoint = point;
                     if (toolTip == null)
                     {
                         toolTip = new ToolTip();
@@ -549,14 +549,14 @@ namespace BRITEZA.RENRILIN.AddIns
                         toolTip.Draw +=new System.Windows.Forms.DrawToolTipEventHandler(toolTip_Draw);
                     }
                 }
-                Point tp = chart.TopLevelControl.PointToClient(chart.PointToScreen(new Point((int)titleBounds.X + 20, (int)titleBounds.Y + 30)));
+                Point tipLocation = chart.TopLevelControl.PointToClient(chart.PointToScreen(new Point((int)titleBounds.X + 20, (int)titleBounds.Y + 30)));
                 // The text passed here is replaced in owner draw, which paints info.Comment;
                 // toolTip_Popup sets the size from that comment.
-                toolTip.Show("0", chart.TopLevelControl, tp.X, tp.Y);
+                toolTip.Show("0", chart.TopLevelControl, tipLocation.X, tipLocation.Y);
             }
             else
             {
-                p = Point.Empty;
+                titleHoverPoint = Point.Empty;
                 if (null != toolTip)
                 {
                     toolTip.Hide(chart.FindForm());
