@@ -207,7 +207,7 @@ namespace BRITEZA.RENRILIN.AddIns
             base.OnPaint(e);
             using (SolidBrush brush = new SolidBrush(Color.FromArgb(0x99, 0x9e, 190)))
             {
-                using (Pen pen = new Pen((Brush) brush, 4f))
+                using (Pen pen = new Pen(brush, 4f))
                 {
                     // A 4-pixel pen centred on a rectangle inset by 1 pixel draws a border that is
                     // partly clipped at the form edge.

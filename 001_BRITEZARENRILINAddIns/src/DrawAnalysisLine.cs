@@ -380,7 +380,7 @@ namespace BRITEZA.RENRILIN.AddIns
 			if(y<Top+1 || y>Bottom-1) return 0;
 			else
 
-				return XYUtilityEx.GetData((float)y, minDiagram.Portions[0].Range,minDiagram.Portions[0].Offset, minDiagram.Portions[0].Bounds);
+				return XYUtilityEx.GetData(y, minDiagram.Portions[0].Range,minDiagram.Portions[0].Offset, minDiagram.Portions[0].Bounds);
 		}
 
 		public void AppendContextMenuStrip(ContextMenuStrip menu)

@@ -145,21 +145,19 @@ namespace BRITEZA.RENRILIN.AddIns
             {
                 setRange(ref max, ref min);
             }
-            float temp;
             if (result != null)
             {
                 if (this.DrawAxises ())
                 {
                     foreach (float axisvalue in result.Axises)
                     {
-                        temp = (float)axisvalue;
-                        if (temp > max)
+                        if (axisvalue > max)
                         {
-                            max = temp;
+                            max = axisvalue;
                         }
-                        if (temp < min)
+                        if (axisvalue < min)
                         {
-                            min = temp;
+                            min = axisvalue;
                         }
                     }
                 }
@@ -277,16 +275,14 @@ namespace BRITEZA.RENRILIN.AddIns
             DrawIndexList(style, null, g);
             if (result != null || idxName == CNT_UPDOWNTAGNAME)
             {                
-                float axisvalue;
                 float y;
                 
                 #region 绘制坐标线
                 if (DrawAxises ())
                 {
                     style.DrawRectangle(pi.Bounds, style.ForeColor, g);
-                    foreach (float axis in result.Axises)
+                    foreach (float axisvalue in result.Axises)
                     {
-                        axisvalue = (float)axis;
                         y = XYUtility.GetY(axisvalue, pi.Range, pi.Offset, pi.Bounds);
                         if (y > pi.Bounds.Y && y < pi.Bounds.Bottom)
                         {
@@ -585,7 +581,7 @@ namespace BRITEZA.RENRILIN.AddIns
                 g.FillRectangle(back, e.Bounds);
                 g.DrawRectangle(pen, e.Bounds);
                 g.DrawString(info.Comment, SystemFonts.DefaultFont,fore, 
-                    (RectangleF)e.Bounds);
+                    e.Bounds);
             }
         }
 

@@ -41,9 +41,9 @@ namespace BRITEZA.RENRILIN.AddIns
 				{
 					// A double-click opens the viewer only when it lands inside a drawn diamond and
 					// the last hover draw listed a title there.
-					if (md != null && null != (object) this.flagItems)
+					if (md != null && null != this.flagItems)
 					{
-						if (this.path.IsVisible(this.xyStatus.X, this.xyStatus.Y) && null != (object)this.currentIDs && this.currentIDs.Count != 0)
+						if (this.path.IsVisible(this.xyStatus.X, this.xyStatus.Y) && null != this.currentIDs && this.currentIDs.Count != 0)
 						{
 							this.PopUp(this.xyStatus.X, this.xyStatus.Y);
 						}
@@ -95,7 +95,7 @@ namespace BRITEZA.RENRILIN.AddIns
 		{
 			this.path.Reset();
 			// The first Init has no stock yet, so it fetches before storing sd.
-			if (null == (object)this.sd)
+			if (null == this.sd)
 			{
 				this.RequestClassicNewsMines(sd);
 			}
@@ -141,14 +141,14 @@ namespace BRITEZA.RENRILIN.AddIns
 		/// </summary>
 		public void DrawActiveObject(Action<Rectangle> cacheRectangle, Style style, Graphics g)
 		{
-			if (null != (object)this.xyStatus)
+			if (null != this.xyStatus)
 			{
 				// The list is rebuilt on every hover draw, so it only holds the items listed for
 				// the current mouse position.
 				currentIDs = new List<string>();
 				int mouseX = this.xyStatus.X;
 				int mouseY = this.xyStatus.Y;
-                if (path.GetBounds().Contains((float)mouseX, (float)mouseY))
+                if (path.GetBounds().Contains(mouseX, mouseY))
                 {
                     if (this.path.IsVisible(mouseX, mouseY))
                     {
@@ -307,7 +307,7 @@ namespace BRITEZA.RENRILIN.AddIns
 		{
 			// Before any stock is shown (a switch clicked or the timer ticking first) there is
 			// nothing to fetch.
-			if (null == (object)stockData)
+			if (null == stockData)
 			{
 				return;
 			}
@@ -343,7 +343,7 @@ namespace BRITEZA.RENRILIN.AddIns
 				},
 				() =>
 				{
-					if (null != (object)GongGaoDt)
+					if (null != GongGaoDt)
 					{
 
 						foreach (DataRow dr in GongGaoDt.Rows)
@@ -394,7 +394,7 @@ namespace BRITEZA.RENRILIN.AddIns
 						},
 						() =>
 						{
-							if (null != (object)XinWenDt)
+							if (null != XinWenDt)
 							{
 
 								foreach (DataRow dr in XinWenDt.Rows)
@@ -440,7 +440,7 @@ namespace BRITEZA.RENRILIN.AddIns
 							},
 							() =>
 							{
-								if (null != (object)DianPingDt)
+								if (null != DianPingDt)
 								{
 
 									foreach (DataRow dr in DianPingDt.Rows)
@@ -480,11 +480,11 @@ namespace BRITEZA.RENRILIN.AddIns
 		void SetItems()
 		{
 			path.Reset();
-			if (null != (object)md && md.Length > 0)
+			if (null != md && md.Length > 0)
 			{
 				flagItems = new byte[md.Length];
 				MarketInfo mi = StockDA.Get(BRITEZA.RENRILIN.Entity.ExchangeType.SH);
-				if (null != (object)this.classicNewsMineList && null != (object)this.classicNewsMineList.ClassicNewsMines && this.classicNewsMineList.ClassicNewsMines.Count != 0)
+				if (null != this.classicNewsMineList && null != this.classicNewsMineList.ClassicNewsMines && this.classicNewsMineList.ClassicNewsMines.Count != 0)
 				{
 					// On a one-day chart an exact-minute match uses the same index. On a multi-day
 					// chart the index is shifted by 10 slots.
@@ -494,8 +494,7 @@ namespace BRITEZA.RENRILIN.AddIns
 						{
 							for (int i = 0; i < md.Length; i++)
 							{
-								ClassicNewsMine mi1 = item;
-								if (md[i].TimeStamp == mi1.PTime)
+								if (md[i].TimeStamp == item.PTime)
 								{
 									flagItems[i] = 1;
 									break;
@@ -527,8 +526,7 @@ namespace BRITEZA.RENRILIN.AddIns
 						{
 							for (int i = 0; i < md.Length; i++)
 							{
-								ClassicNewsMine mi1 = item;
-								if (md[i].TimeStamp == mi1.PTime)
+								if (md[i].TimeStamp == item.PTime)
 								{
 									flagItems[i + 10] = 1;
 									break;

@@ -573,7 +573,7 @@ namespace BRITEZA.RENRILIN.AddIns
                     }
                 }
             }
-            else if (days == (double)1 / 2)
+            else if (days == 0.5f)
             {
                 var mi = StockDA.Get(stockCode.Exchange == ExchangeType.HK ? ExchangeType.ShangHai : stockCode.Exchange);
 

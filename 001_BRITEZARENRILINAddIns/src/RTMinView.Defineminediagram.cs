@@ -449,8 +449,7 @@ namespace BRITEZA.RENRILIN.AddIns
                         {
                             if (eeFirst.Error == null)
                             {
-                                string result = eeFirst.Result;
-                                this.latestMessagesFirst = DefineNewsMineManage.LoadLatestMessagesFromXml(result);
+                                this.latestMessagesFirst = DefineNewsMineManage.LoadLatestMessagesFromXml(eeFirst.Result);
                                 this.latestMessages.Topics.AddRange(this.latestMessagesFirst.Topics);
                             }
                             this.latestMessagesMiddle = new LatestMessages();//再请求盘中，重新建立latestMessagesMiddle，将盘中消息全部存放其中
@@ -462,8 +461,7 @@ namespace BRITEZA.RENRILIN.AddIns
                                 {
                                     if (ee.Error == null)
                                     {
-                                        string result1 = ee.Result;
-                                        this.latestMessagesMiddle = DefineNewsMineManage.LoadLatestMessagesFromXml(result1);
+                                        this.latestMessagesMiddle = DefineNewsMineManage.LoadLatestMessagesFromXml(ee.Result);
                                         this.latestMessages.Topics.AddRange(this.latestMessagesMiddle.Topics);
                                     }
                                     this.latestMessagesLast = new LatestMessages();//再请求开盘，重新建立latestMessagesLast，将开盘消息全部存放其中
@@ -473,8 +471,7 @@ namespace BRITEZA.RENRILIN.AddIns
                                         clientlast.Dispose();
                                         if (eelast.UserState.Equals(requestGuid) && eelast.Error == null)
                                         {
-                                            string result2 = eelast.Result;
-                                            this.latestMessagesLast = DefineNewsMineManage.LoadLatestMessagesFromXml(result2);
+                                            this.latestMessagesLast = DefineNewsMineManage.LoadLatestMessagesFromXml(eelast.Result);
                                             this.latestMessages.Topics.AddRange(this.latestMessagesLast.Topics);
                                         }
                                     };

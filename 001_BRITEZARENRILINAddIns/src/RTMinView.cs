@@ -348,11 +348,8 @@ namespace BRITEZA.RENRILIN.AddIns
 					offset += 4;
 					if (count > 0)
 					{
-						StockUpDownStatData[] tempStockUpDownStatDatas =
-							BinaryUtility.GetObjects<StockUpDownStatData>(data.Body, offset, count);
-
 						//设置进图形里
-						diagram.SetUdsData(tempStockUpDownStatDatas);
+						diagram.SetUdsData(BinaryUtility.GetObjects<StockUpDownStatData>(data.Body, offset, count));
 
 						this.Draw();
 						this.DrawActiveObjects();
@@ -549,7 +546,7 @@ namespace BRITEZA.RENRILIN.AddIns
 						}
 						else if ((int)e.KeyCode >= (int)Keys.NumPad0 && (int)e.KeyCode <= (int)Keys.NumPad9)
 						{
-							diagram.Days = ((int)e.KeyCode == (int)Keys.NumPad0) ? 10 : (int)e.KeyCode - (int)Keys.NumPad0; ;
+							diagram.Days = ((int)e.KeyCode == (int)Keys.NumPad0) ? 10 : (int)e.KeyCode - (int)Keys.NumPad0;
 							Draw();
 							DrawActiveObjects();
 						}
