@@ -41,26 +41,26 @@ namespace BRITEZA.RENRILIN.AddIns
             XmlElement documentElement = document.DocumentElement;
             // Total comes from the root's first child. The topic list is the root's third child
             // (index 2).
-            XmlNode node = documentElement.FirstChild;
+            XmlNode totalNode = documentElement.FirstChild;
             LatestMessages messages = new LatestMessages {
-                Total = Convert.ToInt32(node.InnerText)
+                Total = Convert.ToInt32(totalNode.InnerText)
             };
             XmlNodeList childNodes = documentElement.ChildNodes[2].ChildNodes;
-            foreach (XmlNode node2 in childNodes)
+            foreach (XmlNode topicNode in childNodes)
             {
                 LatestMessage item = new LatestMessage {
-                    ID = node2.ChildNodes[0].InnerText,
-                    ForumID = node2.ChildNodes[1].InnerText,
-                    ForumName = node2.ChildNodes[2].InnerText,
-                    TitleName = node2.ChildNodes[3].InnerText
+                    ID = topicNode.ChildNodes[0].InnerText,
+                    ForumID = topicNode.ChildNodes[1].InnerText,
+                    ForumName = topicNode.ChildNodes[2].InnerText,
+                    TitleName = topicNode.ChildNodes[3].InnerText
                 };
                 // The time text must be at least 18 characters long. Characters 0-4 hold "HH:mm"
                 // and 10-17 hold an eight-digit yyyyMMdd date. For example, "09:35" gives PTime
                 // 935.
-                string innerText = node2.ChildNodes[4].InnerText;
-                item.PTime = Convert.ToInt32(innerText.Substring(0, 2) + innerText.Substring(3, 2));
-                item.PDate = Convert.ToInt32(innerText.Substring(10, 8));
-                item.PDateTime = innerText.Substring(10, 4) + "-" + innerText.Substring(14, 2) + "-" + innerText.Substring(0x10, 2) + " " + innerText.Substring(0, 5);
+                string timeText = topicNode.ChildNodes[4].InnerText;
+                item.PTime = Convert.ToInt32(timeText.Substring(0, 2) + timeText.Substring(3, 2));
+                item.PDate = Convert.ToInt32(timeText.Substring(10, 8));
+                item.PDateTime = timeText.Substring(10, 4) + "-" + timeText.Substring(14, 2) + "-" + timeText.Substring(0x10, 2) + " " + timeText.Substring(0, 5);
                 messages.Topics.Add(item);
             }
             return messages;

@@ -85,18 +85,18 @@ namespace BRITEZA.RENRILIN.AddIns
             // only when a row is selected.
             if (this.dataGridView1.SelectedRows.Count != 0)
             {
-                string str3 = null;
+                string url = null;
                 // Index securities share the fixed forum id "dpzw". Other securities use their own
                 // security ID as the forum id.
                 if (this.sd.Get<StockInfo>().IsIndex)
                 {
-                    str3 = (Client.ClientSettings.Get("ForumBase") ?? "http://203.0.113.10:8080") + "/briteza.freeversion/mine.shtml?topic.userid=" + this.remoting.Identity.UserID + "&topic.forumid=dpzw&topic.id=" + this.dataGridView1.SelectedRows[0].Cells[2].Value.ToString();
+                    url = (Client.ClientSettings.Get("ForumBase") ?? "http://203.0.113.10:8080") + "/briteza.freeversion/mine.shtml?topic.userid=" + this.remoting.Identity.UserID + "&topic.forumid=dpzw&topic.id=" + this.dataGridView1.SelectedRows[0].Cells[2].Value.ToString();
                 }
                 else
                 {
-                    str3 = (Client.ClientSettings.Get("ForumBase") ?? "http://203.0.113.10:8080") + "/briteza.freeversion/mine.shtml?topic.userid=" + this.remoting.Identity.UserID + "&topic.forumid=" + this.securityID + "&topic.id=" + this.dataGridView1.SelectedRows[0].Cells[2].Value.ToString();
+                    url = (Client.ClientSettings.Get("ForumBase") ?? "http://203.0.113.10:8080") + "/briteza.freeversion/mine.shtml?topic.userid=" + this.remoting.Identity.UserID + "&topic.forumid=" + this.securityID + "&topic.id=" + this.dataGridView1.SelectedRows[0].Cells[2].Value.ToString();
                 }
-                this.webBrowser1.Navigate(str3);
+                this.webBrowser1.Navigate(url);
             }
         }
 

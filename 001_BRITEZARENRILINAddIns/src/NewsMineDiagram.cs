@@ -128,11 +128,11 @@ namespace BRITEZA.RENRILIN.AddIns
 			// 34 near the top of the plot.
 			if (this.flagItems != null && this.xyStatus != null && this.flagItems.Length == xyStatus.Count && this.flagItems.Length > i && null != (object)this.flagItems[i] && this.flagItems[i] > 0)
 			{
-				PointF[] p = new PointF[4] { new PointF(x, 26), new PointF(x - 4, 30), new PointF(x, 34), new PointF(x + 4, 30) };
-				style.FillPolygon(p, Color.Red, g);
+				PointF[] diamond = new PointF[4] { new PointF(x, 26), new PointF(x - 4, 30), new PointF(x, 34), new PointF(x + 4, 30) };
+				style.FillPolygon(diamond, Color.Red, g);
 				// Each drawn diamond is added to path, which then serves as the hit area for hover
 				// and double-click. Init and SetItems empty it before the next redraw.
-				this.path.AddPolygon(p);
+				this.path.AddPolygon(diamond);
 			}
 		}
 
@@ -198,13 +198,13 @@ namespace BRITEZA.RENRILIN.AddIns
                         // own. Its rows follow those listed above for 11:30 itself.
                         if (iTime == 1130)
                         {
-                            int ctWeeHourTip = displayTipCount;
+                            int lunchBreakTipCount = displayTipCount;
                             for (int mineIndex = 0; mineIndex < classicNewsMineList.ClassicNewsMines.Count; mineIndex++)
                             {
                                 if (classicNewsMineList.ClassicNewsMines[mineIndex].PTime > 1130 && classicNewsMineList.ClassicNewsMines[mineIndex].PTime < 1301)
                                 {
                                     string title;
-                                    ++ctWeeHourTip;
+                                    ++lunchBreakTipCount;
                                     title = classicNewsMineList.ClassicNewsMines[mineIndex].Title;
                                     if (g.MeasureString(title, tipFont).Width > 240)
                                     {
@@ -217,12 +217,12 @@ namespace BRITEZA.RENRILIN.AddIns
                                     Rectangle rectDisplayNewsMineObj;
                                     if (mouseX < this.chart.Width / 2)
                                     {
-                                        rectDisplayNewsMineObj = new Rectangle(mouseX + 10, mouseY + 20 + (ctWeeHourTip - 1) * 15, 250, 15);
+                                        rectDisplayNewsMineObj = new Rectangle(mouseX + 10, mouseY + 20 + (lunchBreakTipCount - 1) * 15, 250, 15);
                                     }
                                     else
                                     {
 
-                                        rectDisplayNewsMineObj = new Rectangle(mouseX - 10 - 250, mouseY + 20 + (ctWeeHourTip - 1) * 15, 250, 15);
+                                        rectDisplayNewsMineObj = new Rectangle(mouseX - 10 - 250, mouseY + 20 + (lunchBreakTipCount - 1) * 15, 250, 15);
                                     }
                                     currentIDs.Add(classicNewsMineList.ClassicNewsMines[mineIndex].Guid);
                                     cacheRectangle(rectDisplayNewsMineObj);

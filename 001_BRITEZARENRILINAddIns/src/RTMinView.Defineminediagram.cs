@@ -141,15 +141,15 @@ namespace BRITEZA.RENRILIN.AddIns
             else if (flagItems != null && xyStatus != null && flagItems.Length == xyStatus.Count && flagItems.Length > i && flagItems[i] > 0)
             {
                 // Diamond 8 px wide and 8 px tall, centred at (x, 20).
-                PointF[] ps = new PointF[] {
+                PointF[] diamond = new PointF[] {
             new PointF(x, 16),
             new PointF(x - 4, 20),
             new PointF(x, 24),
             new PointF(x + 4, 20)};
-                style.FillPolygon(ps, Color.Yellow, g);
+                style.FillPolygon(diamond, Color.Yellow, g);
                 // The path only grows while drawing; SetItems resets it. Without that reset,
                 // markers from an earlier layout would still catch the mouse.
-                path.AddPolygon(ps);
+                path.AddPolygon(diamond);
             }
         }
 
@@ -377,8 +377,8 @@ namespace BRITEZA.RENRILIN.AddIns
         private void PopUp(int x, int y, List<string> IDs)
         {
             // The window opens at the first hovered ID, whatever IDs were passed in.
-            DefineNewsMineView chartpopup = new DefineNewsMineView(latestMessages, currentIDs[0],sd.Get<StockInfo>().StockId, sd, chart.Remoting);
-            chartpopup.Show(chart.FindForm());
+            DefineNewsMineView newsView = new DefineNewsMineView(latestMessages, currentIDs[0],sd.Get<StockInfo>().StockId, sd, chart.Remoting);
+            newsView.Show(chart.FindForm());
         }
 
         public void RequestLatestMessages(StockData stockData)
