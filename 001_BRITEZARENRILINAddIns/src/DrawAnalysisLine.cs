@@ -33,7 +33,7 @@ namespace BRITEZA.RENRILIN.AddIns
 		RTMinView minView = null;
 		RTMinDiagram minDiagram = null;
 		ActionStatus lastActionStatus=ActionStatus.NoAction;
-		Cursor operCursor;
+		Cursor savedCursor;
 
 		/// <summary>
 		/// 0 means nothing selected, 1 means the cursor hovered inside a line, 2 means a line was
@@ -49,10 +49,10 @@ namespace BRITEZA.RENRILIN.AddIns
 
         public TDrawInfoObj DrawInfoObj { get { return drawInfoObj; } set { drawInfoObj = value; } }
 
-		public DrawAnalysisLine(RTMinView view, RTMinDiagram dig)
+		public DrawAnalysisLine(RTMinView view, RTMinDiagram diagram)
 		{
 			minView=view;
-			minDiagram=dig;
+			minDiagram=diagram;
 
             // Both drawing objects are shared instances, so this constructor and
             // ResetDrawObjsEvents overwrite their callbacks with this view's.
@@ -86,7 +86,7 @@ namespace BRITEZA.RENRILIN.AddIns
             this.drawCenter.DrawInfoObj.BOF = new BOF(BOF);
 
             // Register some events to RTView
-            dig.portions0BoundChanged += delegate(RectangleF bounds)
+            diagram.portions0BoundChanged += delegate(RectangleF bounds)
             {
                 this.SetBounds(bounds);
                 SetData();
@@ -336,13 +336,13 @@ namespace BRITEZA.RENRILIN.AddIns
 					// The cursor is saved only when leaving None, so switching between two drawing
 					// modes keeps the first saved cursor.
 					if (DrawCenter.DrawingMode == AnalysisLineMode.None) 
-						operCursor=minView.Cursor;
+						savedCursor=minView.Cursor;
 					DrawCenter.DrawingMode = value;
 					if (DrawCenter.DrawingMode == AnalysisLineMode.None)
 					{
 						base.Visible = false;
 						minView.ActionStatus=lastActionStatus;
-						minView.Cursor = operCursor;
+						minView.Cursor = savedCursor;
 						minView.Tier=false;
 						minView.Draw();
 						minView.DrawActiveObjects();

@@ -59,25 +59,25 @@ namespace BRITEZA.RENRILIN.AddIns
         /// </summary>
         public static OrderTicketsAverageItem[] GetItems(OrderTicketsAverageItem[] items)
         {
-            OrderTicketsAverageItem[] mItems = new OrderTicketsAverageItem[251];
+            OrderTicketsAverageItem[] dayItems = new OrderTicketsAverageItem[251];
 
             for (int i = 0; i < 251; i++)
             {
                 // Slots with no data keep only their time, with every price and quantity left at
                 // 0.
-                mItems[i].TradeTime = DataUtility.RTMinTimes(ExchangeType.SH)[i];
+                dayItems[i].TradeTime = DataUtility.RTMinTimes(ExchangeType.SH)[i];
             }
 
-            Array.ForEach(items, mi =>
+            Array.ForEach(items, item =>
             {
-                int index = Array.FindIndex(mItems, mii => mii.TradeTime == mi.TradeTime);
+                int index = Array.FindIndex(dayItems, slot => slot.TradeTime == item.TradeTime);
                 if (index >= 0)
                 {
-                    mItems[index] = mi;
+                    dayItems[index] = item;
                 }
             });
 
-            return mItems;
+            return dayItems;
         }
     }
 }

@@ -34,31 +34,31 @@ namespace BRITEZA.RENRILIN.AddIns
                 // field.
                 if (MainIndex)
                 {
-                    StockData sdi = StockDA.Get(StockCode.IndexStockCode(stockCode.Exchange));
-                    if (sdi != null)
+                    StockData indexStock = StockDA.Get(StockCode.IndexStockCode(stockCode.Exchange));
+                    if (indexStock != null)
                     {
-                        float prevPxi = sdi.Get<StockInfo>().PrevClosePx;
-                        MinuteDataItem[] mdisi = sdi.Get<MinuteDataItem[]>();
-                        if (mdisi != null)
+                        float indexPrevPx = indexStock.Get<StockInfo>().PrevClosePx;
+                        MinuteDataItem[] indexItems = indexStock.Get<MinuteDataItem[]>();
+                        if (indexItems != null)
                         {
-                            for (int i = 0; i < mdisi.Length; i++)
+                            for (int i = 0; i < indexItems.Length; i++)
                             {
                                 // The other series' relative change is applied to this chart's
                                 // previous close. For example, index prev 2000 and last 2100 with
                                 // prevClosePx 10 gives 1.05 × 10 = 10.5. A zero previous close
                                 // gives a flat line at prevClosePx.
-                                float temp = (prevPxi == 0f ? 1f : (mdisi[i].LastPx - prevPxi) / prevPxi + 1f) * prevClosePx;
+                                float price = (indexPrevPx == 0f ? 1f : (indexItems[i].LastPx - indexPrevPx) / indexPrevPx + 1f) * prevClosePx;
                                 // Non-positive values are stored but do not affect max or min. The
                                 // caller's starting max/min are only widened, never reset.
-                                if (temp > max && temp > 0)
+                                if (price > max && price > 0)
                                 {
-                                    max = temp;
+                                    max = price;
                                 }
-                                if (temp < min && temp > 0)
+                                if (price < min && price > 0)
                                 {
-                                    min = temp;
+                                    min = price;
                                 }
-                                idxData[i] = temp;
+                                idxData[i] = price;
                             }
                         }
                     }
@@ -67,27 +67,27 @@ namespace BRITEZA.RENRILIN.AddIns
                 // earlier values.
                 foreach (StockCode sc in items.Keys)
                 {
-                    StockData sdc = StockDA.Get(sc);
-                    if (sdc != null)
+                    StockData addonStock = StockDA.Get(sc);
+                    if (addonStock != null)
                     {
                         float[] data = items[sc];
-                        float prevPx = sdc.Get<StockInfo>().PrevClosePx;
-                        MinuteDataItem[] mdisc = sdc.Get<MinuteDataItem[]>();
+                        float prevPx = addonStock.Get<StockInfo>().PrevClosePx;
+                        MinuteDataItem[] addonItems = addonStock.Get<MinuteDataItem[]>();
 
-                        if (mdisc != null)
+                        if (addonItems != null)
                         {
-                            for (int i = 0; i < mdisc.Length; i++)
+                            for (int i = 0; i < addonItems.Length; i++)
                             {
-                                float temp = (prevPx == 0f ? 1f : (mdisc[i].LastPx - prevPx) / prevPx + 1f) * prevClosePx;
-                                if (temp > max && temp > 0)
+                                float price = (prevPx == 0f ? 1f : (addonItems[i].LastPx - prevPx) / prevPx + 1f) * prevClosePx;
+                                if (price > max && price > 0)
                                 {
-                                    max = temp;
+                                    max = price;
                                 }
-                                if (temp < min && temp > 0)
+                                if (price < min && price > 0)
                                 {
-                                    min = temp;
+                                    min = price;
                                 }
-                                data[i] = temp;
+                                data[i] = price;
                             }
                         }
                     }

@@ -626,7 +626,7 @@ namespace BRITEZA.RENRILIN.AddIns
 						cms.Items.Add(mi);
 					}
 
-					ToolStripMenuItem w = new ToolStripMenuItem("半场走势", null,
+					ToolStripMenuItem halfMenu = new ToolStripMenuItem("半场走势", null,
 						delegate(object sender, EventArgs e)
 						{
 							diagram.Half = !diagram.Half;
@@ -634,8 +634,8 @@ namespace BRITEZA.RENRILIN.AddIns
 							DrawActiveObjects();
 						}
 					);
-					w.Checked = diagram.Half;
-					cms.Items.Add(w);
+					halfMenu.Checked = diagram.Half;
+					cms.Items.Add(halfMenu);
 
 					ToolStripMenuItem dayMenu = new ToolStripMenuItem("多日分时图");
 					cms.Items.Add(dayMenu);
