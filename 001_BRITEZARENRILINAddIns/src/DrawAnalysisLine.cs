@@ -196,7 +196,7 @@ namespace BRITEZA.RENRILIN.AddIns
             view.KeyDown += delegate(object sender, KeyEventArgs e)
             {
                 // Key value 46 is Delete, which removes the selected analysis objects.
-                if (e.KeyValue == 46)
+                if (e.KeyValue == (int)Keys.Delete)
                 {
                     DrawCenter.Delete();
                     minView.DrawTier();
