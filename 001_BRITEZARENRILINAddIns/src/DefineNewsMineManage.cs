@@ -60,7 +60,7 @@ namespace BRITEZA.RENRILIN.AddIns
                 string timeText = topicNode.ChildNodes[4].InnerText;
                 item.PTime = Convert.ToInt32(timeText.Substring(0, 2) + timeText.Substring(3, 2));
                 item.PDate = Convert.ToInt32(timeText.Substring(10, 8));
-                item.PDateTime = timeText.Substring(10, 4) + "-" + timeText.Substring(14, 2) + "-" + timeText.Substring(0x10, 2) + " " + timeText.Substring(0, 5);
+                item.PDateTime = timeText.Substring(10, 4) + "-" + timeText.Substring(14, 2) + "-" + timeText.Substring(16, 2) + " " + timeText.Substring(0, 5);
                 messages.Topics.Add(item);
             }
             return messages;

@@ -126,7 +126,7 @@ namespace BRITEZA.RENRILIN.AddIns
             this.dataGridView1.BackgroundColor = Color.White;
             style.Alignment = DataGridViewContentAlignment.MiddleCenter;
             style.BackColor = SystemColors.Control;
-            style.Font = new Font("宋体", 9f, FontStyle.Regular, GraphicsUnit.Point, 0x86);
+            style.Font = new Font("宋体", 9f, FontStyle.Regular, GraphicsUnit.Point, 134);
             style.ForeColor = SystemColors.WindowText;
             style.SelectionBackColor = SystemColors.Highlight;
             style.SelectionForeColor = SystemColors.HighlightText;
@@ -134,14 +134,14 @@ namespace BRITEZA.RENRILIN.AddIns
             this.dataGridView1.ColumnHeadersDefaultCellStyle = style;
             this.dataGridView1.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.AutoSize;
             this.dataGridView1.Columns.AddRange(new DataGridViewColumn[] { this.Column1, this.Column2, this.Column6 });
-            this.dataGridView1.Location = new Point(0, 0x1b);
+            this.dataGridView1.Location = new Point(0, 27);
             this.dataGridView1.MultiSelect = false;
             this.dataGridView1.Name = "dataGridView1";
             this.dataGridView1.ReadOnly = true;
             this.dataGridView1.RowHeadersVisible = false;
-            this.dataGridView1.RowTemplate.Height = 0x17;
+            this.dataGridView1.RowTemplate.Height = 23;
             this.dataGridView1.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
-            this.dataGridView1.Size = new Size(0x283, 140);
+            this.dataGridView1.Size = new Size(643, 140);
             this.dataGridView1.TabIndex = 0;
             this.dataGridView1.DataBindingComplete += new DataGridViewBindingCompleteEventHandler(this.dataGridView1_DataBindingComplete);
             this.dataGridView1.SelectionChanged += new EventHandler(this.dataGridView1_SelectionChanged);
@@ -154,18 +154,18 @@ namespace BRITEZA.RENRILIN.AddIns
             this.Column2.HeaderText = "标题";
             this.Column2.Name = "Column2";
             this.Column2.ReadOnly = true;
-            this.Column2.Width = 0x1d8;
+            this.Column2.Width = 472;
             this.Column6.HeaderText = "ID";
             this.Column6.Name = "Column6";
             this.Column6.ReadOnly = true;
             this.Column6.Visible = false;
-            this.webBrowser1.Location = new Point(0, 0xa7);
+            this.webBrowser1.Location = new Point(0, 167);
             this.webBrowser1.MinimumSize = new Size(20, 20);
             this.webBrowser1.Name = "webBrowser1";
-            this.webBrowser1.Size = new Size(0x283, 0x11a);
+            this.webBrowser1.Size = new Size(643, 282);
             this.webBrowser1.TabIndex = 1;
             base.AutoScaleDimensions = new SizeF(6f, 12f);
-            base.ClientSize = new Size(0x283, 0x1c1);
+            base.ClientSize = new Size(643, 449);
             base.Controls.Add(this.webBrowser1);
             base.Controls.Add(this.dataGridView1);
             base.Name = "DefineNewsMineView";
@@ -205,7 +205,7 @@ namespace BRITEZA.RENRILIN.AddIns
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
-            using (SolidBrush brush = new SolidBrush(Color.FromArgb(0x99, 0x9e, 190)))
+            using (SolidBrush brush = new SolidBrush(Color.FromArgb(153, 158, 190)))
             {
                 using (Pen pen = new Pen(brush, 4f))
                 {

@@ -23,8 +23,8 @@ namespace BRITEZA.RENRILIN.AddIns
             this.currentID = ID;
             this.sd = sd;
             Text = stockId + "-" + sd.Get<StockInfo>().Symbol + "<信息地雷>";
-            ClientSize = new Size(0x283, 0x1c1);
-            grid.SetBounds(3, CaptionHeight, 0x280, 300);
+            ClientSize = new Size(643, 449);
+            grid.SetBounds(3, CaptionHeight, 640, 300);
             grid.ReadOnly = true;
             grid.AllowUserToAddRows = false;
             grid.RowHeadersVisible = false;
@@ -35,11 +35,11 @@ namespace BRITEZA.RENRILIN.AddIns
             grid.Columns.Add("Date", "日期");
             grid.Columns.Add("Title", "标题");
             grid.Columns.Add("ID", "ID");
-            grid.Columns[2].Width = 0x1a0;
+            grid.Columns[2].Width = 416;
             grid.Columns[3].Visible = false;
             detail.Multiline = true;
             detail.ReadOnly = true;
-            detail.SetBounds(3, grid.Bottom + 3, 0x280, ClientSize.Height - grid.Bottom - 8);
+            detail.SetBounds(3, grid.Bottom + 3, 640, ClientSize.Height - grid.Bottom - 8);
             grid.SelectionChanged += delegate
             {
                 if (grid.SelectedRows.Count != 0)
