@@ -945,11 +945,11 @@ namespace BRITEZA.RENRILIN.AddIns
             }
             if (Half && n < 0 && xyStatus.Current == xyStatus.Offset)
                 return false;
-            var val = xyStatus.Current;
+            var previous = xyStatus.Current;
             xyStatus.Current = xyStatus.Current + n;
             // Reports true only when the index really changed, since the setter of Current may
             // clamp it.
-            return val != xyStatus.Current;
+            return previous != xyStatus.Current;
         }
 
         public bool MoveToFirst()
@@ -1395,11 +1395,11 @@ namespace BRITEZA.RENRILIN.AddIns
                 using (Font font = new Font(style.DefaultFont.Name, 40, FontStyle.Bold))
                 using (StringFormat sf = new StringFormat())
                 {
-                    string str = string.Format("历史分时 {0:0000年00月00日}",
+                    string watermark = string.Format("历史分时 {0:0000年00月00日}",
                         TradeDate.Date);
                     sf.Alignment = StringAlignment.Center;
                     sf.LineAlignment = StringAlignment.Center;
-                    g.DrawString(str, font, sb, bounds, sf);
+                    g.DrawString(watermark, font, sb, bounds, sf);
                 }
             }
             #endregion
