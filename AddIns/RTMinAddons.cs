@@ -29,7 +29,6 @@ namespace BRITEZA.RENRILIN.AddIns
             if (sd != null)
             {
                 float prevClosePx = sd.Get<StockInfo>().PrevClosePx;
-                MinuteDataItem[] mdis = sd.Get<MinuteDataItem[]>();
                 // The index is looked up from stockCode's exchange, not from the stored exchange
                 // field.
                 if (MainIndex)

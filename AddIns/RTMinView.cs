@@ -390,8 +390,6 @@ namespace BRITEZA.RENRILIN.AddIns
 			if (style == null)
 				return;
 
-			StockData stockData = StockDA.Get(StockCode);
-
 			diagram.Init(bounds, style);
 			diagram.Draw(g);
 		}
