@@ -374,7 +374,7 @@ PriceGroup.Finance, AllowSort = true, Frozen = false, Order = 38, ColumnWidth = 
                 // name. Parse does not catch it, so a malformed type is not replaced by the
                 // default.
                 var type = (CategoryType)Enum.Parse(typeof(CategoryType), cStrs[0]);
-                var value = (Object)cStrs[1];
+                var value = cStrs[1];
                 // Convert.ToByte throws on non-numeric text and throws OverflowException above
                 // 255. For example, "Instrument-AStock-300" fails here rather than falling back.
                 var exchange = Convert.ToByte(cStrs[2]);

@@ -253,7 +253,7 @@ namespace BRITEZA.RENRILIN.AddIns
             }
             else
             {
-                ffrIndex = Convert.ToInt32(Math.Abs(this.sortOffset)) - 1;
+                ffrIndex = Math.Abs(this.sortOffset) - 1;
             }
             // Only the rows of the current page are filled. When all groups fit on one page, they
             // are all filled.
@@ -269,7 +269,7 @@ namespace BRITEZA.RENRILIN.AddIns
             {
                 // On a short last page this works out to groups.Count. With 45 groups, 20 rows a
                 // page and sortOffset -41: 40 + 45 - 41 + 1 = 45.
-                n = ffrIndex + groups.Count - Convert.ToInt32(Math.Abs(this.sortOffset)) + 1;
+                n = ffrIndex + groups.Count - Math.Abs(this.sortOffset) + 1;
             }
 
             for (int i = ffrIndex; i < n; i++)

@@ -529,15 +529,15 @@ namespace BRITEZA.RENRILIN.AddIns
                         // exact type. Entries without Data are skipped in every view.
                         if (category.Exchange == (Byte)ExchangeType.All)
                         {
-                            if ((InstrumentType)category.Value == (InstrumentType)InstrumentType.EquityA)
+                            if ((InstrumentType)category.Value == InstrumentType.EquityA)
                             {
                                 stocks = StockDA.GetStockList(stock =>
                                 {
                                     if (null == stock.Data) return false;
 
                                     if (stock.Data.Get<StockInfo>().InstrumentType == (InstrumentType)category.Value ||
-                                        stock.Data.Get<StockInfo>().InstrumentType == (InstrumentType)InstrumentType.SmallMediumEnterprise ||
-                                        stock.Data.Get<StockInfo>().InstrumentType == (InstrumentType)InstrumentType.StartUpSecondBoard
+                                        stock.Data.Get<StockInfo>().InstrumentType == InstrumentType.SmallMediumEnterprise ||
+                                        stock.Data.Get<StockInfo>().InstrumentType == InstrumentType.StartUpSecondBoard
                                         )
                                     {
                                         return true;
@@ -561,15 +561,15 @@ namespace BRITEZA.RENRILIN.AddIns
                                 });
                             }
                         }
-                        else if (category.Exchange == (Byte)ExchangeType.SZSE && (InstrumentType)category.Value == (InstrumentType)InstrumentType.EquityA)
+                        else if (category.Exchange == (Byte)ExchangeType.SZSE && (InstrumentType)category.Value == InstrumentType.EquityA)
                         {
                             stocks = StockDA.GetStockList(stock =>
                             {
                                 if (null == stock.Data) return false;
 
                                 if ((stock.Data.Get<StockInfo>().InstrumentType == (InstrumentType)category.Value 
-                                    || stock.Data.Get<StockInfo>().InstrumentType == (InstrumentType)InstrumentType.SmallMediumEnterprise 
-                                    || stock.Data.Get<StockInfo>().InstrumentType == (InstrumentType)InstrumentType.StartUpSecondBoard) 
+                                    || stock.Data.Get<StockInfo>().InstrumentType == InstrumentType.SmallMediumEnterprise 
+                                    || stock.Data.Get<StockInfo>().InstrumentType == InstrumentType.StartUpSecondBoard) 
                                     && (Byte)stock.StockCode.Exchange == category.Exchange)
                                 {
                                     return true;
@@ -628,7 +628,7 @@ namespace BRITEZA.RENRILIN.AddIns
                         this.sortField = MarketDataField.涨跌幅;
 
                         this.jdgReport.Grid.RemoveAll();
-                        ReadGridViewColumns((InstrumentType)InstrumentType.EquityA);     //概念板块
+                        ReadGridViewColumns(InstrumentType.EquityA);     //概念板块
 
                         stockList.Clear();
 
@@ -667,7 +667,7 @@ namespace BRITEZA.RENRILIN.AddIns
                         this.sortMessage = string.Format("({0} {1}{2}) {3}", "排序:", "代码", "￬", "列移动: ←→ 键; 翻页: PageUp PageDown 键");
 
                         this.jdgReport.Grid.RemoveAll();
-                        ReadGridViewColumns((InstrumentType)InstrumentType.EquityA);
+                        ReadGridViewColumns(InstrumentType.EquityA);
 
                         // In a user-defined group the change column keeps its name but gets a
                         // different header label.
@@ -712,7 +712,7 @@ namespace BRITEZA.RENRILIN.AddIns
                         this.sortField = MarketDataField.涨跌幅;
 
                         this.jdgReport.Grid.RemoveAll();
-                        this.ReadGridViewColumns((InstrumentType)InstrumentType.EquityA);
+                        this.ReadGridViewColumns(InstrumentType.EquityA);
 
                         stockList.Clear();
                         stockList.AddRange((category.Value as List<StockCode>));
@@ -859,7 +859,7 @@ namespace BRITEZA.RENRILIN.AddIns
             {
                 // Example: offset -41 or 41 gives startIndex 40. This must stay in step with
                 // RegainInitData, which computes the same start for its replacement.
-                startIndex = Convert.ToInt32(Math.Abs(this.sortOffset)) - 1;
+                startIndex = Math.Abs(this.sortOffset) - 1;
             }
 
             if (this.stockList.Count <= dataRowCount)   // 股票列表数目小于数据行数
@@ -875,7 +875,7 @@ namespace BRITEZA.RENRILIN.AddIns
                 // Because startIndex is |sortOffset|-1, this reduces to stockList.Count. Example:
                 // 50 stocks, 20 rows, offset -41: startIndex 40, 40+20 > 50, so the total is
                 // 40+50-41+1 = 50 and the last page draws rows 40..49.
-                totalCount = startIndex + this.stockList.Count - Convert.ToInt32(Math.Abs(this.sortOffset)) + 1;
+                totalCount = startIndex + this.stockList.Count - Math.Abs(this.sortOffset) + 1;
             }
 
             // The self-select list marks rows in the FLAG column. Inside the self-select watchlist
