@@ -200,8 +200,7 @@ namespace BRITEZA.RENRILIN.AddIns
             });
             cmDefine.Items.Add(mi);
 
-            ToolStripSeparator ts = new ToolStripSeparator();
-            cmDefine.Items.Add(ts);
+            cmDefine.Items.Add(new ToolStripSeparator());
 
             // Define_Click maps a clicked entry back to its id through GetStockGroupId(text), so
             // the menu relies on group names identifying groups.

@@ -23,8 +23,6 @@ namespace BRITEZA.RENRILIN.AddIns
         /// </summary>
         public static  List<JDataGridColumn> Load(Price p)
         {
-            List<JDataGridColumn> columns = new List<JDataGridColumn>();
-
             // The file is named after the enum member, e.g. Price.Stock gives "<app
             // dir>\Temp\ColumnConfig\Stock.db". Renaming an enum member therefore orphans its
             // saved layout.
@@ -35,8 +33,7 @@ namespace BRITEZA.RENRILIN.AddIns
             }
             else
             {
-                columns = GenerateColumns(p);
-                return columns;
+                return GenerateColumns(p);
             }
         }
 

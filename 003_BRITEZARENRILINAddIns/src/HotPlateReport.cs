@@ -320,8 +320,7 @@ namespace BRITEZA.RENRILIN.AddIns
 
         public List<int> GetSecurityIDs()
         {
-            var securityIds = this.jdgReport.GetValues("代码").ConvertAll<int>(obj => Convert.ToInt32(obj));
-            return securityIds;
+            return this.jdgReport.GetValues("代码").ConvertAll<int>(obj => Convert.ToInt32(obj));
         }
 
         public void SetRowHighLight(int x, int y)

@@ -204,15 +204,12 @@ namespace BRITEZA.RENRILIN.AddIns
             System.Windows.Forms.ToolStripMenuItem DYBK;
             System.Windows.Forms.ToolStripMenuItem GNBK;
 
-            string optionName = string.Empty;
-
             System.Windows.Forms.ToolStripMenuItem ChangeToAllPlate = new System.Windows.Forms.ToolStripMenuItem("全部", null, (sender, e) => {
                 this.CategoryId = 0;
             });
             menu.Items.Add(ChangeToAllPlate);
             //切换到行业
-            optionName = "行业板块";
-            HYBK = new System.Windows.Forms.ToolStripMenuItem(optionName, null, (sender, e) => {
+            HYBK = new System.Windows.Forms.ToolStripMenuItem("行业板块", null, (sender, e) => {
                 this.CategoryId = 14;
             });
             menu.Items.Add(HYBK);

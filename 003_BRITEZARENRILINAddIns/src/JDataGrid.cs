@@ -194,9 +194,8 @@ namespace BRITEZA.RENRILIN.AddIns
             NoColumn.Draw(g);
             totalWidth = 0;
             colIndex = 0;
-            foreach (JDataGridColumn jc in Columns)
+            foreach (JDataGridColumn column in Columns)
             {
-                JDataGridColumn column = jc as JDataGridColumn;
                 // Only unfrozen visible columns with Index of 1 or more count toward the width.
                 // Once they pass the width less 225 the loop stops, and the column that overflowed
                 // is not drawn.
@@ -270,8 +269,7 @@ namespace BRITEZA.RENRILIN.AddIns
             {
                 if (Columns.Contains(colname))
                 {
-                    object o = DataSource[index][colname];
-                    return o;
+                    return DataSource[index][colname];
                 }
             }
             return null;
@@ -312,8 +310,7 @@ namespace BRITEZA.RENRILIN.AddIns
                 {
                     if (v.Equals(id))
                     {
-                        DataRowView drv = DataSource[j + FirstRowIndex];
-                        return drv;
+                        return DataSource[j + FirstRowIndex];
                     }
                 }
             }

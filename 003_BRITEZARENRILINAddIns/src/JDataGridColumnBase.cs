@@ -107,8 +107,7 @@ namespace BRITEZA.RENRILIN.AddIns {
                 this.HeaderCell.Draw(g);
                 for (int i = 0; i < this.Container.RecordCount; i++)
                 {
-                    T element = this.Cells[i];
-                    element.Draw(g);
+                    this.Cells[i].Draw(g);
                 }
             }
         }

@@ -613,9 +613,8 @@ namespace BRITEZA.RENRILIN.AddIns
                             }
                         }
 
-                        foreach (var current in stockList)
+                        foreach (StockCode sc in stockList)
                         {
-                            StockCode sc = current;
                             DataRowView newRow = this.jdgReport.AddRow(sc.StockId, "代码");
                             newRow["交易所"] = (Byte)sc.Exchange;
                         }
@@ -1107,18 +1106,16 @@ namespace BRITEZA.RENRILIN.AddIns
                 // are hidden and frozen, and so are removed columns, whose group is None. Columns
                 // in PriceGroup.All are left untouched, so they keep their previous visibility in
                 // both groups.
-                foreach (var current in this.columns.FindAll(dc => dc.PG == this.priceGroup))
+                foreach (JDataGridColumn column in this.columns.FindAll(dc => dc.PG == this.priceGroup))
                 {
-                    JDataGridColumn t = current;
-                    t.Visible = true;
-                    t.Frozen = false;
+                    column.Visible = true;
+                    column.Frozen = false;
                 }
 
-                foreach (var current in this.columns.FindAll(dc => dc.PG != this.priceGroup && dc.PG != PriceGroup.All))
+                foreach (JDataGridColumn column in this.columns.FindAll(dc => dc.PG != this.priceGroup && dc.PG != PriceGroup.All))
                 {
-                    JDataGridColumn t = current;
-                    t.Visible = false;
-                    t.Frozen = true;
+                    column.Visible = false;
+                    column.Frozen = true;
                 }
 
                 // The grid only sees column changes through this assignment. Edits to this.columns
@@ -1342,44 +1339,38 @@ namespace BRITEZA.RENRILIN.AddIns
             switch (this.price)
             {
                 case Price.Stock:
-                    foreach (var current in this.stockList)
+                    foreach (StockCode sc in this.stockList)
                     {
-                        StockCode sc = current;
                         jgrs.Add(CalculateColumnsValue.GetJStockRow(sc));
                     }
                     break;
                 case Price.Index:
-                    foreach (var current in this.stockList)
+                    foreach (StockCode sc in this.stockList)
                     {
-                        StockCode sc = current;
                         jgrs.Add(CalculateColumnsValue.GetJIndexRow(sc));
                     }
                     break;
                 case Price.Fund:
-                    foreach (var current in this.stockList)
+                    foreach (StockCode sc in this.stockList)
                     {
-                        StockCode sc = current;
                         jgrs.Add(CalculateColumnsValue.GetJFundRow(sc));
                     }
                     break;
                 case Price.Bond:
-                    foreach (var current in this.stockList)
+                    foreach (StockCode sc in this.stockList)
                     {
-                        StockCode sc = current;
                         jgrs.Add(CalculateColumnsValue.GetJBondRow(sc));
                     }
                     break;
                 case Price.Warrant:
-                    foreach (var current in this.stockList)
+                    foreach (StockCode sc in this.stockList)
                     {
-                        StockCode sc = current;
                         jgrs.Add(CalculateColumnsValue.GetJWarrantRow(sc));
                     }
                     break;
                 case Price.Future:
-                    foreach (var current in this.stockList)
+                    foreach (StockCode sc in this.stockList)
                     {
-                        StockCode sc = current;
                         jgrs.Add(CalculateColumnsValue.GetJFutureRow(sc));
                     }
                     break;
@@ -1416,9 +1407,8 @@ namespace BRITEZA.RENRILIN.AddIns
 
             // All grid rows are rebuilt in the new order before Draw fills in their values.
             this.jdgReport.Grid.RemoveAll();
-            foreach (var current in this.stockList)
+            foreach (StockCode sc in this.stockList)
             {
-                StockCode sc = current;
                 DataRowView newRow = this.jdgReport.AddRow(sc.StockId, "代码");
                 newRow["交易所"] = (Byte)sc.Exchange;
             }
@@ -1444,9 +1434,8 @@ namespace BRITEZA.RENRILIN.AddIns
                 ToolStripMenuItem finance = new ToolStripMenuItem("财务");
                 mainMenu.DropDownItems.Add(finance);
 
-                foreach (var current in ColumnManager.GenerateColumns(this.price).FindAll(j => j.PG == PriceGroup.Market))
+                foreach (JDataGridColumn column in ColumnManager.GenerateColumns(this.price).FindAll(j => j.PG == PriceGroup.Market))
                 {
-                    JDataGridColumn column = current;
                     ToolStripMenuItem t = new ToolStripMenuItem(column.Name);
                     t.Tag = column;
                     t.Click += (obj, arg) =>
@@ -1489,9 +1478,8 @@ namespace BRITEZA.RENRILIN.AddIns
                     market.DropDownItems.Add(t);
                 }
 
-                foreach (var current in ColumnManager.GenerateColumns(this.price).FindAll(j => j.PG == PriceGroup.Finance))
+                foreach (JDataGridColumn column in ColumnManager.GenerateColumns(this.price).FindAll(j => j.PG == PriceGroup.Finance))
                 {
-                    JDataGridColumn column = current;
                     ToolStripMenuItem t = new ToolStripMenuItem(column.Name);
                     t.Tag = column;
                     t.Click += (obj, arg) =>

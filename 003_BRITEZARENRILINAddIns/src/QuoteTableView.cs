@@ -536,8 +536,7 @@ namespace BRITEZA.RENRILIN.AddIns
                 //自选股菜单
                 if (category.Type != CategoryType.Define || Convert.ToInt32(category.Value) != 0)
                 {
-                    string menuText = "加入到自选股";
-                    ToolStripMenuItem InsertMenu = new ToolStripMenuItem(menuText, null, (sender, e) =>
+                    ToolStripMenuItem InsertMenu = new ToolStripMenuItem("加入到自选股", null, (sender, e) =>
                     {
                         StockCode iCode = quote.GetCurrentSecurityID();
                         UserDefineFactory.GetInstance().InsertStockToUserDefineGroup(iCode);
@@ -564,8 +563,7 @@ namespace BRITEZA.RENRILIN.AddIns
                 //自选股删除菜单
                 if (category.Type == CategoryType.Define)
                 {
-                    string menuText = "从当前板块中删除";
-                    ToolStripMenuItem deleteMenu = new ToolStripMenuItem(menuText, null, (sender, e) =>
+                    ToolStripMenuItem deleteMenu = new ToolStripMenuItem("从当前板块中删除", null, (sender, e) =>
                     {
 
                         // Group 0 removes the stock from the user-defined group, and any other
