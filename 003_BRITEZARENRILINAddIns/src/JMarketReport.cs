@@ -881,7 +881,7 @@ namespace BRITEZA.RENRILIN.AddIns
             // itself no row is flagged, because the list is emptied.
             if (!this.isDefinePlate)
             {
-                this.defineSCS = UserDefineFactory.GetInstance().GetStockListById(0);       //自选股
+                this.defineSCS = UserDefineFactory.GetInstance().GetStockListById((Int32)UserDefineCategory.SelfSelectStock);       //自选股
             }
             else
             {

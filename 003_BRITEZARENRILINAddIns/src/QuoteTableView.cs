@@ -154,7 +154,7 @@ namespace BRITEZA.RENRILIN.AddIns
             {
                 category = value;
                 quote.InitData(category);
-                if (category.Exchange == 3)
+                if (category.Exchange == (byte)ExchangeType.CFFEX)
                 {
                     this.timer.Interval = 2000d;//设置股指期货请求间隔
                 }
@@ -231,7 +231,7 @@ namespace BRITEZA.RENRILIN.AddIns
 
             if (count > 0)
             {
-                if (category.Exchange == 3)
+                if (category.Exchange == (byte)ExchangeType.CFFEX)
                 {
                     RequestIFMarketDataList();
                 }
@@ -508,7 +508,7 @@ namespace BRITEZA.RENRILIN.AddIns
             ContextMenuStrip popupStrip = popupMenu = new ContextMenuStrip();
 
             // For exchange 3 no items are added and the menu is never shown.
-            if (category.Exchange == 3)
+            if (category.Exchange == (byte)ExchangeType.CFFEX)
             {
 
             }
@@ -534,7 +534,7 @@ namespace BRITEZA.RENRILIN.AddIns
                 popupStrip.Items.Add("-");
 
                 //自选股菜单
-                if (category.Type != CategoryType.Define || Convert.ToInt32(category.Value) != 0)
+                if (category.Type != CategoryType.Define || Convert.ToInt32(category.Value) != (int)UserDefineCategory.SelfSelectStock)
                 {
                     ToolStripMenuItem InsertMenu = new ToolStripMenuItem("加入到自选股", null, (sender, e) =>
                     {
@@ -568,7 +568,7 @@ namespace BRITEZA.RENRILIN.AddIns
 
                         // Group 0 removes the stock from the user-defined group, and any other
                         // value removes it from that plate.
-                        if ((int)category.Value == 0)
+                        if ((int)category.Value == (int)UserDefineCategory.SelfSelectStock)
                         {
                             StockCode iCode = quote.GetCurrentSecurityID();
                             if (!iCode.IsEmpty)
