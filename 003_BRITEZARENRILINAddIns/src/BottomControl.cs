@@ -70,25 +70,25 @@ namespace BRITEZA.RENRILIN.AddIns
             // The menu's x offset is 2 plus the width of every earlier button, plus a gap that
             // grows by 2 per button. For index 2 with widths 30 and 40, that is 2 + 30 + (40 + 2)
             // = 74.
-            float mul = 2;
+            float menuX = 2;
             if (item.Contains("▲"))
             {
                 for (int i = 0; i < e.Index; i++)
                 {
-                    mul += toolbar.Btns[i].Width + i * 2;
+                    menuX += toolbar.Btns[i].Width + i * 2;
                 }
                 switch (item)
                 {
                     case "分类▲":
-                        cmCategory.Show(toolbar, new Point((int)(toolbar.Location.Y + mul), toolbar.Location.X), ToolStripDropDownDirection.AboveRight);
+                        cmCategory.Show(toolbar, new Point((int)(toolbar.Location.Y + menuX), toolbar.Location.X), ToolStripDropDownDirection.AboveRight);
                         break;
                     case "板块▲":
-                        cmPlate.Show(toolbar, new Point((int)(toolbar.Location.Y + mul), toolbar.Location.X), ToolStripDropDownDirection.AboveRight); break;
+                        cmPlate.Show(toolbar, new Point((int)(toolbar.Location.Y + menuX), toolbar.Location.X), ToolStripDropDownDirection.AboveRight); break;
                     case "自定▲":
                         // The user-defined menu is rebuilt on every open so it lists the current
                         // groups.
                         this.InitDefine();
-                        cmDefine.Show(toolbar, new Point((int)(toolbar.Location.Y + mul), toolbar.Location.X), ToolStripDropDownDirection.AboveRight);
+                        cmDefine.Show(toolbar, new Point((int)(toolbar.Location.Y + menuX), toolbar.Location.X), ToolStripDropDownDirection.AboveRight);
                         break;
                 }
 

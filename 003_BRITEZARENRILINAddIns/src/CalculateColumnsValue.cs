@@ -597,24 +597,24 @@ namespace BRITEZA.RENRILIN.AddIns
         /// </summary>
         private static float GetDelegateDif(QuoteSnapShot snapShot)
         {
-            float offerTotal = 0;
             float bidTotal = 0;
+            float offerTotal = 0;
 
             if (null != snapShot.Offers)
             {
                 for (int i = 0; i < snapShot.Offers.Length; i++)
                 {
-                    bidTotal += snapShot.Offers[i].Size;
+                    offerTotal += snapShot.Offers[i].Size;
                 }
             }
             if (null != snapShot.Bids)
             {
                 for (int i = 0; i < snapShot.Bids.Length; i++)
                 {
-                    offerTotal += snapShot.Bids[i].Size;
+                    bidTotal += snapShot.Bids[i].Size;
                 }
             }
-            return (offerTotal == 0 && bidTotal == 0) ? 0 : offerTotal - bidTotal;
+            return (bidTotal == 0 && offerTotal == 0) ? 0 : bidTotal - offerTotal;
         }
 
         /// <summary>

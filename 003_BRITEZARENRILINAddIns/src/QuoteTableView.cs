@@ -409,7 +409,7 @@ namespace BRITEZA.RENRILIN.AddIns
             // current state, so replies to an earlier category, sort or page are dropped.
             if (data.Command == 90 && data.Usable)
             {
-                bool undrawFlag = false;
+                bool matches = false;
                 int i = 0;
                 MarketDataField field = (MarketDataField)data.Body[i]; i++;
                 int offset = BitConverter.ToInt32(data.Body, i); i += 4;
@@ -425,19 +425,19 @@ namespace BRITEZA.RENRILIN.AddIns
 
                         if (category.Type == CategoryType.Instrument || category.Type == CategoryType.StockGroup || category.Type == CategoryType.Define)
                         {
-                            undrawFlag = value == (int)category.Value;
+                            matches = value == (int)category.Value;
                         }
                         else
                         {
-                            undrawFlag = true;
+                            matches = true;
                         }
                     }
                     else
                     {
-                        undrawFlag = false;
+                        matches = false;
                     }
                 }
-                if (undrawFlag)
+                if (matches)
                 {
 
                     // Each entry is an exchange byte, a 12-byte UTF-16 id and a QuoteSnapShot.

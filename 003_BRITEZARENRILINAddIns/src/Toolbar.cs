@@ -46,10 +46,10 @@ namespace BRITEZA.RENRILIN.AddIns
                 // Setting Items replaces all buttons, and if any exist the first one is selected.
                 // An empty array leaves current unchanged.
                 btns.Clear();
-                foreach (string id in value)
+                foreach (string title in value)
                 {
                     T jtb = new T();
-                    jtb.Title = id;
+                    jtb.Title = title;
                     btns.Add(jtb);
                 }
 
