@@ -398,7 +398,7 @@ namespace BRITEZA.RENRILIN.AddIns
             this.jdgReport.Columns = columns.ToArray();
         }
 
-        private void SortGridFields(string columnName, bool sortFlag)
+        private void SortGridFields(string columnName, bool ascending)
         {
 
         }

@@ -40,7 +40,7 @@ namespace BRITEZA.RENRILIN.AddIns
 
         private List<JDataGridColumn> columns = null;
         private List<StockCode> stockList = new List<StockCode>();
-        private List<StockCode> defineSCS = new List<StockCode>();
+        private List<StockCode> selfSelectCodes = new List<StockCode>();
         private bool isDefinePlate = false;
 
         /// <summary>
@@ -255,20 +255,20 @@ namespace BRITEZA.RENRILIN.AddIns
                     // self-select watchlist, and only when the source lies inside stockList.
                     if (this.isDefinePlate && e.PageIndex != -1 && e.PageTotal != -1 && e.PageIndex < stockList.Count)
                     {
-                        StockCode tempSC;
+                        StockCode moved;
                         if (this.jdgReport.Grid.GetPageIndex() == 1)
                         {
-                            tempSC = this.stockList[e.PageIndex];
+                            moved = this.stockList[e.PageIndex];
                             this.stockList.RemoveAt(e.PageIndex);
-                            this.stockList.Insert(e.PageTotal, tempSC);
+                            this.stockList.Insert(e.PageTotal, moved);
                         }
                         else
                         {
                             // On later pages the positions are shifted by the page's first row
                             // before indexing into stockList.
-                            tempSC = this.stockList[this.jdgReport.Grid.FirstRowIndex + e.PageIndex];
+                            moved = this.stockList[this.jdgReport.Grid.FirstRowIndex + e.PageIndex];
                             this.stockList.RemoveAt(this.jdgReport.Grid.FirstRowIndex + e.PageIndex);
-                            this.stockList.Insert(this.jdgReport.Grid.FirstRowIndex + e.PageTotal, tempSC);
+                            this.stockList.Insert(this.jdgReport.Grid.FirstRowIndex + e.PageTotal, moved);
                         }
 
                         //自定义股票板块导航
@@ -605,11 +605,11 @@ namespace BRITEZA.RENRILIN.AddIns
                         // list contains it; otherwise the order is left as loaded.
                         if (category.Exchange == (Byte)ExchangeType.CFFEX && this.sortField == MarketDataField.代码)
                         {
-                            StockCode regainIF = stockList.Find(a => a.StockId == "IF1013");
-                            if (!regainIF.IsEmpty)
+                            StockCode ifContract = stockList.Find(a => a.StockId == "IF1013");
+                            if (!ifContract.IsEmpty)
                             {
-                                stockList.Remove(regainIF);
-                                stockList.Insert(0, regainIF);
+                                stockList.Remove(ifContract);
+                                stockList.Insert(0, ifContract);
                             }
                         }
 
@@ -636,7 +636,7 @@ namespace BRITEZA.RENRILIN.AddIns
                         QuoteConst.QuoteTitleMessage = group.FindStockGroupItem(Convert.ToInt32(category.Value)).Name;
 
                         IList<StockGroupMappingItem> items = mapping.Items;
-                        List<StockCode> regain = new List<StockCode>();
+                        List<StockCode> groupCodes = new List<StockCode>();
                         foreach (StockGroupMappingItem item in items)
                         {
                             // A stock is added once for each matching id in its GroupIDs.
@@ -644,12 +644,12 @@ namespace BRITEZA.RENRILIN.AddIns
                             {
                                 if (id == (Int32)category.Value)
                                 {
-                                    regain.Add(item.StockCode);
+                                    groupCodes.Add(item.StockCode);
                                 }
                             }
                         }
 
-                        stockList.AddRange(regain);
+                        stockList.AddRange(groupCodes);
 
                         foreach (StockCode sc in stockList)
                         {
@@ -881,17 +881,17 @@ namespace BRITEZA.RENRILIN.AddIns
             // itself no row is flagged, because the list is emptied.
             if (!this.isDefinePlate)
             {
-                this.defineSCS = UserDefineFactory.GetInstance().GetStockListById((Int32)UserDefineCategory.SelfSelectStock);       //自选股
+                this.selfSelectCodes = UserDefineFactory.GetInstance().GetStockListById((Int32)UserDefineCategory.SelfSelectStock);       //自选股
             }
             else
             {
-                defineSCS.Clear();
+                selfSelectCodes.Clear();
             }
 
             for (int i = startIndex; i < totalCount; i++)
             {
                 StockCode sc = this.stockList[i];
-                bool isDefine = defineSCS.Exists(c => c.Equals(sc));
+                bool isDefine = selfSelectCodes.Exists(c => c.Equals(sc));
 
                 // Rows are written at their absolute list index i, not at a page-relative
                 // position.
@@ -955,16 +955,16 @@ namespace BRITEZA.RENRILIN.AddIns
         {
             List<object> codes = this.jdgReport.GetValues("代码");
             List<object> exchanges = this.jdgReport.GetValues("交易所");
-            List<StockCode> regain = new List<StockCode>();
+            List<StockCode> securityIds = new List<StockCode>();
             for (int i = 0; i < codes.Count; i++)
             {
                 if (DBNull.Value != exchanges[i])
                 {
-                    regain.Add(new StockCode((ExchangeType)Convert.ToByte(exchanges[i]), codes[i] as string));
+                    securityIds.Add(new StockCode((ExchangeType)Convert.ToByte(exchanges[i]), codes[i] as string));
                 }
             }
 
-            return regain;
+            return securityIds;
         }
 
         /// <summary>
@@ -1332,76 +1332,76 @@ namespace BRITEZA.RENRILIN.AddIns
         /// Builds a row per stock with current values for the active price type, sorts by the named
         /// column's data type, and rebuilds the grid in that order.
         /// </summary>
-        private void SortGridFields(string columnName, bool sortFlag)
+        private void SortGridFields(string columnName, bool ascending)
         {
-            List<JGenericRow> jgrs = new List<JGenericRow>();
+            List<JGenericRow> rows = new List<JGenericRow>();
 
             switch (this.price)
             {
                 case Price.Stock:
                     foreach (StockCode sc in this.stockList)
                     {
-                        jgrs.Add(CalculateColumnsValue.GetJStockRow(sc));
+                        rows.Add(CalculateColumnsValue.GetJStockRow(sc));
                     }
                     break;
                 case Price.Index:
                     foreach (StockCode sc in this.stockList)
                     {
-                        jgrs.Add(CalculateColumnsValue.GetJIndexRow(sc));
+                        rows.Add(CalculateColumnsValue.GetJIndexRow(sc));
                     }
                     break;
                 case Price.Fund:
                     foreach (StockCode sc in this.stockList)
                     {
-                        jgrs.Add(CalculateColumnsValue.GetJFundRow(sc));
+                        rows.Add(CalculateColumnsValue.GetJFundRow(sc));
                     }
                     break;
                 case Price.Bond:
                     foreach (StockCode sc in this.stockList)
                     {
-                        jgrs.Add(CalculateColumnsValue.GetJBondRow(sc));
+                        rows.Add(CalculateColumnsValue.GetJBondRow(sc));
                     }
                     break;
                 case Price.Warrant:
                     foreach (StockCode sc in this.stockList)
                     {
-                        jgrs.Add(CalculateColumnsValue.GetJWarrantRow(sc));
+                        rows.Add(CalculateColumnsValue.GetJWarrantRow(sc));
                     }
                     break;
                 case Price.Future:
                     foreach (StockCode sc in this.stockList)
                     {
-                        jgrs.Add(CalculateColumnsValue.GetJFutureRow(sc));
+                        rows.Add(CalculateColumnsValue.GetJFutureRow(sc));
                     }
                     break;
             }
 
             JDataGridColumn column = Array.Find<JDataGridColumn>(this.jdgReport.Columns, c => c.Name == columnName);
             SortGenericRowCompare comp = new SortGenericRowCompare(column.Name, column.DataType);
-            jgrs.Sort(comp);
+            rows.Sort(comp);
 
             // Descending order is the ascending sort reversed.
-            if (!sortFlag)
+            if (!ascending)
             {
-                jgrs.Reverse();
+                rows.Reverse();
             }
 
-            List<StockCode> regain = new List<StockCode>();
-            foreach (var current in jgrs)
+            List<StockCode> sortedCodes = new List<StockCode>();
+            foreach (var row in rows)
             {
-                if (null != current)
+                if (null != row)
                 {
-                    regain.Add(new StockCode((ExchangeType)current.SecurityExchange, current.SecurityId));
+                    sortedCodes.Add(new StockCode((ExchangeType)row.SecurityExchange, row.SecurityId));
                 }
             }
             // Codes with no data in StockDA get null rows; they stay at the end in list order.
-            regain.AddRange(this.stockList.FindAll(sc => null == StockDA.Get(sc)));
+            sortedCodes.AddRange(this.stockList.FindAll(sc => null == StockDA.Get(sc)));
 
             // With an empty stockList the sort leaves the list as it was. Otherwise StockDA takes
             // the new order, and stockList is re-read from it so both hold the same sequence.
-            if (regain.Count > 0)
+            if (sortedCodes.Count > 0)
             {
-                StockDA.ResetStockCodeList(regain);
+                StockDA.ResetStockCodeList(sortedCodes);
                 this.stockList = new List<StockCode>(StockDA.GetOrderStockCodeList());
             } 
 
@@ -1416,19 +1416,19 @@ namespace BRITEZA.RENRILIN.AddIns
             Draw();
         }
 
-        private void PopUp(int x, int y, string name, int index, bool flag)
+        private void PopUp(int x, int y, string name, int index, bool editable)
         {
             // The menu of the previous header right-click is released before a new one is built.
             if (null != this.columnMenu)
             {
                 this.columnMenu.Dispose();
             }
-            ContextMenuStrip pm = this.columnMenu = new ContextMenuStrip();
+            ContextMenuStrip menu = this.columnMenu = new ContextMenuStrip();
 
-            if (flag)
+            if (editable)
             {
                 ToolStripMenuItem mainMenu = new ToolStripMenuItem("添加列");
-                pm.Items.Add(mainMenu);
+                menu.Items.Add(mainMenu);
                 ToolStripMenuItem market = new ToolStripMenuItem("行情");
                 mainMenu.DropDownItems.Add(market);
                 ToolStripMenuItem finance = new ToolStripMenuItem("财务");
@@ -1436,9 +1436,9 @@ namespace BRITEZA.RENRILIN.AddIns
 
                 foreach (JDataGridColumn column in ColumnManager.GenerateColumns(this.price).FindAll(j => j.PG == PriceGroup.Market))
                 {
-                    ToolStripMenuItem t = new ToolStripMenuItem(column.Name);
-                    t.Tag = column;
-                    t.Click += (obj, arg) =>
+                    ToolStripMenuItem item = new ToolStripMenuItem(column.Name);
+                    item.Tag = column;
+                    item.Click += (obj, arg) =>
                         {
                             ToolStripMenuItem menuItem = obj as ToolStripMenuItem;
                             if (null != menuItem)
@@ -1475,14 +1475,14 @@ namespace BRITEZA.RENRILIN.AddIns
                             }
                         };
 
-                    market.DropDownItems.Add(t);
+                    market.DropDownItems.Add(item);
                 }
 
                 foreach (JDataGridColumn column in ColumnManager.GenerateColumns(this.price).FindAll(j => j.PG == PriceGroup.Finance))
                 {
-                    ToolStripMenuItem t = new ToolStripMenuItem(column.Name);
-                    t.Tag = column;
-                    t.Click += (obj, arg) =>
+                    ToolStripMenuItem item = new ToolStripMenuItem(column.Name);
+                    item.Tag = column;
+                    item.Click += (obj, arg) =>
                         {
                             ToolStripMenuItem menuItem = obj as ToolStripMenuItem;
                             if (null != menuItem)
@@ -1514,7 +1514,7 @@ namespace BRITEZA.RENRILIN.AddIns
                             }
                         };
 
-                    finance.DropDownItems.Add(t);
+                    finance.DropDownItems.Add(item);
                 }
 
                 ToolStripMenuItem removeToolStripMenuItem = new ToolStripMenuItem("删除列", null, (sender, e) =>
@@ -1535,14 +1535,14 @@ namespace BRITEZA.RENRILIN.AddIns
                         }
                     });
 
-                pm.Items.Add(removeToolStripMenuItem);
+                menu.Items.Add(removeToolStripMenuItem);
 
-                pm.Items.Add("-");
+                menu.Items.Add("-");
             }
 
 
 
-            ToolStripMenuItem reuleToolStripMenuItem = new ToolStripMenuItem
+            ToolStripMenuItem restoreToolStripMenuItem = new ToolStripMenuItem
                                                            ("恢复默认", null,
                                                             (sender, e) =>
                                                                 {
@@ -1554,9 +1554,9 @@ namespace BRITEZA.RENRILIN.AddIns
                                                                     BindVisibleColumns();
                                                                     Draw();
                                                                 });
-            pm.Items.Add(reuleToolStripMenuItem);
+            menu.Items.Add(restoreToolStripMenuItem);
 
-            pm.Show(this, x, y);
+            menu.Show(this, x, y);
         }
         #endregion
 
