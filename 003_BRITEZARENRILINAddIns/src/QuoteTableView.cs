@@ -255,18 +255,18 @@ namespace BRITEZA.RENRILIN.AddIns
             {
                 using (MemoryStream body = new MemoryStream())
                 {
-                    List<StockCode> iCodeList = quote.GetSecurityIDs();
-                    body.Write(BitConverter.GetBytes(iCodeList.Count), 0, 4);
+                    List<StockCode> codes = quote.GetSecurityIDs();
+                    body.Write(BitConverter.GetBytes(codes.Count), 0, 4);
 
-                    foreach (StockCode iCode in iCodeList)
+                    foreach (StockCode code in codes)
                     {
-                        body.WriteByte((byte)iCode.Exchange);
+                        body.WriteByte((byte)code.Exchange);
 
-                        byte[] Id = Encoding.Unicode.GetBytes(iCode.StockId);
+                        byte[] idBytes = Encoding.Unicode.GetBytes(code.StockId);
 
-                        Array.Resize<byte>(ref Id, 12);
+                        Array.Resize<byte>(ref idBytes, 12);
 
-                        body.Write(Id, 0, Id.Length);
+                        body.Write(idBytes, 0, idBytes.Length);
                     }
 
                     stockQuote.Request(20004, body.ToArray());
@@ -325,14 +325,14 @@ namespace BRITEZA.RENRILIN.AddIns
                     }
 
 
-                    List<StockCode> iCodeList = new List<StockCode>();
+                    List<StockCode> codes = new List<StockCode>();
 
                     // When sorting by code, the displayed codes themselves are sent. Otherwise the
                     // list comes from the category, and All and Instrument send an empty list.
                     if (field == MarketDataField.代码)
                     {
-                        iCodeList = quote.GetSecurityIDs();
-                        body.Write(BitConverter.GetBytes(iCodeList.Count), 0, 4);
+                        codes = quote.GetSecurityIDs();
+                        body.Write(BitConverter.GetBytes(codes.Count), 0, 4);
                     }
                     else
                     {
@@ -345,51 +345,51 @@ namespace BRITEZA.RENRILIN.AddIns
                                 // Stock group membership is taken from the local system DB. A
                                 // stock is added once for each of its GroupIDs that equals the
                                 // category value.
-                                StockGroupMapping smapping = StockDA.Load<StockGroupMapping>(LocalDBType.System);
+                                StockGroupMapping mapping = StockDA.Load<StockGroupMapping>(LocalDBType.System);
 
-                                IList<StockGroupMappingItem> sItems = smapping.Items;
+                                IList<StockGroupMappingItem> mappingItems = mapping.Items;
 
-                                foreach (StockGroupMappingItem sItem in sItems)
+                                foreach (StockGroupMappingItem mappingItem in mappingItems)
                                 {
-                                    foreach (int id in sItem.GroupIDs)
+                                    foreach (int id in mappingItem.GroupIDs)
                                     {
                                         if (id == (int)category.Value)
                                         {
-                                            iCodeList.Add(sItem.StockCode);
+                                            codes.Add(mappingItem.StockCode);
                                         }
                                     }
                                 }
 
-                                body.Write(BitConverter.GetBytes(iCodeList.Count), 0, 4);
+                                body.Write(BitConverter.GetBytes(codes.Count), 0, 4);
                                 break;
                             case CategoryType.Define:
 
-                                iCodeList.AddRange(UserDefinedStockGroupManager.GetStockListById((int)category.Value));
-                                body.Write(BitConverter.GetBytes(iCodeList.Count), 0, 4);
+                                codes.AddRange(UserDefinedStockGroupManager.GetStockListById((int)category.Value));
+                                body.Write(BitConverter.GetBytes(codes.Count), 0, 4);
                                 break;
                             case CategoryType.Pick:
-                                iCodeList.AddRange(category.Value as List<StockCode>);
-                                body.Write(BitConverter.GetBytes(iCodeList.Count), 0, 4);
+                                codes.AddRange(category.Value as List<StockCode>);
+                                body.Write(BitConverter.GetBytes(codes.Count), 0, 4);
                                 break;
 
                         }
                     }
 
-                    if (iCodeList.Count > 0)
+                    if (codes.Count > 0)
                     {
-                        foreach (StockCode iCode in iCodeList)
+                        foreach (StockCode code in codes)
                         {
-                            body.WriteByte((byte)iCode.Exchange);
+                            body.WriteByte((byte)code.Exchange);
 
 
-                            byte[] Id = Encoding.Unicode.GetBytes(iCode.StockId);
+                            byte[] idBytes = Encoding.Unicode.GetBytes(code.StockId);
 
                             // Each id is fixed at 12 bytes, which is 6 UTF-16 chars. Longer ids
                             // are cut and shorter ones are zero-padded. "600000" fills the 12
                             // bytes exactly.
-                            Array.Resize<byte>(ref Id, 12);
+                            Array.Resize<byte>(ref idBytes, 12);
 
-                            body.Write(Id, 0, Id.Length);
+                            body.Write(idBytes, 0, idBytes.Length);
                         }
                     }
 
@@ -414,11 +414,11 @@ namespace BRITEZA.RENRILIN.AddIns
                 MarketDataField field = (MarketDataField)data.Body[i]; i++;
                 int offset = BitConverter.ToInt32(data.Body, i); i += 4;
                 int count = BitConverter.ToInt32(data.Body, i); i += 4;
-                byte iexchange = data.Body[i]; i++;
+                byte exchangeNo = data.Body[i]; i++;
                 CategoryType type = (CategoryType)data.Body[i]; i++;
 
                 int value = BitConverter.ToInt32(data.Body, i); i += 4;
-                if (iexchange == category.Exchange)
+                if (exchangeNo == category.Exchange)
                 {
                     if (type == category.Type && field == quote.SortField && offset == quote.SortOffset && count == quote.GetSecurityIDs().Count)
                     {
@@ -445,12 +445,12 @@ namespace BRITEZA.RENRILIN.AddIns
                     int size = BitConverter.ToInt32(data.Body, i); i += 4;
                     if (size > 0)
                     {
-                        List<StockCode> sCodeList = new List<StockCode>();
+                        List<StockCode> codes = new List<StockCode>();
                         for (int j = 0; j < size; j++)
                         {
                             ExchangeType exchange = (ExchangeType)data.Body[i]; i++;
                             string id = Encoding.Unicode.GetString(data.Body, i, 12); i += 12;
-                            sCodeList.Add(new StockCode(exchange, id));
+                            codes.Add(new StockCode(exchange, id));
                             QuoteSnapShot quoteSnapshot = new QuoteSnapShot();
                             quoteSnapshot.Load(data.Body, ref i);
 
@@ -462,7 +462,7 @@ namespace BRITEZA.RENRILIN.AddIns
                         // row order. For field 0 the local row order is kept.
                         if (field != 0)
                         {
-                            quote.RegainInitData(sCodeList);
+                            quote.RegainInitData(codes);
                         }
                         quote.Draw();
                     }
@@ -478,12 +478,12 @@ namespace BRITEZA.RENRILIN.AddIns
                 // A futures reply is applied only when its size equals the current row count.
                 if (size > 0 && size == quote.GetSecurityIDs().Count)
                 {
-                    List<StockCode> sCodeList = new List<StockCode>();
+                    List<StockCode> codes = new List<StockCode>();
                     for (int j = 0; j < size; j++)
                     {
                         ExchangeType exchange = (ExchangeType)data.Body[i]; i++;
                         string id = Encoding.Unicode.GetString(data.Body, i, 12); i += 12;
-                        sCodeList.Add(new StockCode(exchange, id));
+                        codes.Add(new StockCode(exchange, id));
 
                         FutureSnapShot quoteSnapshot = new FutureSnapShot();
 
@@ -536,25 +536,25 @@ namespace BRITEZA.RENRILIN.AddIns
                 //自选股菜单
                 if (category.Type != CategoryType.Define || Convert.ToInt32(category.Value) != (int)UserDefineCategory.SelfSelectStock)
                 {
-                    ToolStripMenuItem InsertMenu = new ToolStripMenuItem("加入到自选股", null, (sender, e) =>
+                    ToolStripMenuItem insertMenu = new ToolStripMenuItem("加入到自选股", null, (sender, e) =>
                     {
-                        StockCode iCode = quote.GetCurrentSecurityID();
-                        UserDefineFactory.GetInstance().InsertStockToUserDefineGroup(iCode);
+                        StockCode code = quote.GetCurrentSecurityID();
+                        UserDefineFactory.GetInstance().InsertStockToUserDefineGroup(code);
                         Request();
                     });
-                    popupStrip.Items.Add(InsertMenu);
+                    popupStrip.Items.Add(insertMenu);
                 }
 
 
-                ToolStripMenuItem InsertPlateMenu = new ToolStripMenuItem("加入到板块", null, (sender, e) =>
+                ToolStripMenuItem insertPlateMenu = new ToolStripMenuItem("加入到板块", null, (sender, e) =>
                 {
-                    StockCode iCode = quote.GetCurrentSecurityID();
-                    if (!iCode.IsEmpty)
+                    StockCode code = quote.GetCurrentSecurityID();
+                    if (!code.IsEmpty)
                     {
-                        UserDefineFactory.GetInstance().InsertToPlate(iCode);
+                        UserDefineFactory.GetInstance().InsertToPlate(code);
                     }
                 });
-                popupStrip.Items.Add(InsertPlateMenu);
+                popupStrip.Items.Add(insertPlateMenu);
 
 
 
@@ -570,20 +570,20 @@ namespace BRITEZA.RENRILIN.AddIns
                         // value removes it from that plate.
                         if ((int)category.Value == (int)UserDefineCategory.SelfSelectStock)
                         {
-                            StockCode iCode = quote.GetCurrentSecurityID();
-                            if (!iCode.IsEmpty)
+                            StockCode code = quote.GetCurrentSecurityID();
+                            if (!code.IsEmpty)
                             {
-                                UserDefineFactory.GetInstance().DeleteStockFromUserDefineGroup(iCode);
+                                UserDefineFactory.GetInstance().DeleteStockFromUserDefineGroup(code);
                                 base.Draw();
                                 Request();
                             }
                         }
                         else
                         {
-                            StockCode iCode = quote.GetCurrentSecurityID();
-                            if (!iCode.IsEmpty)
+                            StockCode code = quote.GetCurrentSecurityID();
+                            if (!code.IsEmpty)
                             {
-                                UserDefineFactory.GetInstance().DeleteStockFromUserDefinePlate((int)category.Value, iCode);
+                                UserDefineFactory.GetInstance().DeleteStockFromUserDefinePlate((int)category.Value, code);
                                 base.Draw();
                                 Request();
                             }
@@ -610,11 +610,11 @@ namespace BRITEZA.RENRILIN.AddIns
                 );
                 popupStrip.Items.Add(showSGroup);
 
-                ToolStripMenuItem AlarmMenu = new ToolStripMenuItem("价位预警", null, (sender, e) =>
+                ToolStripMenuItem alarmMenu = new ToolStripMenuItem("价位预警", null, (sender, e) =>
                     {
                         AlarmStockManage.AddAlarmStock(this.quote.GetCurrentSecurityID(), this.TopLevelControl as System.Windows.Forms.Form);
                     });
-                popupStrip.Items.Add(AlarmMenu);
+                popupStrip.Items.Add(alarmMenu);
 
                 popupStrip.Show(this, x, y);
             }
