@@ -106,8 +106,7 @@ namespace BRITEZA.RENRILIN.AddIns
             {
                 // Polling is skipped while the CNSESH exchange reports Closed, even when the
                 // current category is another exchange.
-                if (StockDA.Get(ExchangeType.CNSESH).Closed) ;
-                else
+                if (!StockDA.Get(ExchangeType.CNSESH).Closed)
                 {
                     Request();
                 }
