@@ -80,15 +80,15 @@ namespace BRITEZA.RENRILIN.AddIns
             {
                 // A new sort always starts back at the first row.
                 this.jdgReport.Grid.FirstRowIndex = 0; // 设置起始行
-                JDataGridColumn g = Array.Find<JDataGridColumn>(jdgReport.Columns, c => e.Name == c.Name);
+                JDataGridColumn column = Array.Find<JDataGridColumn>(jdgReport.Columns, c => e.Name == c.Name);
                 var names = Enum.GetNames(typeof(PlateSortField));
                 // The cast below relies on PlateSortField's values matching their declaration
                 // positions in GetNames. A column with no matching member falls back to sorting by
                 // 代码.
-                var x = Array.IndexOf(names, e.Name);
-                if (x != -1)
+                var fieldIndex = Array.IndexOf(names, e.Name);
+                if (fieldIndex != -1)
                 {
-                   this.sortField = (PlateSortField)x;
+                   this.sortField = (PlateSortField)fieldIndex;
                 }
                 else
                 {
@@ -96,12 +96,12 @@ namespace BRITEZA.RENRILIN.AddIns
                 }
                 // The arrow in the column label sets the direction. If the label has neither
                 // arrow, sortOffset and the message stay as they were.
-                if (g.Label.Contains("￪"))
+                if (column.Label.Contains("￪"))
                 {
                     this.sortOffset = 1;
                     this.sortMessage = string.Format("({0} {1}{2}) {3}", "排序:", e.Name, "￪", "列移动: ←→ 键; 翻页: PageUp PageDown 键");
                 }
-                if (g.Label.Contains("￬"))
+                if (column.Label.Contains("￬"))
                 {
                     this.sortOffset = -1;
                     this.sortMessage = string.Format("({0} {1}{2}) {3}", "排序:", e.Name, "￬", "列移动: ←→ 键; 翻页: PageUp PageDown 键");
@@ -132,9 +132,9 @@ namespace BRITEZA.RENRILIN.AddIns
             //列改变和隐藏时刷新
             this.jdgReport.ColumnsVisibleChanged += delegate(object sender, ColumnsVisibleChangedEventArgs e)
             {
-                int x = this.jdgReport.GetPageTotal();
+                int pageTotal = this.jdgReport.GetPageTotal();
                 // Minimum is 1, so Maximum is kept at least 1 even when there are no pages.
-                this.jvScrollBar.Maximum = x > 0 ? x : 1;
+                this.jvScrollBar.Maximum = pageTotal > 0 ? pageTotal : 1;
                 this.jvScrollBar.Minimum = 1;
                 this.jvScrollBar.Value = jdgReport.GetPageIndex();
                 this.jvScrollBar.Enabled = (jvScrollBar.Maximum > 1);
@@ -174,14 +174,14 @@ namespace BRITEZA.RENRILIN.AddIns
                 // id 0 gathers the children of groups 3 and 5 and the grandchildren of group 14.
                 // Roots 1, 3, 5, 13, 14 and anything under 13 are left out.
                 this.groups = group.Items.FindAll(si => si.ParentId != 13 && si.ID != 1 && si.ID != 3 && si.ID != 5 && si.ID != 14 && si.ID != 13 && (si.ParentId == 3 || si.ParentId == 5));
-                var temps = group.Items.FindAll(si => si.ParentId == 14);
-                this.groups.AddRange(group.Items.FindAll(si => temps.Exists(s => s.ID == si.ParentId)));
+                var parents = group.Items.FindAll(si => si.ParentId == 14);
+                this.groups.AddRange(group.Items.FindAll(si => parents.Exists(s => s.ID == si.ParentId)));
             }
             else if (id == 14)
             {
                 // For 14 the rows are grandchildren, not direct children.
-                var temps = group.Items.FindAll(si => si.ParentId == id);
-                this.groups = group.Items.FindAll(si => temps.Exists(s => s.ID == si.ParentId));
+                var parents = group.Items.FindAll(si => si.ParentId == id);
+                this.groups = group.Items.FindAll(si => parents.Exists(s => s.ID == si.ParentId));
             }
             else
             {
@@ -223,60 +223,60 @@ namespace BRITEZA.RENRILIN.AddIns
             this.jLabelTitleMessage.Text = string.Format("{0}{1}", QuoteConst.QuoteTitleMessage, "报价表");
         }
 
-        public void RegainInitData(List<HotPlate> ps, List<int> ii)
+        public void RegainInitData(List<HotPlate> plates, List<int> pageIds)
         {
             // The page's first row index comes from sortOffset, as in the paging handler. ±1 means
             // row 0.
-            this.hotPlates = ps;
+            this.hotPlates = plates;
             if (sortOffset == -1 || sortOffset == 1)
             {
-                ReplaceStockCodeList(0, ii);
+                ReplaceStockCodeList(0, pageIds);
             }
             else if (sortOffset < -1)
             {
-                ReplaceStockCodeList(Math.Abs(sortOffset) - 1, ii);
+                ReplaceStockCodeList(Math.Abs(sortOffset) - 1, pageIds);
             }
             else if (sortOffset > 1)
             {
-                ReplaceStockCodeList(sortOffset - 1, ii);
+                ReplaceStockCodeList(sortOffset - 1, pageIds);
             }
         }
 
         public void Draw()
         {
             int pageRowCount = this.jdgReport.Grid.RowCount; // 页行数
-            int n = 0;
-            int ffrIndex = 0;
+            int endIndex = 0;
+            int firstIndex = 0;
             if (this.sortOffset == -1 || this.sortOffset == 1)
             {
-                ffrIndex = 0;
+                firstIndex = 0;
             }
             else
             {
-                ffrIndex = Math.Abs(this.sortOffset) - 1;
+                firstIndex = Math.Abs(this.sortOffset) - 1;
             }
             // Only the rows of the current page are filled. When all groups fit on one page, they
             // are all filled.
             if (!(groups.Count > pageRowCount))
             {
-                n = groups.Count;
+                endIndex = groups.Count;
             }
-            else if (!(ffrIndex + pageRowCount > groups.Count)) //小于最大行
+            else if (!(firstIndex + pageRowCount > groups.Count)) //小于最大行
             {
-                n = ffrIndex + pageRowCount;
+                endIndex = firstIndex + pageRowCount;
             }
-            else if (ffrIndex + pageRowCount > groups.Count) //超过最大行
+            else if (firstIndex + pageRowCount > groups.Count) //超过最大行
             {
                 // On a short last page this works out to groups.Count. With 45 groups, 20 rows a
                 // page and sortOffset -41: 40 + 45 - 41 + 1 = 45.
-                n = ffrIndex + groups.Count - Math.Abs(this.sortOffset) + 1;
+                endIndex = firstIndex + groups.Count - Math.Abs(this.sortOffset) + 1;
             }
 
-            for (int i = ffrIndex; i < n; i++)
+            for (int i = firstIndex; i < endIndex; i++)
             {
-                int cId = this.ids[i];
-                DataRowView rv = this.jdgReport.InsertRow(i, cId, "代码");
-                var target = this.groups.Find(s => s.ID == cId);
+                int groupId = this.ids[i];
+                DataRowView rv = this.jdgReport.InsertRow(i, groupId, "代码");
+                var target = this.groups.Find(s => s.ID == groupId);
                 if (null != target)
                 {
                     // Names are cut to 10 characters.
@@ -293,7 +293,7 @@ namespace BRITEZA.RENRILIN.AddIns
                 {
                     rv["名称"] = string.Empty;
                 }
-                HotPlate hotPlate = this.hotPlates.Find(h => h.SubCategoryId == cId);
+                HotPlate hotPlate = this.hotPlates.Find(h => h.SubCategoryId == groupId);
                 this.jdgReport.Grid.CellDecimal = 2;
                 // A row with no matching HotPlate keeps only its code and name.
                 if (null != rv && null != hotPlate)
@@ -302,8 +302,8 @@ namespace BRITEZA.RENRILIN.AddIns
                 }
             }
             this.jdgReport.Draw();
-            int x = this.jdgReport.GetPageTotal();
-            this.jvScrollBar.Maximum = x > 0 ? x : 1;
+            int pageTotal = this.jdgReport.GetPageTotal();
+            this.jvScrollBar.Maximum = pageTotal > 0 ? pageTotal : 1;
             this.jvScrollBar.Minimum = 1;
             this.jvScrollBar.Value = jdgReport.GetPageIndex();
             this.jvScrollBar.Enabled = (jvScrollBar.Maximum > 1);
@@ -380,15 +380,15 @@ namespace BRITEZA.RENRILIN.AddIns
             rv["三分钟涨速"] = hp.ThreeMinuteUpRange;
         }
 
-        private void ReplaceStockCodeList(int offset, List<int> ii)
+        private void ReplaceStockCodeList(int offset, List<int> pageIds)
         {
-            // ii is moved to the page's start: its ids are removed wherever they are, then
-            // inserted at offset, or at the end when fewer ids are left. With ids [1,2,3,4], ii
+            // pageIds is moved to the page's start: its ids are removed wherever they are, then
+            // inserted at offset, or at the end when fewer ids are left. With ids [1,2,3,4], pageIds
             // [4,1] and offset 1, the result is [2,4,1,3].
             if (offset < this.ids.Count)
             {
-                this.ids.RemoveAll(h => ii.Exists(p => p == h));
-                this.ids.InsertRange(Math.Min(offset, this.ids.Count), ii);
+                this.ids.RemoveAll(h => pageIds.Exists(p => p == h));
+                this.ids.InsertRange(Math.Min(offset, this.ids.Count), pageIds);
             }
         }
 
