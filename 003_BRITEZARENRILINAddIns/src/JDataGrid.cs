@@ -333,16 +333,16 @@ namespace BRITEZA.RENRILIN.AddIns
 
         private bool DeleteRow(int index)
         {
-            bool sus = true;
+            bool deleted = true;
             try
             {
                 DataSource.Delete(index);
             }
             catch
             {
-                sus = false;
+                deleted = false;
             }
-            return sus;
+            return deleted;
         }
 
         /// <summary>
@@ -706,10 +706,10 @@ namespace BRITEZA.RENRILIN.AddIns
                 // The last page starts at the final partial page. For example, 45 rows at 20 per
                 // page starts at row 40. firstRowIndex is assigned directly, so the later
                 // SetFirstRow call sees no change.
-                int i = DataSource.Count % RowCount;
-                if (i != 0)
+                int lastPageRows = DataSource.Count % RowCount;
+                if (lastPageRows != 0)
                 {
-                    firstRowIndex = DataSource.Count - i;
+                    firstRowIndex = DataSource.Count - lastPageRows;
                     SetFirstRow(FirstRowIndex);
                     MoveToFirstRow();
                 }
