@@ -416,16 +416,16 @@ PriceGroup.Finance, AllowSort = true, Frozen = false, Order = 38, ColumnWidth = 
 
     /// <summary>
     /// Carries one Category to event handlers. The category is fixed at construction and exposed
-    /// read-only through C.
+    /// read-only through Category.
     /// </summary>
     public class CategoryEventArgs : EventArgs
     {
-        private Category c;
-        public CategoryEventArgs(Category c)
+        private Category category;
+        public CategoryEventArgs(Category category)
         {
-            this.c = c;
+            this.category = category;
         }
 
-        public Category C { get { return this.c; } }
+        public Category Category { get { return this.category; } }
     }
 }

@@ -130,7 +130,7 @@ namespace BRITEZA.RENRILIN.AddIns
 
             this.topControl.TopControlHandler += (sender, e) =>
             {
-                priceGroup = e.C;
+                priceGroup = e.Group;
                 BindVisibleColumns();
                 Draw();
             };

@@ -16,10 +16,10 @@ namespace BRITEZA.RENRILIN.AddIns
     public class PagiNationEventArgs : EventArgs
     {
         private int pageIndex;
-        public PagiNationEventArgs(int iPage, int tPage)
+        public PagiNationEventArgs(int pageIndex, int pageTotal)
         {
-            pageIndex = iPage;
-            pageTotal = tPage;
+            this.pageIndex = pageIndex;
+            this.pageTotal = pageTotal;
         }
 
         public int PageIndex

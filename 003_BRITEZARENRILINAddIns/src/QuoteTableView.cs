@@ -96,7 +96,7 @@ namespace BRITEZA.RENRILIN.AddIns
                 };
             quote.OnBottomControlClick += (sender, e) =>
             {
-                this.Category = e.C;
+                this.Category = e.Category;
             };
             // The ticks are raised on the UI thread, which owns the table and its controls.
             timer.SynchronizingObject = this;

@@ -8,15 +8,15 @@ namespace BRITEZA.RENRILIN.AddIns
     /// </summary>
     public class ItemEventArgs : EventArgs
     {
-        private int i;
-        public ItemEventArgs(int i)
+        private int index;
+        public ItemEventArgs(int index)
         {
-            this.i = i;
+            this.index = index;
         }
 
         public int Index
         {
-            get { return i; }
+            get { return index; }
         }
     }
 

@@ -45,12 +45,12 @@ namespace BRITEZA.RENRILIN.AddIns
 
     public class TopControlEventArgs : EventArgs
     {
-        private PriceGroup c;
-        public TopControlEventArgs(PriceGroup c)
+        private PriceGroup group;
+        public TopControlEventArgs(PriceGroup group)
         {
-            this.c = c;
+            this.group = group;
         }
 
-        public PriceGroup C { get { return this.c; } }
+        public PriceGroup Group { get { return this.group; } }
     }
 }
