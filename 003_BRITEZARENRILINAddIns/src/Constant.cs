@@ -367,37 +367,37 @@ PriceGroup.Finance, AllowSort = true, Frozen = false, Order = 38, ColumnWidth = 
             // The text is split on '-', so only a "type-value-exchange" string yields a parsed
             // category. A negative number or a code containing '-' gives more than three parts and
             // falls through to the default below.
-            var cStrs = s.Split('-');
-            if (cStrs.Length == 3)
+            var parts = s.Split('-');
+            if (parts.Length == 3)
             {
                 // Enum.Parse throws ArgumentException when the first part is not a CategoryType
                 // name. Parse does not catch it, so a malformed type is not replaced by the
                 // default.
-                var type = (CategoryType)Enum.Parse(typeof(CategoryType), cStrs[0]);
-                var value = cStrs[1];
+                var type = (CategoryType)Enum.Parse(typeof(CategoryType), parts[0]);
+                var value = parts[1];
                 // Convert.ToByte throws on non-numeric text and throws OverflowException above
                 // 255. For example, "Instrument-AStock-300" fails here rather than falling back.
-                var exchange = Convert.ToByte(cStrs[2]);
+                var exchange = Convert.ToByte(parts[2]);
                 // A picked list arrives as a flat comma list of exchange/code pairs. For example,
                 // "A,600000,B,000001" gives two StockCode entries, assuming A and B are
                 // ExchangeType names.
                 if (type == CategoryType.Pick)
                 {
-                    var cs = new List<StockCode>();
-                    var ids = cStrs[1].Split(',');
+                    var codes = new List<StockCode>();
+                    var items = parts[1].Split(',');
                     // An odd number of items makes the whole list empty, not truncated. Split
                     // never returns null, and an empty value still gives one item, so that case
                     // also ends with an empty list.
-                    if (ids != null && ids.Length > 0 && ids.Length % 2 == 0)
+                    if (items != null && items.Length > 0 && items.Length % 2 == 0)
                     {
-                        for (int i = 0; i < ids.Length; i += 2)
+                        for (int i = 0; i < items.Length; i += 2)
                         {
-                            // ids[i] must be an ExchangeType name, or Enum.Parse throws. ids[i +
+                            // items[i] must be an ExchangeType name, or Enum.Parse throws. items[i +
                             // 1] is kept as the raw code text.
-                            cs.Add(new StockCode((ExchangeType)Enum.Parse(typeof(ExchangeType), ids[i]), ids[i + 1]));
+                            codes.Add(new StockCode((ExchangeType)Enum.Parse(typeof(ExchangeType), items[i]), items[i + 1]));
                         }
                     }
-                    c = new Category(type, cs, exchange);
+                    c = new Category(type, codes, exchange);
                 }
                 else
                 {
