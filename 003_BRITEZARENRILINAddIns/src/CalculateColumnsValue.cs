@@ -629,16 +629,16 @@ namespace BRITEZA.RENRILIN.AddIns
                 // Takes the four characters after the first four of ReportDate's decimal text, so
                 // 20240630 gives "0630", which parses to 630. A value with fewer than eight digits
                 // makes Substring throw.
-                string quarter = financialInfo.ReportDate.ToString().Substring(4, 4);
-                int d = System.Convert.ToInt32(quarter);
+                string monthDayText = financialInfo.ReportDate.ToString().Substring(4, 4);
+                int monthDay = System.Convert.ToInt32(monthDayText);
                 // Profit is scaled by 4, 2, 4/3 or 1 for periods ending up to 331, 630, 930 or
                 // later. For example, LastPx 10, 1000 shares and NetProfit 250 at 630 gives 10 *
                 // 1000 / (250 * 2) = 20.
-                if (d <= 331)
+                if (monthDay <= 331)
                     return financialInfo.NetProfit == 0 ? 0 : snapShot.LastPx == 0 ? stockInfo.PrevClosePx * financialInfo.OutStandingShares / (financialInfo.NetProfit * 4) : snapShot.LastPx * financialInfo.OutStandingShares / (financialInfo.NetProfit * 4);
-                else if (d <= 630)
+                else if (monthDay <= 630)
                     return financialInfo.NetProfit == 0 ? 0 : snapShot.LastPx == 0 ? stockInfo.PrevClosePx * financialInfo.OutStandingShares / (financialInfo.NetProfit * 2) : snapShot.LastPx * financialInfo.OutStandingShares / (financialInfo.NetProfit * 2);
-                else if (d <= 930)
+                else if (monthDay <= 930)
                     return financialInfo.NetProfit == 0 ? 0 : snapShot.LastPx == 0 ? stockInfo.PrevClosePx * financialInfo.OutStandingShares / (financialInfo.NetProfit * 4 / 3) : snapShot.LastPx * financialInfo.OutStandingShares / (financialInfo.NetProfit * 4 / 3);
                 else
                     return financialInfo.NetProfit == 0 ? 0 : snapShot.LastPx == 0 ? stockInfo.PrevClosePx * financialInfo.OutStandingShares / financialInfo.NetProfit : snapShot.LastPx * financialInfo.OutStandingShares / financialInfo.NetProfit;
