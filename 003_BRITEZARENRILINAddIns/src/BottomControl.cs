@@ -359,24 +359,24 @@ namespace BRITEZA.RENRILIN.AddIns
             }
         }
         /// <summary>
-        /// Replaces the item's drop-down with a table layout of ColumnCount columns and drops
+        /// Replaces the item's drop-down with a table layout of columnCount columns and drops
         /// separators. Adding an item to the new drop-down removes it from the old collection,
         /// which is why the items are copied into an array first.
         /// </summary>
-        private void ReplaceDropDown(ToolStripMenuItem mi, int ColumnCount)
+        private void ReplaceDropDown(ToolStripMenuItem mi, int columnCount)
         {
-            ToolStripDropDown tragert = new ToolStripDropDown();
+            ToolStripDropDown dropDown = new ToolStripDropDown();
             ToolStripItem[] items = new ToolStripItem[mi.DropDownItems.Count];
             mi.DropDownItems.CopyTo(items, 0);
             foreach (ToolStripItem item in items)
             {
                 if (!(item is ToolStripSeparator))
-                    tragert.Items.Add(item);
+                    dropDown.Items.Add(item);
             }
-            tragert.LayoutStyle = ToolStripLayoutStyle.Table;
-            ((TableLayoutSettings)(tragert.LayoutSettings)).ColumnCount = ColumnCount;
-            tragert.Renderer = new Office2007Renderer.Office2007Renderer();
-            mi.DropDown = tragert;
+            dropDown.LayoutStyle = ToolStripLayoutStyle.Table;
+            ((TableLayoutSettings)(dropDown.LayoutSettings)).ColumnCount = columnCount;
+            dropDown.Renderer = new Office2007Renderer.Office2007Renderer();
+            mi.DropDown = dropDown;
         }
 
 

@@ -175,14 +175,14 @@ namespace BRITEZA.RENRILIN.AddIns
         /// order is what DeSerializer restores, so the caller's current column order becomes the
         /// saved order.
         /// </summary>
-        public static void Serializer(Price p, List< JDataGridColumn> tt)
+        public static void Serializer(Price p, List< JDataGridColumn> columns)
         {
             try
             {
                 string fullFileName = Path.Combine(GetDirectory(ColumnConfig), string.Format("{0}.db", p.ToString()));
                 GridColumns gcs = new GridColumns();
 
-                gcs.Columns = tt.ConvertAll<GridColumn>(c =>
+                gcs.Columns = columns.ConvertAll<GridColumn>(c =>
                 {
                     GridColumn gc = new GridColumn();
                     if (c.PG == PriceGroup.All)

@@ -16,13 +16,13 @@ namespace BRITEZA.RENRILIN.AddIns {
         /// <summary>
         /// Size in pixels of the cut corners on the tab outline.
         /// </summary>
-        private int obtusely = 2;
+        private int cornerSize = 2;
         
         private string title = string.Empty;
         
         private Orientation align = Orientation.Top;
         
-        private float w = 0f;
+        private float width = 0f;
         
         private Style style = new Style();
         
@@ -45,7 +45,7 @@ namespace BRITEZA.RENRILIN.AddIns {
         
         public float Width {
             get {
-                return this.w;
+                return this.width;
             }
         }
         
@@ -102,7 +102,7 @@ namespace BRITEZA.RENRILIN.AddIns {
             using (GraphicsPath gp = new GraphicsPath()) {
                 // Example: a title measuring 40 with TextSpace 2 gives a width of 44, stored in
                 // both Width and Bounds.
-                bounds.Width = w = g.MeasureString(this.title, f).Width + this.textSpace + this.textSpace;
+                bounds.Width = width = g.MeasureString(this.title, f).Width + this.textSpace + this.textSpace;
                 this.bounds = new RectangleF(bounds.X, bounds.Y, bounds.Width, bounds.Height);
                 PointF[] points = new PointF[7];
                 // Seven points close the outline by repeating the first; an alignment other than
@@ -111,12 +111,12 @@ namespace BRITEZA.RENRILIN.AddIns {
                     case Orientation.Top:
                         // Top tabs cut the two upper corners and keep a square bottom edge that
                         // joins the table.
-                        points[0] = new PointF(bounds.X + this.obtusely, bounds.Y);
-                        points[1] = new PointF(bounds.Right - this.obtusely, bounds.Y);
-                        points[2] = new PointF(bounds.Right, bounds.Top + this.obtusely);
+                        points[0] = new PointF(bounds.X + this.cornerSize, bounds.Y);
+                        points[1] = new PointF(bounds.Right - this.cornerSize, bounds.Y);
+                        points[2] = new PointF(bounds.Right, bounds.Top + this.cornerSize);
                         points[3] = new PointF(bounds.Right, bounds.Bottom);
                         points[4] = new PointF(bounds.X, bounds.Bottom);
-                        points[5] = new PointF(bounds.X, bounds.Top + this.obtusely);
+                        points[5] = new PointF(bounds.X, bounds.Top + this.cornerSize);
                         points[6] = points[0];
                         break;
                         
@@ -125,10 +125,10 @@ namespace BRITEZA.RENRILIN.AddIns {
                         // pixel above the bottom so the shape stays inside the bounds.
                         points[0] = new PointF(bounds.X, bounds.Y);
                         points[1] = new PointF(bounds.Right, bounds.Y);
-                        points[2] = new PointF(bounds.Right, bounds.Bottom - 1 - this.obtusely);
-                        points[3] = new PointF(bounds.Right - this.obtusely, bounds.Bottom - 1);
-                        points[4] = new PointF(bounds.X + this.obtusely, bounds.Bottom - 1);
-                        points[5] = new PointF(bounds.X, bounds.Bottom - 1 - this.obtusely);
+                        points[2] = new PointF(bounds.Right, bounds.Bottom - 1 - this.cornerSize);
+                        points[3] = new PointF(bounds.Right - this.cornerSize, bounds.Bottom - 1);
+                        points[4] = new PointF(bounds.X + this.cornerSize, bounds.Bottom - 1);
+                        points[5] = new PointF(bounds.X, bounds.Bottom - 1 - this.cornerSize);
                         points[6] = points[0];
                         break;
                 }
@@ -141,7 +141,7 @@ namespace BRITEZA.RENRILIN.AddIns {
                         sf.Alignment = StringAlignment.Center;
                         // Text is centred on the tab's midpoint and starts one corner-size below
                         // the top.
-                        g.DrawString(this.title, f, brush, bounds.X + bounds.Width / 2, bounds.Y + this.obtusely, sf);
+                        g.DrawString(this.title, f, brush, bounds.X + bounds.Width / 2, bounds.Y + this.cornerSize, sf);
                     }
                 }
                 // The line position is computed for the focused state but nothing is drawn with
